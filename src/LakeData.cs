@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class LakeData : TileData {
+
+    public LakeData(LakeTile tile) : base(tile)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class MenuData {
+
+    public int trackedMenu = -1;
+
+}

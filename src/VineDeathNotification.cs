@@ -1,0 +1,6 @@
+/// <summary>
+/// Carries no members of its own; it takes all behaviour from AbstractNotification.
+/// </summary>
+public class VineDeathNotification : AbstractNotification
+{
+}
