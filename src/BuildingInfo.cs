@@ -11,10 +11,10 @@ public class BuildingInfo : MonoBehaviour
     private void Awake()
     {
         System.Globalization.CultureInfo culture = Money.instance.culture;
-        // Prices are hard-coded per type; only the harvester is handled.
+        // Prices are hard-coded per type; only the workers office is handled.
         switch (buildingType)
         {
-            case PlainsBuildingTypes.Harvester:
+            case PlainsBuildingTypes.WorkersOffice:
                 buildingPrice.text = 15000f.ToString("C0", culture);
                 maintenanceCost.text = 500f.ToString("C0", culture);
                 break;

@@ -134,7 +134,7 @@ public class CrushingManager : AbstractProgressMenuManager {
 			WineTab wineTab = wineTabs[index];
 			ScreenSwipeCrush sSwipe = (ScreenSwipeCrush) wineTab.GetSSwipe();
 			CrushingInfo info = sSwipe.GetCurrentCrushingInfo();
-			if (info.method == CrushingMethods.Null && wineTab.gameObject.activeInHierarchy) {
+			if (info.method == CrushingMethods.Choose && wineTab.gameObject.activeInHierarchy) {
 				isCrushable = false;
 				break;
 			} else if (((info.method == CrushingMethods.Traditional && info.methodIsLocked) ||

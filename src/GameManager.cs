@@ -175,10 +175,12 @@ public class GameManager : AbstractSerialiser {
             else if (wine.isBottled && wine.numBottles > 0)
             {
                 cellar.AddBottle(wine, wine.haveSold);
-                if (wine.haveSold)
-                {
-                    WineMarketManager.instance.RestartSoldWineCountdown(wine);
-                }
+            }
+            // Also for a sold wine whose bottles all went to distributors: it has no row, but
+            // their sales still run.
+            if (wine.haveSold)
+            {
+                WineMarketManager.instance.RestartSoldWineCountdown(wine);
             }
         }
     }
@@ -343,6 +345,7 @@ public class GameManager : AbstractSerialiser {
         {
             PlantedVarietal plantedVarietal = new PlantedVarietal(grapeType);
             plantedVarietals.Add(plantedVarietal);
+            NewRipenessIndicator.instance.AddIndicatorAndUpdate(grapeType);
         }
 
         PlantedVarietal thisVarietal = plantedVarietals.Find(x => x.grapeType == grapeType);

@@ -129,6 +129,7 @@ public class GameManagerData {
             PlantedVarietal pv = new PlantedVarietal(vd.grapeType);
             pv.ripeness = vd.ripeness;
             pv.varietalYield = vd.varietalYield;
+            NewRipenessIndicator.instance.AddIndicatorAndUpdate(vd.grapeType);
 
             plantedVarietals.Add(pv);
         }

@@ -1,0 +1,33 @@
+// Stand-in for the Unity engine: Ray, an origin and a unit direction.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        private Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            m_Direction = Normalize(direction);
+        }
+
+        public Vector3 origin { get; set; }
+
+        public Vector3 direction
+        {
+            get { return m_Direction; }
+            set { m_Direction = Normalize(value); }
+        }
+
+        public Vector3 GetPoint(float distance)
+        {
+            return origin + direction * distance;
+        }
+
+        private static Vector3 Normalize(Vector3 v)
+        {
+            float length = Mathf.Sqrt(Vector3.Dot(v, v));
+            return length > 1E-05f ? v * (1f / length) : Vector3.zero;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: RenderMode, how a Canvas is placed.
+namespace UnityEngine
+{
+    /// <summary>Where a Canvas is drawn.</summary>
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2,
+    }
+}
