@@ -47,7 +47,7 @@ public abstract class AbstractProgressMenuManager : AbstractMenu
         vertSlider = GetComponent<UpDownSlider>();
         if (progressUI != null)
         {
-            progressSlider = progressUI.GetComponentInChildren<Slider>();
+            progressSlider = progressUI.GetComponentInChildren<Slider>(true);
             progressUI.SetActive(false);
         }
 

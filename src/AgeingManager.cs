@@ -190,9 +190,9 @@ public class AgeingManager : AbstractProgressMenuManager
             ScreenSwipeAgeing ss = (ScreenSwipeAgeing)wt.GetSSwipe();
             BarrelInfo barrelInfo = ss.GetCurrentBarrelInfo();
 
-            // A visible tab left on French blocks finishing. So does a visible tab on a steel or
-            // white barrel that is not yet bought. Hidden tabs are ignored.
-            if (barrelInfo.barrelType == BarrelTypes.French 
+            // A visible tab with no barrel chosen blocks finishing. So does a visible tab on a steel
+            // or white barrel that is not yet bought. Hidden tabs are ignored.
+            if (barrelInfo.barrelType == BarrelTypes.Choose 
                 && wt.gameObject.activeInHierarchy)
             {
                 canFinish = false;
