@@ -9,9 +9,10 @@ namespace Terroir.Example
     /// run once the whole scene is there, object by object in the order the objects were made.
     ///
     /// The scene's root is RootGO, so every serialiser is under it, in the order saving and
-    /// loading run them: the map (TileManager), the GameManager with its MoneySaver, the financial
-    /// report (FinancialSaver), then the office, menu, time and weather savers. Prefab templates
-    /// sit, active, under the inactive root "Prefabs", so they never wake but their copies do.
+    /// loading run them: the weather's saver (beside WeatherMaker), the map (TileManager), the
+    /// GameManager with its MoneySaver, the financial report (FinancialSaver), then the office,
+    /// menu and time savers. Prefab templates sit, active, under the inactive root "Prefabs", so
+    /// they never wake but their copies do.
     /// </summary>
     public sealed partial class Scene
     {
@@ -151,7 +152,6 @@ namespace Terroir.Example
             Set(tracker, "chateauUpgrade", menus.chateauUpgrade);
             Set(tracker, "financialReport", menus.financialReport);
             savers.AddComponent<TimeSaver>();
-            savers.AddComponent<WeatherSaver>();
         }
     }
 }

@@ -139,17 +139,33 @@ namespace Terroir.Example
         // ---- the chateau's steps ----
 
         /// <summary>
-        /// The wine tabs of a step menu under a TabSelector: each tab is a button, its wine's box
-        /// (characteristics, and what `content` adds) below it.
+        /// A step menu's "Tabs" object and its wine tab objects, made before the menu itself: Awake
+        /// runs object by object in the order they were made, and the menu's manager hides every
+        /// tab when it wakes, so a tab made after the menu would not wake until a wine shows on it
+        /// (and the TabSelector would meet the unused third tab not awake).
         /// </summary>
-        private WineTab[] WineTabs(GameObject menu, Func<GameObject, int, ScreenSwipe> content)
+        private static GameObject TabObjects()
         {
-            GameObject tabs = UiObj("Tabs", menu);
+            GameObject tabs = UiObj("Tabs", null);
+            for (int i = 0; i < NUM_WINE_TABS; i++)
+            {
+                UiObj("WineTab" + (i + 1), tabs);
+            }
+            return tabs;
+        }
+
+        /// <summary>
+        /// The wine tabs of a step menu under a TabSelector: each tab is a button, its wine's box
+        /// (characteristics, and what `content` adds) below it. `tabs` comes from TabObjects.
+        /// </summary>
+        private WineTab[] WineTabs(GameObject menu, GameObject tabs, Func<GameObject, int, ScreenSwipe> content)
+        {
+            tabs.transform.SetParent(menu.transform, false);
             TabSelector selector = tabs.AddComponent<TabSelector>();
             WineTab[] wineTabs = new WineTab[NUM_WINE_TABS];
             for (int i = 0; i < NUM_WINE_TABS; i++)
             {
-                GameObject tab = UiObj("WineTab" + (i + 1), tabs);
+                GameObject tab = tabs.transform.GetChild(i).gameObject;
                 tab.AddComponent<Image>();
                 Button button = tab.AddComponent<Button>();
                 button.targetGraphic = tab.GetComponent<Image>();
@@ -213,8 +229,9 @@ namespace Terroir.Example
 
         private void BuildHarvestMenu()
         {
+            GameObject tabs = TabObjects();
             GameObject go = MenuGo("HarvestMenu", "HarvestTitle");
-            WineTabs(go, (box, i) =>
+            WineTabs(go, tabs, (box, i) =>
             {
                 GameObject infoGo = UiObj("HarvestInfo", box);
                 Label(infoGo, "BarrelsLabel", "BarrelsTitle");
@@ -234,6 +251,7 @@ namespace Terroir.Example
 
         private void BuildCrushMenu()
         {
+            GameObject tabs = TabObjects();
             GameObject go = MenuGo("CrushMenu", "CrushTitle");
             GameObject warning = Note(go, "ChooseMethodWarning", "ChooseMethodWarning", false);
             Button crush = Btn(go, "CrushButton", "CrushButton");
@@ -244,7 +262,7 @@ namespace Terroir.Example
             CrushingMethods[] methods = { CrushingMethods.Choose, CrushingMethods.Pipeage, CrushingMethods.Traditional, CrushingMethods.Motorised };
             int[] tannins = { 0, 1, 2, 3 };
             float[] durations = { 0f, 3f, 2f, 1f };
-            WineTabs(go, (box, tab) => Swipe<ScreenSwipeCrush>(box, "MethodSwipe", methods.Length, (screen, i) =>
+            WineTabs(go, tabs, (box, tab) => Swipe<ScreenSwipeCrush>(box, "MethodSwipe", methods.Length, (screen, i) =>
             {
                 Label(screen, "Name", methods[i] + "Method");
                 Img(screen, "Illustration", methods[i] + "Illustration");
@@ -275,9 +293,10 @@ namespace Terroir.Example
 
         private void BuildFermentMenu()
         {
+            GameObject tabs = TabObjects();
             GameObject go = MenuGo("FermentMenu", "FermentTitle");
             string[] names = { "OneMonth", "TwoMonths", "ThreeMonths" };
-            WineTabs(go, (box, tab) => Swipe<ScreenSwipeFerment>(box, "DurationSwipe", names.Length, (screen, i) =>
+            WineTabs(go, tabs, (box, tab) => Swipe<ScreenSwipeFerment>(box, "DurationSwipe", names.Length, (screen, i) =>
             {
                 Label(screen, "Name", names[i]);
                 FermentDuration duration = screen.AddComponent<FermentDuration>();
@@ -293,8 +312,9 @@ namespace Terroir.Example
 
         private void BuildPressMenu()
         {
+            GameObject tabs = TabObjects();
             GameObject go = MenuGo("PressMenu", "PressTitle");
-            WineTabs(go, (box, i) =>
+            WineTabs(go, tabs, (box, i) =>
             {
                 GameObject pressGo = UiObj("PressController", box);
                 Text freeRun = Label(pressGo, "FreeRunText", "FreeRunId");
@@ -320,6 +340,7 @@ namespace Terroir.Example
 
         private void BuildAgeMenu()
         {
+            GameObject tabs = TabObjects();
             GameObject go = MenuGo("AgeMenu", "AgeTitle");
             GameObject warning = Note(go, "WarningText", "ChooseBarrelWarning", false);
             Button age = Btn(go, "AgeButton", "AgeButton");
@@ -328,7 +349,7 @@ namespace Terroir.Example
 
             // Cards in BarrelTypes order.
             BarrelTypes[] barrels = { BarrelTypes.Choose, BarrelTypes.Steel, BarrelTypes.French, BarrelTypes.White };
-            WineTabs(go, (box, tab) => Swipe<ScreenSwipeAgeing>(box, "BarrelSwipe", barrels.Length, (screen, i) =>
+            WineTabs(go, tabs, (box, tab) => Swipe<ScreenSwipeAgeing>(box, "BarrelSwipe", barrels.Length, (screen, i) =>
             {
                 Label(screen, "Name", barrels[i] + "Barrel");
                 BarrelInfo info = screen.AddComponent<BarrelInfo>();
@@ -359,6 +380,9 @@ namespace Terroir.Example
         {
             GameObject go = MenuGo("CellarMenu", "CellarTitle");
             Text vineyardName = Label(go, "VineyardName", null);
+            // The menu stays active from the load, so its OnEnable names it only then; the label
+            // takes the name given to a new game as the HUD's does.
+            Set(vineyardName.gameObject.AddComponent<SetVineyardName>(), "text", vineyardName);
 
             GameObject barrelList = UiObj("BarrelList", go);
             GameObject barrelContent = UiObj("Content", barrelList);
@@ -421,13 +445,14 @@ namespace Terroir.Example
                 values[trait + "Val"] = Label(traits, trait + "Val", null);
             }
 
-            // The flavour slots stay active, so each row finds their tooltips when it wakes.
+            // The flavour slots start hidden; a row shows one per flavour of its wine.
             GameObject flavours = UiObj("Flavours", go);
             Image[] flavourImages = new Image[5];
             for (int i = 0; i < flavourImages.Length; i++)
             {
                 flavourImages[i] = Img(flavours, "Flavour" + (i + 1));
                 flavourImages[i].gameObject.AddComponent<DynamicTooltip>();
+                flavourImages[i].gameObject.SetActive(false);
             }
             Dictionary<string, Image> flaws = new Dictionary<string, Image>();
             foreach (string flaw in new[] { "fungalImage", "overexposedImage", "pesticideImage", "vintageImage" })

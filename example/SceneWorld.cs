@@ -189,6 +189,10 @@ namespace Terroir.Example
             rainGo.transform.SetParent(weather.transform, false);
             clearGo.transform.SetParent(weather.transform, false);
             weather.AddComponent<WeatherMaker>();
+            // Its saver sits beside it, so a load replays the loaded weather (LoadWeather fires
+            // OnWeatherChanged) before the GameManager's serialiser restores the vines: the
+            // loaded ripeness does not take the weather's step a second time.
+            weather.AddComponent<WeatherSaver>();
         }
 
         private void BuildWorldObjects()

@@ -107,8 +107,8 @@ public class CameraPanner : MonoBehaviour
 	public void RecentreCamera()
 	{
 		transform.position = Vector3.zero;
-		camController.ResetController();
 		TileRotator.instance.Reset();
+		camController.ResetController();
 	}
 
 	private bool TouchingTopScreen()

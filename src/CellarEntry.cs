@@ -70,7 +70,7 @@ public abstract class CellarEntry : MonoBehaviour
 		flavourTooltips = new DynamicTooltip[numFlavours];
 		for (int i = 0; i < numFlavours; i++)
 		{
-			flavourTooltips[i] = flavourImages[i].GetComponentInChildren<DynamicTooltip>();
+			flavourTooltips[i] = flavourImages[i].GetComponentInChildren<DynamicTooltip>(true);
 		}
 
 		fungalTooltip = fungalImage.GetComponent<DynamicTooltip>();

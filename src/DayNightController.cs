@@ -204,6 +204,7 @@ public class DayNightController : MonoBehaviour
     {
         if (ShouldRotate)
         {
+            StopCoroutine(rotateStarsCo);
             StartCoroutine(rotateStarsCo);
         }
     }

@@ -119,6 +119,7 @@ public class GameManager : AbstractSerialiser {
         InitVineyardName();
 
         NotifyUpdatedFruiting();
+        NotifyUpdatedYield();
 
         allData.gameManagerData.SetChateauNotification();
 

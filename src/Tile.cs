@@ -312,7 +312,8 @@ public abstract class Tile : MonoBehaviour
 
     private void ReRoll()
     {
-        float cost = GetRerollCost(true);
+        // The fee this reroll will charge, as the tooltip shows it.
+        float cost = GetRerollCost(false);
 
         if (Money.instance.CanAfford(cost))
         {
