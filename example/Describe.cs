@@ -9,7 +9,7 @@ namespace Terroir.Example
     /// <summary>What `show` and `ls` print.</summary>
     internal static class Describe
     {
-        /// <summary>The texts of the active, enabled labels under the object, one a line: "path: text".</summary>
+        /// <summary>The texts of the active labels under the object, one a line: "path: text".</summary>
         public static string Show(GameObject go)
         {
             StringBuilder text = new StringBuilder();
@@ -25,7 +25,7 @@ namespace Terroir.Example
             }
             foreach (Text label in go.GetComponents<Text>())
             {
-                if (label.enabled && label.text.Length > 0)
+                if (label.text.Length > 0)
                 {
                     text.Append(path).Append(": ").Append(label.text.Replace("\n", " / ")).Append(ColourNote(label.color)).Append('\n');
                 }

@@ -204,21 +204,13 @@ namespace Terroir.Example
         private void Click(string path)
         {
             GameObject go = ActiveTarget(path);
-            Button button = go.GetComponent<Button>();
-            if (button != null)
+            if (go.GetComponent<Button>() != null)
             {
-                if (!button.enabled || !button.IsInteractable())
-                {
-                    throw new CommandException(path + " is not interactable");
-                }
-                Select(go);
-                button.onClick.Invoke();
+                Control<Button>(go, path, "a button").onClick.Invoke();
             }
             else if (go.GetComponent<Toggle>() != null)
             {
-                Toggle toggle = go.GetComponent<Toggle>();
-                CheckInteractable(toggle, path);
-                Select(go);
+                Toggle toggle = Control<Toggle>(go, path, "a toggle");
                 toggle.isOn = !toggle.isOn;
             }
             else
@@ -237,14 +229,7 @@ namespace Terroir.Example
             }
             string path = args[0];
             string text = rest.Length > path.Length ? rest.Substring(path.Length).TrimStart() : string.Empty;
-            GameObject go = ActiveTarget(path);
-            InputField field = go.GetComponent<InputField>();
-            if (field == null)
-            {
-                throw new CommandException(path + " is not an input field");
-            }
-            CheckInteractable(field, path);
-            Select(go);
+            InputField field = Control<InputField>(ActiveTarget(path), path, "an input field");
             field.ActivateInputField();
             field.text = text;
             field.DeactivateInputField();
@@ -257,14 +242,7 @@ namespace Terroir.Example
             {
                 throw new CommandException("usage: slide <slider> <value>");
             }
-            GameObject go = ActiveTarget(args[0]);
-            Slider slider = go.GetComponent<Slider>();
-            if (slider == null)
-            {
-                throw new CommandException(args[0] + " is not a slider");
-            }
-            CheckInteractable(slider, args[0]);
-            Select(go);
+            Slider slider = Control<Slider>(ActiveTarget(args[0]), args[0], "a slider");
             slider.value = Number(args, 1, "slide <slider> <value>");
             Frame();
         }
@@ -275,15 +253,7 @@ namespace Terroir.Example
             {
                 throw new CommandException("usage: toggle <toggle> on|off");
             }
-            GameObject go = ActiveTarget(args[0]);
-            Toggle toggle = go.GetComponent<Toggle>();
-            if (toggle == null)
-            {
-                throw new CommandException(args[0] + " is not a toggle");
-            }
-            CheckInteractable(toggle, args[0]);
-            Select(go);
-            toggle.isOn = args[1] == "on";
+            Control<Toggle>(ActiveTarget(args[0]), args[0], "a toggle").isOn = args[1] == "on";
             Frame();
         }
 
@@ -340,11 +310,9 @@ namespace Terroir.Example
             Vector3 from = Input.mousePosition;
             Vector3 to = new Vector3(Number(args, 0, "mouse <x> <y>"), Number(args, 1, "mouse <x> <y>"), 0f);
             Input.SetMousePosition(to);
-            Input.SetAxis("Mouse X", (to.x - from.x) * MOUSE_AXIS_PER_PIXEL);
-            Input.SetAxis("Mouse Y", (to.y - from.y) * MOUSE_AXIS_PER_PIXEL);
+            MouseAxes(to.x - from.x, to.y - from.y);
             Frame();
-            Input.SetAxis("Mouse X", 0f);
-            Input.SetAxis("Mouse Y", 0f);
+            MouseAxes(0f, 0f);
         }
 
         /// <summary>drag &lt;button&gt; &lt;dx&gt; &lt;dy&gt; &lt;seconds&gt;: holds a mouse button while the pointer moves by dx, dy.</summary>
@@ -364,12 +332,10 @@ namespace Terroir.Example
             {
                 Vector3 p = Input.mousePosition;
                 Input.SetMousePosition(new Vector3(p.x + dx / frames, p.y + dy / frames, 0f));
-                Input.SetAxis("Mouse X", dx / frames * MOUSE_AXIS_PER_PIXEL);
-                Input.SetAxis("Mouse Y", dy / frames * MOUSE_AXIS_PER_PIXEL);
+                MouseAxes(dx / frames, dy / frames);
                 Engine.Step(Step);
             }
-            Input.SetAxis("Mouse X", 0f);
-            Input.SetAxis("Mouse Y", 0f);
+            MouseAxes(0f, 0f);
             Input.SetMouseButton(button, false);
             Frame();
         }
@@ -390,20 +356,30 @@ namespace Terroir.Example
             Engine.Step(Step);
         }
 
-        private static void Select(GameObject go)
+        /// <summary>The object's control of type T, if it takes input; it becomes the selected object, as a pressed control does.</summary>
+        private static T Control<T>(GameObject go, string path, string kind) where T : Selectable
         {
+            T control = go.GetComponent<T>();
+            if (control == null)
+            {
+                throw new CommandException(path + " is not " + kind);
+            }
+            if (!control.IsInteractable())
+            {
+                throw new CommandException(path + " is not interactable");
+            }
             if (EventSystem.current != null)
             {
                 EventSystem.current.SetSelectedGameObject(go);
             }
+            return control;
         }
 
-        private static void CheckInteractable(Selectable selectable, string path)
+        /// <summary>The "Mouse X" and "Mouse Y" axes for a move of dx, dy pixels in a frame.</summary>
+        private static void MouseAxes(float dx, float dy)
         {
-            if (!selectable.enabled || !selectable.IsInteractable())
-            {
-                throw new CommandException(path + " is not interactable");
-            }
+            Input.SetAxis("Mouse X", dx * MOUSE_AXIS_PER_PIXEL);
+            Input.SetAxis("Mouse Y", dy * MOUSE_AXIS_PER_PIXEL);
         }
 
         private GameObject Target(string path)

@@ -57,7 +57,7 @@ namespace Terroir.Example
             return current;
         }
 
-        /// <summary>"(q,r)" or "(q,r,s)": the tile at that hex coordinate.</summary>
+        /// <summary>"(q,r)": the tile at that hex coordinate.</summary>
         private static bool TryCoordinate(string segment, out AxialCoord coordinate)
         {
             coordinate = default(AxialCoord);
@@ -67,14 +67,10 @@ namespace Terroir.Example
                 return false;
             }
             string[] numbers = s.Substring(1, s.Length - 2).Split(',');
-            int q, r, third;
-            if ((numbers.Length != 2 && numbers.Length != 3)
+            int q, r;
+            if (numbers.Length != 2
                 || !int.TryParse(numbers[0].Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out q)
                 || !int.TryParse(numbers[1].Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out r))
-            {
-                return false;
-            }
-            if (numbers.Length == 3 && (!int.TryParse(numbers[2].Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out third) || third != -q - r))
             {
                 return false;
             }

@@ -25,15 +25,12 @@ namespace Terroir.Example
         private GameObject savers;
 
         // Objects that one part of the scene hands to another.
-        private Camera mainCamera;
         private Camera uiCamera;
         private GameObject worldCanvas;
         private DayNightController dayNight;
         private OfficeButtons officeButtons;
         private GameObject hud;
         private GameObject menuSystem;
-        private GameObject popups;
-        private GameObject menuCanvas;
         private GameObject mainMenu;
         private GameObject loadScreen;
         private GameObject saveScreen;
@@ -76,10 +73,10 @@ namespace Terroir.Example
 
         private void BuildAll()
         {
-            Root = Obj("RootGO", (Transform)null);
+            Root = Obj("RootGO", null);
             RootGO rootGO = Root.AddComponent<RootGO>();
 
-            PrefabRoot = Obj("Prefabs", (Transform)null, false);
+            PrefabRoot = Obj("Prefabs", null, false);
 
             // The containers come first so the hierarchy order (which sets the serialisers' order)
             // does not depend on the order the parts below are built in.

@@ -10,8 +10,6 @@ namespace Terroir.Example
         private SwapView swapView;
         private GameObject harvestUI;
         private readonly Dictionary<string, GameObject> progressUIs = new Dictionary<string, GameObject>();
-        private MainMenuManager mainMenuManager;
-        private AreYouSurePopup areYouSure;
         private EndGamePopup endGame;
 
         private void BuildHud()
@@ -181,7 +179,7 @@ namespace Terroir.Example
 
         private void BuildPopups()
         {
-            popups = UiObj("Popups", ui);
+            GameObject popups = UiObj("Popups", ui);
             popups.AddComponent<Canvas>();
 
             GameObject cantAfford = UiObj("YouCantAfford", popups);
@@ -191,7 +189,7 @@ namespace Terroir.Example
 
             GameObject sure = UiObj("AreYouSure", popups, false);
             Label(sure, "Text", "AreYouSureText");
-            areYouSure = sure.AddComponent<AreYouSurePopup>();
+            AreYouSurePopup areYouSure = sure.AddComponent<AreYouSurePopup>();
             Set(areYouSure, "yesButton", Btn(sure, "YesButton", "YesButton"));
             Set(areYouSure, "noButton", Btn(sure, "NoButton", "NoButton"));
 
@@ -257,7 +255,7 @@ namespace Terroir.Example
 
         private void BuildMainMenu()
         {
-            menuCanvas = UiObj("MenuCanvas", ui);
+            GameObject menuCanvas = UiObj("MenuCanvas", ui);
             menuCanvas.AddComponent<Canvas>();
 
             mainMenu = UiObj("MainMenu", menuCanvas);
@@ -276,7 +274,7 @@ namespace Terroir.Example
             Wire(tutorial.GetComponent<Button>(), tutorial.AddComponent<TutorialButton>(), "ClickedTutorial");
             Label(mainMenu, "Version", null, "1.0").gameObject.AddComponent<VersionTracker>();
 
-            mainMenuManager = mainMenu.AddComponent<MainMenuManager>();
+            MainMenuManager mainMenuManager = mainMenu.AddComponent<MainMenuManager>();
             Set(mainMenuManager, "resumeButton", resume.gameObject);
             Set(mainMenuManager, "saveButton", save.gameObject);
             Set(mainMenuManager, "newGamePanel", newGamePanel);
@@ -289,10 +287,8 @@ namespace Terroir.Example
             Button start = Btn(newGamePanel, "StartButton", "StartButton");
             VineyardNameVaildation validation = newGamePanel.AddComponent<VineyardNameVaildation>();
             Set(validation, "instructions", instructions);
-            Set(validation, "swapView", swapView);
             Set(validation, "newGameButton", newGameInteractable);
             Set(validation, "resumeButton", resume.gameObject);
-            Set(validation, "mainMenuManager", mainMenuManager);
             Set(validation, "inputField", nameInput);
             nameInput.onValueChanged.AddPersistentListener(validation, "ValidateName");
             nameInput.onEndEdit.AddPersistentListener(validation, "PressedEnter");
@@ -323,7 +319,6 @@ namespace Terroir.Example
             // Toggle's default is on, so waking it fires nothing unless the stored choice is off.
             Toggle sky = Tgl(settings, "RotatingSkyToggle", "RotatingSky", true);
             ToggleRotatingSky rotatingSky = sky.gameObject.AddComponent<ToggleRotatingSky>();
-            Set(rotatingSky, "stars", dayNight);
             sky.onValueChanged.AddPersistentListener(rotatingSky, "ClickedToggle");
 
             Btn(settings, "BackButton", "BackButton", manager, "ReturnToMainMenu");
@@ -362,13 +357,14 @@ namespace Terroir.Example
             GameObject saveSlotGo = UiObj("SaveSlot", PrefabRoot);
             saveSlotGo.AddComponent<Image>();
             saveSlotGo.AddComponent<Button>();
-            Text saveLabel = Label(saveSlotGo, "Label", string.Empty);
-            Set(saveSlotGo.AddComponent<SaveSlot>(), "slotName", saveLabel);
+            Label(saveSlotGo, "Label", string.Empty);
+            saveSlotGo.AddComponent<SaveSlot>();
 
             GameObject loadSlotGo = UiObj("LoadSlot", PrefabRoot);
             loadSlotGo.AddComponent<Image>();
             loadSlotGo.AddComponent<Button>();
-            Set(loadSlotGo.AddComponent<LoadSlot>(), "slotName", Label(loadSlotGo, "Label", null));
+            loadSlotGo.AddComponent<LoadSlot>();
+            Label(loadSlotGo, "Label", null);
 
             GameObject saveLoad = Obj("SaveLoad", systems);
             saveLoad.AddComponent<BrariMex.BinarySaver>();
@@ -380,7 +376,6 @@ namespace Terroir.Example
             Set(manager, "saveSlot", saveSlotGo.GetComponent<SaveSlot>());
             Set(manager, "loadSlot", loadSlotGo.GetComponent<LoadSlot>());
             Set(manager, "bankruptPopup", endGame.gameObject);
-            Set(manager, "dayNightController", dayNight);
             Btn(saveScreen, "BackButton", "BackButton", manager, "ReturnToMainMenu");
             Btn(loadScreen, "BackButton", "BackButton", manager, "ReturnToMainMenu");
 

@@ -64,13 +64,8 @@ namespace Terroir.Example
             BuildFinancialReport();
             BuildChateauMenu();
 
+            // Its managers, one of each type, are linked by LinkManagers.
             rootGO.harvestUI = harvestUI;
-            rootGO.harvestManager = menus.harvest;
-            rootGO.crushingManager = menus.crushing;
-            rootGO.fermentationManager = menus.fermentation;
-            rootGO.pressingManager = menus.pressing;
-            rootGO.ageingManager = menus.ageing;
-            rootGO.cellar = menus.cellar;
         }
 
         /// <summary>A menu object: its slide Animator and UpDownSlider, and a title.</summary>
@@ -103,8 +98,7 @@ namespace Terroir.Example
             Set(manager, "stonySelector", stony);
             foreach (KeyValuePair<GrapeTypes, Button> pair in plantButtons)
             {
-                string field = char.ToLowerInvariant(pair.Key.ToString()[0]) + pair.Key.ToString().Substring(1) + "PlantButton";
-                Set(manager, field, pair.Value);
+                Set(manager, FieldName(pair.Key + "PlantButton"), pair.Value);
                 // The int is the GrapeTypes value, as VarietalManager.Plant casts it back.
                 Wire(pair.Value, manager, "Plant", (int)pair.Key);
             }
@@ -166,26 +160,14 @@ namespace Terroir.Example
             for (int i = 0; i < NUM_WINE_TABS; i++)
             {
                 GameObject tab = tabs.transform.GetChild(i).gameObject;
-                tab.AddComponent<Image>();
-                Button button = tab.AddComponent<Button>();
-                button.targetGraphic = tab.GetComponent<Image>();
-                button.onClick.AddPersistentListener(selector, "SelectTab", i);
+                TabButton(tab, selector, i);
                 SetTranslatedText wineName = Translated(tab, "WineName", null);
                 GameObject box = UiObj("WineBox", tab);
-                Dictionary<string, object> values = new Dictionary<string, object>();
-                foreach (string trait in new[] { "Acidity", "Sweetness", "Tannins", "Body" })
-                {
-                    Label(box, trait + "Label", trait);
-                    values[trait] = Sld(box, trait, 0f, 10f, true, 0f);
-                    values[trait + "Val"] = Label(box, trait + "Val", null);
-                }
+                Dictionary<string, object> traits = Traits(box);
                 ScreenSwipe swipe = content(box, i);
 
                 WineTab wineTab = tab.AddComponent<WineTab>();
-                foreach (KeyValuePair<string, object> pair in values)
-                {
-                    Set(wineTab, char.ToLowerInvariant(pair.Key[0]) + pair.Key.Substring(1), pair.Value);
-                }
+                SetAll(wineTab, traits);
                 Set(wineTab, "wineName", wineName);
                 Set(wineTab, "wineBox", box);
                 Set(wineTab, "tabOn", Sprite("TabOn"));
@@ -194,6 +176,36 @@ namespace Terroir.Example
                 wineTabs[i] = wineTab;
             }
             return wineTabs;
+        }
+
+        /// <summary>A tab's image and button: a click selects tab `index` of the selector.</summary>
+        private static void TabButton(GameObject tab, UnityEngine.Object selector, int index)
+        {
+            Image image = tab.AddComponent<Image>();
+            Button button = tab.AddComponent<Button>();
+            button.targetGraphic = image;
+            button.onClick.AddPersistentListener(selector, "SelectTab", index);
+        }
+
+        /// <summary>A wine's four characteristics, each a label, a slider and its value, by the fields that show them.</summary>
+        private static Dictionary<string, object> Traits(GameObject parent)
+        {
+            Dictionary<string, object> fields = new Dictionary<string, object>();
+            foreach (string trait in new[] { "Acidity", "Sweetness", "Tannins", "Body" })
+            {
+                Label(parent, trait + "Label", trait);
+                fields[FieldName(trait)] = Sld(parent, trait, 0f, 10f, true, 0f);
+                fields[FieldName(trait) + "Val"] = Label(parent, trait + "Val", null);
+            }
+            return fields;
+        }
+
+        private static void SetAll(object target, Dictionary<string, object> fields)
+        {
+            foreach (KeyValuePair<string, object> pair in fields)
+            {
+                Set(target, pair.Key, pair.Value);
+            }
         }
 
         /// <summary>
@@ -227,11 +239,60 @@ namespace Terroir.Example
             return go;
         }
 
-        private void BuildHarvestMenu()
+        /// <summary>
+        /// A winemaking step's menu: its wine tabs, whose boxes `content` fills, then the step's
+        /// button, which `method` of the step's manager answers; the manager runs the step's HUD
+        /// progress bar, if it has one.
+        /// </summary>
+        private M StepMenu<M>(string step, string button, string method, Func<GameObject, int, ScreenSwipe> content) where M : AbstractMenu
         {
             GameObject tabs = TabObjects();
-            GameObject go = MenuGo("HarvestMenu", "HarvestTitle");
-            WineTabs(go, tabs, (box, i) =>
+            GameObject go = MenuGo(step + "Menu", step + "Title");
+            WineTabs(go, tabs, content);
+            Button stepButton = Btn(go, button, button);
+            M manager = go.AddComponent<M>();
+            if (manager is AbstractProgressMenuManager)
+            {
+                Set(manager, "progressUI", progressUIs[step]);
+            }
+            Wire(stepButton, manager, method);
+            return manager;
+        }
+
+        /// <summary>
+        /// The menu of a step whose cards unlock with the chateau's level (crushing methods,
+        /// barrels): a warning, the step's button and the two unlock buttons, then the wine tabs,
+        /// each a carousel of `cards` cards (`card` fills one and gives it those three buttons).
+        /// The manager holds the buttons; `method` answers the step's button, `unlock2` and
+        /// `unlock3` the unlock buttons.
+        /// </summary>
+        private M LockedStepMenu<M, S>(string step, string warningName, string warningId, string warningField, string swipe,
+            int cards, Action<GameObject, int, Button, Button, Button> card, string method, string unlock2, string unlock3)
+            where M : AbstractProgressMenuManager where S : ScreenSwipe
+        {
+            GameObject tabs = TabObjects();
+            GameObject go = MenuGo(step + "Menu", step + "Title");
+            GameObject warning = Note(go, warningName, warningId, false);
+            Button stepButton = Btn(go, step + "Button", step + "Button");
+            Button level2 = Btn(go, "UnlockLevel2Button", "UnlockLevel2");
+            Button level3 = Btn(go, "UnlockLevel3Button", "UnlockLevel3");
+            WineTabs(go, tabs, (box, tab) => Swipe<S>(box, swipe, cards, (screen, i) => card(screen, i, stepButton, level2, level3)));
+
+            M manager = go.AddComponent<M>();
+            Set(manager, "progressUI", progressUIs[step]);
+            Set(manager, warningField, warning);
+            Set(manager, FieldName(step) + "Button", stepButton);
+            Set(manager, "level2UnlockButton", level2);
+            Set(manager, "level3UnlockButton", level3);
+            Wire(stepButton, manager, method);
+            Wire(level2, manager, unlock2);
+            Wire(level3, manager, unlock3);
+            return manager;
+        }
+
+        private void BuildHarvestMenu()
+        {
+            menus.harvest = StepMenu<HarvestManager>("Harvest", "CloseButton", "Close", (box, i) =>
             {
                 GameObject infoGo = UiObj("HarvestInfo", box);
                 Label(infoGo, "BarrelsLabel", "BarrelsTitle");
@@ -243,78 +304,49 @@ namespace Terroir.Example
                 Set(info, "pesticideTaste", Note(infoGo, "PesticideTaste", "PesticideName", false));
                 return null;
             });
-            Button close = Btn(go, "CloseButton", "CloseButton");
-            HarvestManager manager = go.AddComponent<HarvestManager>();
-            Wire(close, manager, "Close");
-            menus.harvest = manager;
         }
 
         private void BuildCrushMenu()
         {
-            GameObject tabs = TabObjects();
-            GameObject go = MenuGo("CrushMenu", "CrushTitle");
-            GameObject warning = Note(go, "ChooseMethodWarning", "ChooseMethodWarning", false);
-            Button crush = Btn(go, "CrushButton", "CrushButton");
-            Button level2 = Btn(go, "UnlockLevel2Button", "UnlockLevel2");
-            Button level3 = Btn(go, "UnlockLevel3Button", "UnlockLevel3");
-
             // Cards in CrushingMethods order; "Choose" means no method chosen yet.
             CrushingMethods[] methods = { CrushingMethods.Choose, CrushingMethods.Pipeage, CrushingMethods.Traditional, CrushingMethods.Motorised };
             int[] tannins = { 0, 1, 2, 3 };
             float[] durations = { 0f, 3f, 2f, 1f };
-            WineTabs(go, tabs, (box, tab) => Swipe<ScreenSwipeCrush>(box, "MethodSwipe", methods.Length, (screen, i) =>
-            {
-                Label(screen, "Name", methods[i] + "Method");
-                Img(screen, "Illustration", methods[i] + "Illustration");
-                CrushingInfo info = screen.AddComponent<CrushingInfo>();
-                info.method = methods[i];
-                info.tanninInc = tannins[i];
-                info.durationPerVarietal = durations[i];
-                info.illustration = Sprite(methods[i] + "Illustration");
-                info.lockedText = Note(screen, "LockedText", i == 3 ? "NeedsLevel3" : "NeedsLevel2", false);
-                info.canUnlockMethod = false;
-                info.methodIsLocked = methods[i] == CrushingMethods.Traditional || methods[i] == CrushingMethods.Motorised;
-                info.crushButton = crush;
-                info.level2Button = level2;
-                info.level3Button = level3;
-            }));
-
-            CrushingManager manager = go.AddComponent<CrushingManager>();
-            Set(manager, "progressUI", progressUIs["Crush"]);
-            Set(manager, "chooseMethodwarningText", warning);
-            Set(manager, "crushButton", crush);
-            Set(manager, "level2UnlockButton", level2);
-            Set(manager, "level3UnlockButton", level3);
-            Wire(crush, manager, "CrushGrapes");
-            Wire(level2, manager, "UnlockTraditionals");
-            Wire(level3, manager, "UnlockMotorised");
-            menus.crushing = manager;
+            menus.crushing = LockedStepMenu<CrushingManager, ScreenSwipeCrush>("Crush", "ChooseMethodWarning", "ChooseMethodWarning",
+                "chooseMethodwarningText", "MethodSwipe", methods.Length, (screen, i, crush, level2, level3) =>
+                {
+                    Label(screen, "Name", methods[i] + "Method");
+                    Img(screen, "Illustration", methods[i] + "Illustration");
+                    CrushingInfo info = screen.AddComponent<CrushingInfo>();
+                    info.method = methods[i];
+                    info.tanninInc = tannins[i];
+                    info.durationPerVarietal = durations[i];
+                    info.illustration = Sprite(methods[i] + "Illustration");
+                    info.lockedText = Note(screen, "LockedText", i == 3 ? "NeedsLevel3" : "NeedsLevel2", false);
+                    info.canUnlockMethod = false;
+                    info.methodIsLocked = methods[i] == CrushingMethods.Traditional || methods[i] == CrushingMethods.Motorised;
+                    info.crushButton = crush;
+                    info.level2Button = level2;
+                    info.level3Button = level3;
+                }, "CrushGrapes", "UnlockTraditionals", "UnlockMotorised");
         }
 
         private void BuildFermentMenu()
         {
-            GameObject tabs = TabObjects();
-            GameObject go = MenuGo("FermentMenu", "FermentTitle");
             string[] names = { "OneMonth", "TwoMonths", "ThreeMonths" };
-            WineTabs(go, tabs, (box, tab) => Swipe<ScreenSwipeFerment>(box, "DurationSwipe", names.Length, (screen, i) =>
-            {
-                Label(screen, "Name", names[i]);
-                FermentDuration duration = screen.AddComponent<FermentDuration>();
-                duration.duration = i + 1;
-                Set(duration, "sweetness", i + 1);
-            }));
-            Button ferment = Btn(go, "FermentButton", "FermentButton");
-            FermentationManager manager = go.AddComponent<FermentationManager>();
-            Set(manager, "progressUI", progressUIs["Ferment"]);
-            Wire(ferment, manager, "LeaveToFerment");
-            menus.fermentation = manager;
+            menus.fermentation = StepMenu<FermentationManager>("Ferment", "FermentButton", "LeaveToFerment",
+                (box, tab) => Swipe<ScreenSwipeFerment>(box, "DurationSwipe", names.Length, (screen, i) =>
+                {
+                    Label(screen, "Name", names[i]);
+                    FermentDuration duration = screen.AddComponent<FermentDuration>();
+                    duration.duration = i + 1;
+                    Set(duration, "sweetness", i + 1);
+                }));
         }
 
         private void BuildPressMenu()
         {
-            GameObject tabs = TabObjects();
-            GameObject go = MenuGo("PressMenu", "PressTitle");
-            WineTabs(go, tabs, (box, i) =>
+            menus.pressing = StepMenu<PressingManager>("Press", "PressButton", "BeginPressing", (box, i) =>
             {
                 GameObject pressGo = UiObj("PressController", box);
                 Text freeRun = Label(pressGo, "FreeRunText", "FreeRunId");
@@ -331,47 +363,25 @@ namespace Terroir.Example
                 ratio.onValueChanged.AddPersistentListener(controller, "SetPressingTexts");
                 return null;
             });
-            Button press = Btn(go, "PressButton", "PressButton");
-            PressingManager manager = go.AddComponent<PressingManager>();
-            Set(manager, "progressUI", progressUIs["Press"]);
-            Wire(press, manager, "BeginPressing");
-            menus.pressing = manager;
         }
 
         private void BuildAgeMenu()
         {
-            GameObject tabs = TabObjects();
-            GameObject go = MenuGo("AgeMenu", "AgeTitle");
-            GameObject warning = Note(go, "WarningText", "ChooseBarrelWarning", false);
-            Button age = Btn(go, "AgeButton", "AgeButton");
-            Button level2 = Btn(go, "UnlockLevel2Button", "UnlockLevel2");
-            Button level3 = Btn(go, "UnlockLevel3Button", "UnlockLevel3");
-
             // Cards in BarrelTypes order.
             BarrelTypes[] barrels = { BarrelTypes.Choose, BarrelTypes.Steel, BarrelTypes.French, BarrelTypes.White };
-            WineTabs(go, tabs, (box, tab) => Swipe<ScreenSwipeAgeing>(box, "BarrelSwipe", barrels.Length, (screen, i) =>
-            {
-                Label(screen, "Name", barrels[i] + "Barrel");
-                BarrelInfo info = screen.AddComponent<BarrelInfo>();
-                info.barrelType = barrels[i];
-                info.lockedText = Note(screen, "LockedText", barrels[i] == BarrelTypes.White ? "NeedsLevel3" : "NeedsLevel2", false);
-                info.canUnlockMethod = false;
-                info.methodIsLocked = barrels[i] == BarrelTypes.Steel || barrels[i] == BarrelTypes.White;
-                info.barrelButton = age;
-                info.level2Button = level2;
-                info.level3Button = level3;
-            }));
-
-            AgeingManager manager = go.AddComponent<AgeingManager>();
-            Set(manager, "progressUI", progressUIs["Age"]);
-            Set(manager, "warningText", warning);
-            Set(manager, "ageButton", age);
-            Set(manager, "level2UnlockButton", level2);
-            Set(manager, "level3UnlockButton", level3);
-            Wire(age, manager, "Done");
-            Wire(level2, manager, "UnlockSteelVats");
-            Wire(level3, manager, "UnlockWhiteOak");
-            menus.ageing = manager;
+            menus.ageing = LockedStepMenu<AgeingManager, ScreenSwipeAgeing>("Age", "WarningText", "ChooseBarrelWarning",
+                "warningText", "BarrelSwipe", barrels.Length, (screen, i, age, level2, level3) =>
+                {
+                    Label(screen, "Name", barrels[i] + "Barrel");
+                    BarrelInfo info = screen.AddComponent<BarrelInfo>();
+                    info.barrelType = barrels[i];
+                    info.lockedText = Note(screen, "LockedText", barrels[i] == BarrelTypes.White ? "NeedsLevel3" : "NeedsLevel2", false);
+                    info.canUnlockMethod = false;
+                    info.methodIsLocked = barrels[i] == BarrelTypes.Steel || barrels[i] == BarrelTypes.White;
+                    info.barrelButton = age;
+                    info.level2Button = level2;
+                    info.level3Button = level3;
+                }, "Done", "UnlockSteelVats", "UnlockWhiteOak");
         }
 
         // ---- cellar ----
@@ -415,10 +425,7 @@ namespace Terroir.Example
             GameObject list, GameObject scrollbar, string countName)
         {
             GameObject tab = UiObj(name, tabs);
-            tab.AddComponent<Image>();
-            Button button = tab.AddComponent<Button>();
-            button.targetGraphic = tab.GetComponent<Image>();
-            button.onClick.AddPersistentListener(selector, "SelectTab", index);
+            TabButton(tab, selector, index);
             SetTranslatedText count = Translated(tab, countName, null);
             CellarTab cellarTab = tab.AddComponent<CellarTab>();
             Set(cellarTab, "scrollableArea", list);
@@ -436,14 +443,7 @@ namespace Terroir.Example
             Text ageInMonths = Label(go, "AgeInMonths", string.Empty);
             Text numItems = Label(go, "NumItems", null);
 
-            GameObject traits = UiObj("Characteristics", go);
-            Dictionary<string, object> values = new Dictionary<string, object>();
-            foreach (string trait in new[] { "Acidity", "Sweetness", "Tannins", "Body" })
-            {
-                Label(traits, trait + "Label", trait);
-                values[trait] = Sld(traits, trait, 0f, 10f, true, 0f);
-                values[trait + "Val"] = Label(traits, trait + "Val", null);
-            }
+            Dictionary<string, object> traits = Traits(UiObj("Characteristics", go));
 
             // The flavour slots start hidden; a row shows one per flavour of its wine.
             GameObject flavours = UiObj("Flavours", go);
@@ -479,10 +479,7 @@ namespace Terroir.Example
             Set(entry, "dateMadeText", dateMade);
             Set(entry, "ageInMonthsText", ageInMonths);
             Set(entry, "numItems", numItems);
-            foreach (KeyValuePair<string, object> pair in values)
-            {
-                Set(entry, char.ToLowerInvariant(pair.Key[0]) + pair.Key.Substring(1), pair.Value);
-            }
+            SetAll(entry, traits);
             Set(entry, "flavourImages", flavourImages);
             foreach (KeyValuePair<string, Image> pair in flaws)
             {
@@ -744,7 +741,6 @@ namespace Terroir.Example
             Set(manager, "upgradeButton", upgrade);
             Set(manager, "fullyUpgraded", fullyUpgraded);
             Set(manager, "warningText", warning);
-            Set(manager, "financialReport", menus.financialReport);
             Fill(manager);
             Wire(upgrade, manager, "UpgradeChateau");
             Wire(report, manager, "OpenFinancialReport");

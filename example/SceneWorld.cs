@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,8 +24,7 @@ namespace Terroir.Example
             camera.tag = "MainCamera";
             camera.transform.localPosition = new Vector3(-60f, 60f, -60f);
             camera.transform.localRotation = Quaternion.Euler(35f, 45f, 0f);
-            mainCamera = camera.AddComponent<Camera>();
-            mainCamera.orthographicSize = 30f;
+            camera.AddComponent<Camera>().orthographicSize = 30f;
             CameraController controller = camera.AddComponent<CameraController>();
             camera.AddComponent<Interaction>();
 
@@ -100,7 +100,7 @@ namespace Terroir.Example
             foreach (string flaw in new[] { "OverexposedTooltip", "FruitflyTooltip", "PhylloxeraTooltip", "FungalTooltip", "CanTastePesticideTooltip" })
             {
                 GameObject icon = Img(go, flaw, flaw.Replace("Tooltip", "Icon")).gameObject;
-                Set(info, char.ToLowerInvariant(flaw[0]) + flaw.Substring(1), icon.AddComponent<DynamicTooltip>());
+                Set(info, FieldName(flaw), icon.AddComponent<DynamicTooltip>());
             }
         }
 
@@ -126,7 +126,7 @@ namespace Terroir.Example
             GameObject[] bodies = new GameObject[names.Length];
             for (int i = 0; i < names.Length; i++)
             {
-                GameObject body = Obj(names[i], (Transform)null);
+                GameObject body = Obj(names[i], null);
                 bodies[i] = body;
                 body.AddComponent<MoveElliptical>().alphaMultiplier = multipliers[i];
                 Mesh(body, new Vector3(10f, 10f, 10f), Mat(names[i], new Color(1f, 0.95f, 0.6f)));
@@ -137,7 +137,7 @@ namespace Terroir.Example
 
             GameObject stars = Obj("Stars", world);
             stars.AddComponent<ParticleSystem>();
-            StarController starController = stars.AddComponent<StarController>();
+            stars.AddComponent<StarController>();
 
             GameObject secondary = Obj("SecondaryLight", world);
             secondary.AddComponent<RotationIntensity>();
@@ -155,7 +155,6 @@ namespace Terroir.Example
             dayNight = sky.AddComponent<DayNightController>();
             Set(dayNight, "secondaryLight", secondary.GetComponent<Light>());
             Set(dayNight, "skyColours", skyColours);
-            Set(dayNight, "stars", starController);
             Set(dayNight, "secondaryCam", uiCamera);
         }
 
@@ -163,7 +162,7 @@ namespace Terroir.Example
         {
             // Cloud, Rain and Clear are made (and so wake) before the WeatherMaker, which plays the
             // first weather when it wakes.
-            GameObject cloudGo = Obj("Cloud", (Transform)null);
+            GameObject cloudGo = Obj("Cloud", null);
             GameObject layer = Obj("CloudLayer", cloudGo);
             MeshRenderer cloudRenderer = Mesh(layer, new Vector3(200f, 5f, 200f), Mat("Cloud", new Color(1f, 1f, 1f)));
             ParticleSystem[] rains =
@@ -174,12 +173,12 @@ namespace Terroir.Example
             Cloud cloud = cloudGo.AddComponent<Cloud>();
             Set(cloud, "cloudRend", cloudRenderer);
 
-            GameObject rainGo = Obj("Rain", (Transform)null);
+            GameObject rainGo = Obj("Rain", null);
             Obj("RainSound", rainGo).AddComponent<AudioSource>();
             Rain rain = rainGo.AddComponent<Rain>();
             Set(rain, "rains", rains);
 
-            GameObject clearGo = Obj("Clear", (Transform)null);
+            GameObject clearGo = Obj("Clear", null);
             Obj("DaySound", clearGo).AddComponent<AudioSource>();
             Obj("NightSound", clearGo).AddComponent<AudioSource>();
             clearGo.AddComponent<Clear>();
@@ -276,7 +275,7 @@ namespace Terroir.Example
                 Mesh(model, new Vector3(10f, 8f + 4f * i, 10f), Mat("ChateauWalls", new Color(0.9f, 0.85f, 0.7f)), Mat("ChateauWindows", new Color(0.2f, 0.2f, 0.25f)));
                 model.AddComponent<LightsOn>();
                 Set(model.GetComponent<LightsOn>(), "windowMaterialSlot", 1);
-                Set(chateau, char.ToLowerInvariant(levels[i][0]) + levels[i].Substring(1), model);
+                Set(chateau, FieldName(levels[i]), model);
             }
             chateauPrefab = chateau;
 
@@ -384,7 +383,7 @@ namespace Terroir.Example
             Set(forest, "wolf", Anim(Obj("Wolf", go, false), WolfController()));
             Set(forest, "deer", Anim(Obj("Deer", go, false), DeerController()));
             GameObject fire = Obj("Campfire", go, false);
-            Set(forest, "fireLight", fire.AddComponent<Light>());
+            fire.AddComponent<Light>();
             Mesh(Obj("Embers", fire), new Vector3(1f, 0.5f, 1f), Mat("YELLOW-GOLD-FIRE", new Color(1f, 0.8f, 0.2f)));
 
             // Trees scattered over the tile when it wakes.
@@ -418,6 +417,7 @@ namespace Terroir.Example
         {
             public string name;
             public ActionTypes type;
+            public Type script;
             public string click;
             public float duration;
             public AbstractOfficeManager manager;
@@ -425,16 +425,16 @@ namespace Terroir.Example
 
         private readonly List<OfficeAction> officeActions = new List<OfficeAction>
         {
-            new OfficeAction { name = "Shears", type = ActionTypes.Shears, click = "ClickedShears", duration = 1f },
-            new OfficeAction { name = "FruitFly", type = ActionTypes.PesticideTreatment, click = "ClickFruitFlyTreatment", duration = 10f },
-            new OfficeAction { name = "Phylloxera", type = ActionTypes.PesticideTreatment, click = "ClickPhylloxeraTreatment", duration = 10f },
-            new OfficeAction { name = "FastHarvest", type = ActionTypes.FastHarvest, click = "ClickFastHarvest", duration = 1f },
-            new OfficeAction { name = "PreparePlanting", type = ActionTypes.PreparePlanting, click = "ClickPreparePlanting", duration = 2f },
-            new OfficeAction { name = "TrimFoliage", type = ActionTypes.TrimFoliage, click = "ClickTrimFoliage", duration = 3f },
-            new OfficeAction { name = "OptimiseFoliage", type = ActionTypes.OptimiseFoliage, click = "ClickOptimiseFoliage", duration = 3f },
-            new OfficeAction { name = "ClearForest", type = ActionTypes.ClearForest, click = "ClickClearForest", duration = 20f },
-            new OfficeAction { name = "PlantForest", type = ActionTypes.PlantForest, click = "ClickPlantForest", duration = 20f },
-            new OfficeAction { name = "FertiliseVines", type = ActionTypes.FertiliseVines, click = "ClickFertiliseVines", duration = 10f },
+            new OfficeAction { name = "Shears", type = ActionTypes.Shears, script = typeof(ShearsOfficeManager), click = "ClickedShears", duration = 1f },
+            new OfficeAction { name = "FruitFly", type = ActionTypes.PesticideTreatment, script = typeof(FruitflyOfficeManager), click = "ClickFruitFlyTreatment", duration = 10f },
+            new OfficeAction { name = "Phylloxera", type = ActionTypes.PesticideTreatment, script = typeof(PhylloxeraOfficeManager), click = "ClickPhylloxeraTreatment", duration = 10f },
+            new OfficeAction { name = "FastHarvest", type = ActionTypes.FastHarvest, script = typeof(FastHarvestOfficeManager), click = "ClickFastHarvest", duration = 1f },
+            new OfficeAction { name = "PreparePlanting", type = ActionTypes.PreparePlanting, script = typeof(PreparePlantingOfficeManager), click = "ClickPreparePlanting", duration = 2f },
+            new OfficeAction { name = "TrimFoliage", type = ActionTypes.TrimFoliage, script = typeof(TrimFoliageOfficeManager), click = "ClickTrimFoliage", duration = 3f },
+            new OfficeAction { name = "OptimiseFoliage", type = ActionTypes.OptimiseFoliage, script = typeof(OptimiseFoliageOfficeManager), click = "ClickOptimiseFoliage", duration = 3f },
+            new OfficeAction { name = "ClearForest", type = ActionTypes.ClearForest, script = typeof(ClearForestOfficeManager), click = "ClickClearForest", duration = 20f },
+            new OfficeAction { name = "PlantForest", type = ActionTypes.PlantForest, script = typeof(PlantForestOfficeManager), click = "ClickPlantForest", duration = 20f },
+            new OfficeAction { name = "FertiliseVines", type = ActionTypes.FertiliseVines, script = typeof(FertiliseVinesOfficeManager), click = "ClickFertiliseVines", duration = 10f },
         };
 
         /// <summary>
@@ -450,45 +450,21 @@ namespace Terroir.Example
             foreach (OfficeAction action in officeActions)
             {
                 GameObject icon = Obj(action.name + "Icon", icons);
-                AbstractOfficeManager manager;
-                switch (action.type == ActionTypes.PesticideTreatment ? action.name : action.type.ToString())
+                switch (action.name)
                 {
                     case "Shears":
                         Anim(icon, ToggleController("Shears", "ShearsIdle", "ShearsInitial", "StartShears"));
                         Obj("ChopLeaves", icon, false).AddComponent<ParticleSystem>();
-                        manager = icon.AddComponent<ShearsOfficeManager>();
-                        break;
-                    case "FruitFly":
-                        manager = icon.AddComponent<FruitflyOfficeManager>();
-                        break;
-                    case "Phylloxera":
-                        manager = icon.AddComponent<PhylloxeraOfficeManager>();
-                        break;
-                    case "FastHarvest":
-                        manager = icon.AddComponent<FastHarvestOfficeManager>();
-                        break;
-                    case "PreparePlanting":
-                        manager = icon.AddComponent<PreparePlantingOfficeManager>();
-                        break;
-                    case "TrimFoliage":
-                        manager = icon.AddComponent<TrimFoliageOfficeManager>();
-                        break;
-                    case "OptimiseFoliage":
-                        manager = icon.AddComponent<OptimiseFoliageOfficeManager>();
                         break;
                     case "ClearForest":
                         Anim(Obj("Axe", icon), ToggleController("AxeSwing", "AxeIdle", "Swing", "StartSwing"));
-                        manager = icon.AddComponent<ClearForestOfficeManager>();
                         break;
                     case "PlantForest":
                         Anim(Obj("Sapling", icon), ToggleController("Sapling", "SaplingIdle", "Shaking", "StartShaking"));
                         Obj("Seeds", icon, false).AddComponent<ParticleSystem>();
-                        manager = icon.AddComponent<PlantForestOfficeManager>();
-                        break;
-                    default:
-                        manager = icon.AddComponent<FertiliseVinesOfficeManager>();
                         break;
                 }
+                AbstractOfficeManager manager = (AbstractOfficeManager)icon.AddComponent(action.script);
                 manager.actionType = action.type;
                 Set(manager, "actionDuration", action.duration);
                 action.manager = manager;

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Terroir.Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
+using static Terroir.Tests.Play;
 
 namespace Terroir.Tests
 {
@@ -18,72 +17,24 @@ namespace Terroir.Tests
     /// yes/no popup, loading from the main menu and from the game, the yearly autosave and the
     /// load slots found on disk at the start. Each test has its own data folder.
     /// </summary>
-    public class SaveLoadJobsTests : IDisposable
+    public class SaveLoadJobsTests
     {
-        private const string NAME = "Bordo";
-
-        private readonly string dataPath;
-        private readonly ITestOutputHelper output;
-
-        public SaveLoadJobsTests(ITestOutputHelper output)
-        {
-            this.output = output;
-            dataPath = Path.Combine(Path.GetTempPath(), "terroir-t9-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dataPath);
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            Directory.Delete(dataPath, true);
-        }
-
         // ---- helpers ----
 
-        private string Run(Game game, params string[] lines)
-        {
-            StringBuilder all = new StringBuilder();
-            foreach (string line in lines)
-            {
-                int errors = game.Errors.Count;
-                all.Append("> ").Append(line).Append('\n').Append(game.Do(line));
-                foreach (string error in game.Errors.Skip(errors))
-                {
-                    all.Append("stderr: ").Append(error).Append('\n');
-                }
-            }
-            output.WriteLine(all.ToString());
-            return all.ToString();
-        }
-
-        private Game NewGame(int seed)
-        {
-            Game game = Game.Start(dataPath, seed);
-            Run(game, "type VineyardNameInput " + NAME);
-            return game;
-        }
-
-        /// <summary>Lets game time run until the calendar reaches the day (at half a second a frame).</summary>
-        private void WaitUntilDay(Game game, int day)
-        {
-            TimeController time = game.Get<TimeController>();
-            game.Do("step 0.5");
-            while (time.currentDay < day)
-            {
-                game.Do("wait 0.5");
-            }
-            game.Do("step 0.02");
-        }
-
         /// <summary>Main menu, save screen, then the slot; the save runs over a few frames.</summary>
-        private string SaveInSlot(Game game, int slot)
+        private static string SaveInSlot(Game game, int slot)
         {
-            return Run(game, "click HUD/MenuButton", "click SaveButton", "click SaveContent/SaveSlot[" + slot + "]", "wait 0.5");
+            return Do(game, "click HUD/MenuButton", "click SaveButton", "click SaveContent/SaveSlot[" + slot + "]", "wait 0.5");
         }
 
-        private string[] SaveFiles()
+        private static string DataFile(string name)
         {
-            return Directory.GetFiles(dataPath, "*.dat").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToArray();
+            return Path.Combine(Application.persistentDataPath, name);
+        }
+
+        private static string[] SaveFiles()
+        {
+            return Directory.GetFiles(Application.persistentDataPath, "*.dat").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToArray();
         }
 
         private static string Label(Game game, string path)
@@ -105,20 +56,7 @@ namespace Terroir.Tests
         private static string SaveName(Game game)
         {
             TimeController time = game.Get<TimeController>();
-            return NAME + " - " + time.currentDay + " " + time.currentMonth + " " + time.currentYear;
-        }
-
-        private static object Private(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    return f.GetValue(target);
-                }
-            }
-            throw new ArgumentException(field);
+            return VINEYARD + " - " + time.currentDay + " " + time.currentMonth + " " + time.currentYear;
         }
 
         // ---- the state compared across a save and a load ----
@@ -299,15 +237,13 @@ namespace Terroir.Tests
             return state;
         }
 
-        private void AssertSameState(List<string> before, List<string> after)
+        private static void AssertSameState(List<string> before, List<string> after)
         {
             List<string> lost = before.Except(after).ToList();
             List<string> gained = after.Except(before).ToList();
-            output.WriteLine("before, not after:\n" + string.Join("\n", lost));
-            output.WriteLine("after, not before:\n" + string.Join("\n", gained));
             Assert.Equal(before.Count, after.Count);
-            Assert.Empty(lost);
-            Assert.Empty(gained);
+            Assert.True(lost.Count == 0, "before, not after:\n" + string.Join("\n", lost));
+            Assert.True(gained.Count == 0, "after, not before:\n" + string.Join("\n", gained));
         }
 
         // ---- the played game that the round trip saves ----
@@ -320,23 +256,20 @@ namespace Terroir.Tests
         /// distributor, is trimming the Cabernet, and leaves the office menu open. Money, renown,
         /// the wines and the report figures are set directly (playing to them is slow).
         /// </summary>
-        private Game PlayForAWhile()
+        private static Game PlayForAWhile()
         {
             Game game = NewGame(6);
-            Money money = game.Get<Money>();
-            money.currentBalance = 500000f;
-            money.SetUIBalance();
+            GiveMoney(game, 500000f);
             game.Get<GameManager>().UpdateRenown(80);
 
-            Run(game, "click (0,1)", "click EmptyLotInfo/ConstructButton", "click ConstructionMenu/BuildButton", "wait 2");
-            Run(game, "click (1,-1)", "click PrePlantInfo/SolidifyButton", "wait 1");
-            Run(game, "click (0,1)/WorkersOffice", "wait 1", "click FastHarvestCard/ResearchButton", "click TrimFoliageCard/ResearchButton",
-                "click WorkersOfficeMenu/CloseButton", "wait 2");
+            Do(game, "click (0,1)", "click EmptyLotInfo/ConstructButton", "click ConstructionMenu/BuildButton", "wait 2");
+            Buy(game, "(1,-1)");
+            Research(game, "(0,1)", ActionTypes.FastHarvest, ActionTypes.TrimFoliage);
 
             WaitUntilDay(game, 29);
-            Run(game, "click (1,0)/PlantingNotification", "click PrePlantInfo/SelectButton", "click CabernetPlantButton", "wait 2");
-            Run(game, "click (1,-1)/PlantingNotification", "click PrePlantInfo/SelectButton", "click MerlotPlantButton", "wait 2");
-            Run(game, "click (0,1)/WorkersOffice", "wait 1", "click PesticideTreatmentCard/ResearchButton", "click WorkersOfficeMenu/CloseButton", "wait 2");
+            Plant(game, "(1,0)", GrapeTypes.Cabernet);
+            Plant(game, "(1,-1)", GrapeTypes.Merlot);
+            Research(game, "(0,1)", ActionTypes.PesticideTreatment);
             WaitUntilDay(game, 4 * 28 + 10);
 
             GameManager gm = game.Get<GameManager>();
@@ -347,21 +280,17 @@ namespace Terroir.Tests
             bottled.price = 20f;
             bottled.haveSold = true;
             bottled.flavours.Add(FlavourTypes.Smoky);
-            Wine barreled = new Wine(GrapeTypes.Chardonnay, 6, 2, Months.SEP, 2025);
+            Wine barreled = StoreBarrels(game, GrapeTypes.Chardonnay, 6, 2);
             barreled.wineName = "Young White";
-            barreled.SetBarrelType(BarrelTypes.French);
             barreled.flavours.Add(FlavourTypes.Vanilla);
             gm.wines.Add(bottled);
-            gm.wines.Add(barreled);
             gm.lifetimeWines.Add(bottled);
-            gm.lifetimeWines.Add(barreled);
             gm.processingWines.Add(new Wine(GrapeTypes.Merlot, 5, 1, Months.SEP, 2025));
-            // The rows are added while their list shows, as storing and bottling do.
-            Run(game, "click HUD/CellarButton", "wait 3");
-            cellar.AddBarrel(barreled);
-            Run(game, "click CellarMenu/Tabs/BottleTab");
+            // The bottle row is added while its list shows, as bottling does.
+            OpenCellar(game);
+            Do(game, "click CellarMenu/Tabs/BottleTab");
             cellar.AddBottle(bottled, true);
-            Run(game, "click BottleEntry/SellButton", "wait 1",
+            Do(game, "click BottleEntry/SellButton", "wait 1",
                 "type WineMarketMenu/Distributors/Ferre/Quantity 100", "click WineMarketMenu/SellButton", "click WineMarketMenu/DoneButton",
                 "wait 1", "click CellarMenu/CloseButton", "wait 3");
             // Last year's report, as the year change would have stored it.
@@ -374,14 +303,14 @@ namespace Terroir.Tests
             report.SetValues(game.Get<TimeController>().currentYear);
 
             // Trimming the Cabernet (3 s a tile) is still running when the game is saved.
-            Run(game, "click HUD/OfficeButton", "click ActionButtons/TrimFoliageButton", "click (1,0)", "click HUD/OfficeButton", "wait 1");
+            Do(game, "click HUD/OfficeButton", "click ActionButtons/TrimFoliageButton", "click (1,0)", "click HUD/OfficeButton", "wait 1");
             // The next day on is not a new week, so the day the load adds changes nothing else.
             TimeController time = game.Get<TimeController>();
             while (time.currentDay % 7 == 6)
             {
-                game.Do("wait 0.2");
+                Do(game, "wait 0.2");
             }
-            Run(game, "click (0,1)/WorkersOffice", "wait 1");
+            Do(game, "click (0,1)/WorkersOffice", "wait 1");
             return game;
         }
 
@@ -389,22 +318,22 @@ namespace Terroir.Tests
         public void PlayedGame_SavedThenLoadedInAFreshStart_GoesOnFromTheSameState()
         {
             Game game = PlayForAWhile();
-            Run(game, "click HUD/MenuButton");
+            Do(game, "click HUD/MenuButton");
             List<string> saved = State(game);
             int savedDay = game.Get<TimeController>().currentDay;
             string name = SaveName(game);
             float researchLeft = game.Get<OfficeButtons>().fruitFlyTreatmentManager.researchEntryTime;
             float saleLeft = All<DistributorEntry>(game).Single(d => d.isRunning).initialWaitTime;
             float trimLeft = game.Find("(1,0)").GetComponent<PlantingTiles>().trimEntryTime;
-            Run(game, "click SaveButton", "click SaveContent/SaveSlot[0]", "wait 0.5");
+            Do(game, "click SaveButton", "click SaveContent/SaveSlot[0]", "wait 0.5");
             Assert.Equal(new[] { name }, SaveFiles());
-            Assert.Empty(game.Errors);
+            NoErrors(game);
 
             // A new start on the same folder, with another seed (another start map).
-            Game fresh = Game.Start(dataPath, 1);
+            Game fresh = Restart(1);
             Assert.Equal(new[] { name }, LoadSlotNames(fresh));
-            Run(fresh, "click LoadButton", "click LoadContent/LoadSlot[0]", "wait 0.5");
-            Assert.Empty(fresh.Errors);
+            Do(fresh, "click LoadButton", "click LoadContent/LoadSlot[0]", "wait 0.5");
+            NoErrors(fresh);
 
             List<string> loaded = State(fresh);
             AssertSameState(saved, loaded);
@@ -429,31 +358,30 @@ namespace Terroir.Tests
             Money money = fresh.Get<Money>();
             float chateauMaint = money.chateauMaint;
             float vineMaint = money.vineMaint;
-            Run(fresh, "click WorkersOfficeMenu/CloseButton", "wait 4");
+            Do(fresh, "click WorkersOfficeMenu/CloseButton", "wait 4");
             Assert.False(loam.trimIsRunning);
             Assert.Equal(FoliageStages.Optimal, loam.foliageStage);
-            WaitUntilDay(fresh, (savedDay / 28 + 1) * 28);
+            WaitForNextMonth(fresh);
             Assert.Equal(chateauMaint + 800f, money.chateauMaint);
             Assert.Equal(vineMaint + 500f, money.vineMaint);
-            fresh.Do("step 0.5");
-            fresh.Do("wait " + (saleLeft + 1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Do(fresh, "step 0.5", "wait " + (saleLeft + 1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
             Assert.Equal(20, sale.numSold);
-            Assert.Empty(fresh.Errors);
+            NoErrors(fresh);
         }
 
         [Fact]
         public void SaveIntoEmptySlot_WritesTheFileNamedByTheDate_AndShowsItInTheSlotAndANewLoadSlot()
         {
-            Game game = NewGame(1);
-            Run(game, "wait 3", "click HUD/MenuButton");
+            Game game = NewGame();
+            Do(game, "wait 3", "click HUD/MenuButton");
             string name = SaveName(game);
-            Assert.StartsWith(NAME + " - ", name);
-            Run(game, "click SaveButton");
+            Assert.StartsWith(VINEYARD + " - ", name);
+            Do(game, "click SaveButton");
             Assert.Equal("Empty slot", Label(game, "SaveContent/SaveSlot[0]"));
             Assert.Empty(LoadSlotNames(game));
 
             // An empty slot saves at once, with no question.
-            Run(game, "click SaveContent/SaveSlot[0]", "wait 0.5");
+            Do(game, "click SaveContent/SaveSlot[0]", "wait 0.5");
 
             Assert.False(game.Find("AreYouSure").activeSelf);
             Assert.Equal(new[] { name }, SaveFiles());
@@ -464,52 +392,52 @@ namespace Terroir.Tests
             Assert.Equal(name, Label(game, "LoadContent/LoadSlot[0]"));
 
             // The back button closes the save screen (and the load screen).
-            Run(game, "click SaveScreen/BackButton");
+            Do(game, "click SaveScreen/BackButton");
             Assert.False(game.Find("SaveScreen").activeSelf);
             Assert.False(game.Find("LoadScreen").activeSelf);
             Assert.True(game.Find("MainMenu").activeSelf);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         [Fact]
         public void SaveOverAFullSlot_AsksFirst_NoKeepsTheOldSave_YesReplacesItsFileAndLoadSlot()
         {
-            Game game = NewGame(1);
-            Run(game, "wait 2");
+            Game game = NewGame();
+            Do(game, "wait 2");
             SaveInSlot(game, 0);
             string first = SaveFiles().Single();
-            Run(game, "click ResumeButton", "wait 5", "click HUD/MenuButton", "click SaveButton");
+            Do(game, "click ResumeButton", "wait 5", "click HUD/MenuButton", "click SaveButton");
             string second = SaveName(game);
             Assert.NotEqual(first, second);
 
-            Run(game, "click SaveContent/SaveSlot[0]", "wait 0.5");
+            Do(game, "click SaveContent/SaveSlot[0]", "wait 0.5");
             Assert.True(game.Find("AreYouSure").activeInHierarchy);
             Assert.Equal(new[] { first }, SaveFiles());
-            Run(game, "click AreYouSure/NoButton", "wait 0.5");
+            Do(game, "click AreYouSure/NoButton", "wait 0.5");
             Assert.False(game.Find("AreYouSure").activeSelf);
             Assert.Equal(new[] { first }, SaveFiles());
             Assert.Equal(first, Label(game, "SaveContent/SaveSlot[0]"));
 
-            Run(game, "click SaveContent/SaveSlot[0]", "click AreYouSure/YesButton", "wait 0.5");
+            Do(game, "click SaveContent/SaveSlot[0]", "click AreYouSure/YesButton", "wait 0.5");
             Assert.False(game.Find("AreYouSure").activeSelf);
             Assert.Equal(new[] { second }, SaveFiles());
             Assert.Equal(second, Label(game, "SaveContent/SaveSlot[0]"));
             Assert.Equal(new[] { second }, LoadSlotNames(game));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         [Fact]
         public void GameStart_ListsTheSaveFilesOnDisk_AutosavesOnlyAsLoadSlots()
         {
-            Game game = NewGame(1);
-            Run(game, "wait 2");
+            Game game = NewGame();
+            Do(game, "wait 2");
             SaveInSlot(game, 0);
             string named = SaveFiles().Single();
-            string autosave = "AUTOSAVE - " + NAME + " - JAN 2027";
-            File.Copy(Path.Combine(dataPath, named + ".dat"), Path.Combine(dataPath, autosave + ".dat"));
-            File.WriteAllText(Path.Combine(dataPath, "notes.txt"), "not a save");
+            string autosave = "AUTOSAVE - " + VINEYARD + " - JAN 2027";
+            File.Copy(DataFile(named + ".dat"), DataFile(autosave + ".dat"));
+            File.WriteAllText(DataFile("notes.txt"), "not a save");
 
-            Game fresh = Game.Start(dataPath, 2);
+            Game fresh = Restart(2);
 
             Assert.Equal(new[] { autosave, named }, LoadSlotNames(fresh).OrderBy(n => n));
             Transform saveContent = fresh.Find("SaveScreen/SaveContent").transform;
@@ -521,64 +449,63 @@ namespace Terroir.Tests
                 Assert.True(saveContent.GetChild(i).GetComponent<SaveSlot>().isEmpty);
                 Assert.Equal("Empty slot", saveContent.GetChild(i).GetComponentInChildren<Text>(true).text);
             }
-            Assert.Empty(fresh.Errors);
+            NoErrors(fresh);
         }
 
         [Fact]
         public void EachNewYear_Autosaves_KeepingTheThreeNewest()
         {
-            Game game = NewGame(1);
-            Money money = game.Get<Money>();
-            money.currentBalance = 10000000f;
+            Game game = NewGame();
+            GiveMoney(game, 10000000f);
             TimeController time = game.Get<TimeController>();
             int startYear = time.currentYear;
             // One day a frame: a year is 336 frames.
-            game.Do("step 0.75");
+            Do(game, "step 0.75");
             for (int year = 1; year <= 4; year++)
             {
                 while (time.currentYear < startYear + year)
                 {
-                    game.Do("wait 7.5");
+                    Do(game, "wait 7.5");
                 }
                 // The autosave writes after its serialisers, one a frame.
-                game.Do("wait 9");
-                Assert.Contains("AUTOSAVE - " + NAME + " - JAN " + (startYear + year), SaveFiles());
+                Do(game, "wait 9");
+                Assert.Contains("AUTOSAVE - " + VINEYARD + " - JAN " + (startYear + year), SaveFiles());
             }
 
             // The year change moves the calendar on to January, so each autosave is named by it;
             // the fourth one deletes the oldest.
-            Assert.Equal(new[] { 2, 3, 4 }.Select(y => "AUTOSAVE - " + NAME + " - JAN " + (startYear + y)), SaveFiles());
+            Assert.Equal(new[] { 2, 3, 4 }.Select(y => "AUTOSAVE - " + VINEYARD + " - JAN " + (startYear + y)), SaveFiles());
             Assert.Subset(new HashSet<string>(LoadSlotNames(game)), new HashSet<string>(SaveFiles()));
             Assert.All(game.Find("SaveScreen/SaveContent").GetComponentsInChildren<SaveSlot>(true), slot => Assert.True(slot.isEmpty));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         [Fact]
         public void LoadingAFileThatDoesNotDecrypt_LoadsNothing_AndTheGoodSaveStillLoads()
         {
-            Game game = NewGame(1);
-            Run(game, "wait 2");
+            Game game = NewGame();
+            Do(game, "wait 2");
             SaveInSlot(game, 0);
             string good = SaveFiles().Single();
             // One Base64 letter of the cypher text changed: still a string in the file, but the
             // cypher's authentication fails.
-            byte[] bytes = File.ReadAllBytes(Path.Combine(dataPath, good + ".dat"));
+            byte[] bytes = File.ReadAllBytes(DataFile(good + ".dat"));
             int middle = bytes.Length / 2;
             while (!char.IsLetterOrDigit((char)bytes[middle]))
             {
                 middle++;
             }
             bytes[middle] = bytes[middle] == (byte)'A' ? (byte)'B' : (byte)'A';
-            File.WriteAllBytes(Path.Combine(dataPath, "Broken.dat"), bytes);
+            File.WriteAllBytes(DataFile("Broken.dat"), bytes);
 
-            Game fresh = Game.Start(dataPath, 2);
+            Game fresh = Restart(2);
             int brokenSlot = Array.IndexOf(LoadSlotNames(fresh), "Broken");
             int goodSlot = Array.IndexOf(LoadSlotNames(fresh), good);
-            string printed = Run(fresh, "click LoadButton", "click LoadContent/LoadSlot[" + brokenSlot + "]", "wait 0.5");
+            string printed = Do(fresh, "click LoadButton", "click LoadContent/LoadSlot[" + brokenSlot + "]", "wait 0.5");
 
             Assert.Contains("Failed loading from disk: ", printed);
             Assert.Contains("didn't manage to load!", printed);
-            Assert.Empty(fresh.Errors);
+            NoErrors(fresh);
             // Nothing was loaded and time does not run; the load screen stays open. The menu has
             // already switched to its in-play state (resume and save buttons).
             Assert.True(fresh.Find("LoadScreen").activeSelf);
@@ -588,27 +515,20 @@ namespace Terroir.Tests
             Assert.True(fresh.Find("MainMenu/ResumeButton").activeSelf);
 
             // The menu now counts as in play, so the good save asks first, then loads.
-            Run(fresh, "click LoadContent/LoadSlot[" + goodSlot + "]");
+            Do(fresh, "click LoadContent/LoadSlot[" + goodSlot + "]");
             Assert.True(fresh.Find("AreYouSure").activeInHierarchy);
-            Run(fresh, "click AreYouSure/YesButton", "wait 0.5");
-            Assert.Equal(NAME, fresh.Get<GameManager>().vineyardName);
+            Do(fresh, "click AreYouSure/YesButton", "wait 0.5");
+            Assert.Equal(VINEYARD, fresh.Get<GameManager>().vineyardName);
             Assert.False(fresh.Find("MainMenu").activeSelf);
             Assert.Equal(1f, Time.timeScale);
-            Assert.Empty(fresh.Errors);
+            NoErrors(fresh);
         }
 
         [Fact]
         public void LoadInGame_AsksFirst_NoKeepsTheGame_YesBringsBackTheSaveWithItsCrushRunning()
         {
-            Game game = NewGame(1);
-            Money money = game.Get<Money>();
-            money.currentBalance = 1000000f;
-            WaitUntilDay(game, 29);
-            Run(game, "click (1,0)/PlantingNotification", "click PrePlantInfo/SelectButton", "click CabernetPlantButton", "wait 1");
-            // Autumn begins on day 224; one tile harvests in a second.
-            game.Do("step 0.75");
-            WaitUntilDay(game, 225);
-            Run(game, "click ChateauNotification", "wait 3", "click HarvestMenu/CloseButton", "wait 1", "click ChateauNotification", "wait 1",
+            Game game = Harvested();
+            Do(game, "step 0.02", "click HarvestMenu/CloseButton", "wait 1", "click ChateauNotification", "wait 1",
                 "click CrushMenu/Tabs/WineTab1/WineBox/MethodSwipe/NextButton", "click CrushMenu/CrushButton", "wait 1");
             CrushingManager crushing = game.Get<RootGO>().crushingManager;
             ChateauNotification chateau = game.Get<ChateauNotification>();
@@ -616,28 +536,28 @@ namespace Terroir.Tests
             // The next day on is not a new week, so the day the load adds changes nothing else.
             while (game.Get<TimeController>().currentDay % 7 == 6)
             {
-                game.Do("wait 0.2");
+                Do(game, "wait 0.2");
             }
 
-            Run(game, "click HUD/MenuButton");
+            Do(game, "click HUD/MenuButton");
             List<string> saved = State(game);
             float savedBar = crushing.progressBarStartVal;
             float savedLeft = crushing.entryTime;
             int savedDay = game.Get<TimeController>().currentDay;
-            Run(game, "click SaveButton", "click SaveContent/SaveSlot[0]", "wait 0.5", "click SaveScreen/BackButton", "click ResumeButton", "wait 6");
+            Do(game, "click SaveButton", "click SaveContent/SaveSlot[0]", "wait 0.5", "click SaveScreen/BackButton", "click ResumeButton", "wait 6");
             // The game went on: the crush ended and the ferment step is due.
             Assert.False(crushing.isRunning);
             Assert.True(chateau.canFerment);
 
-            Run(game, "click HUD/MenuButton", "click LoadButton", "click LoadContent/LoadSlot[0]");
+            Do(game, "click HUD/MenuButton", "click LoadButton", "click LoadContent/LoadSlot[0]");
             Assert.True(game.Find("AreYouSure").activeInHierarchy);
-            Run(game, "click AreYouSure/NoButton");
+            Do(game, "click AreYouSure/NoButton");
             Assert.False(game.Find("AreYouSure").activeSelf);
             Assert.True(chateau.canFerment);
             Assert.True(game.Get<TimeController>().currentDay > savedDay + 1);
 
-            Run(game, "click LoadContent/LoadSlot[0]", "click AreYouSure/YesButton", "wait 0.25");
-            Assert.Empty(game.Errors);
+            Do(game, "click LoadContent/LoadSlot[0]", "click AreYouSure/YesButton", "wait 0.25");
+            NoErrors(game);
             List<string> loaded = State(game);
             AssertSameState(saved, loaded);
             Assert.Equal(savedDay + 1, game.Get<TimeController>().currentDay);
@@ -647,10 +567,10 @@ namespace Terroir.Tests
             Assert.True(game.Find("HUD/CrushProgress").activeSelf);
             Assert.InRange(crushing.progressBarStartVal, savedBar, savedBar + 0.15f);
             Assert.InRange(crushing.entryTime, savedLeft - 0.5f, savedLeft);
-            Run(game, "wait 6");
+            Do(game, "wait 6");
             Assert.False(crushing.isRunning);
             Assert.True(chateau.canFerment);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
     }
 }

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Terroir.Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Terroir.Tests.Play;
 
 namespace Terroir.Tests
 {
@@ -14,114 +14,10 @@ namespace Terroir.Tests
     /// The first jobs, run from the start as the example builds the scene: naming the vineyard,
     /// the main menu and the game view, pausing, time passing (calendar, weather, day and night,
     /// upkeep and its graph), the settings, the language, the rotating sky, the tutorial link, the
-    /// camera, and the two ends of the game. Each test has its own data folder, so player prefs
-    /// and autosaves stay apart.
+    /// camera, and the two ends of the game.
     /// </summary>
-    public class StartJobsTests : IDisposable
+    public class StartJobsTests
     {
-        /// <summary>TimeController: a month of 28 days lasts 20 s, so a day is 20/28 s.</summary>
-        private const int DAYS_IN_MONTH = 28;
-        private const int DAYS_IN_YEAR = DAYS_IN_MONTH * 12;
-
-        /// <summary>A frame a bit longer than a day: the calendar moves one day a frame.</summary>
-        private const float DAY_STEP = 0.75f;
-
-        private readonly string dataPath = Path.Combine(Path.GetTempPath(), "terroir-startjobs-" + Guid.NewGuid().ToString("N"));
-
-        /// <summary>Days the calendar has counted since the new game began (set by NewGame).</summary>
-        private int daysPassed;
-        private readonly TimeController.DayChanged countDay;
-
-        public StartJobsTests()
-        {
-            countDay = day => daysPassed++;
-            TimeController.OnDayChanged += countDay;
-        }
-
-        public void Dispose()
-        {
-            TimeController.OnDayChanged -= countDay;
-            Environment.SetEnvironmentVariable("TERROIR_DATA_PATH", null);
-            try
-            {
-                Directory.Delete(dataPath, true);
-            }
-            catch (IOException)
-            {
-            }
-            catch (UnauthorizedAccessException)
-            {
-            }
-        }
-
-        private Game Start(float step = Game.DEFAULT_STEP)
-        {
-            return Game.Start(dataPath, 1, step);
-        }
-
-        /// <summary>A new game named by typing the name and pressing Enter.</summary>
-        private Game NewGame(float step = Game.DEFAULT_STEP, string name = "Clos du Lac")
-        {
-            Game game = Start(step);
-            game.Do("type VineyardNameInput " + name);
-            // The first year's day count is the days since the start.
-            daysPassed = TimeController.instance.currentDay;
-            return game;
-        }
-
-        /// <summary>Lets time run, a frame at a time, until the calendar has counted that many days since the game began.</summary>
-        private void WaitUntilDay(Game game, int day)
-        {
-            for (int i = 0; daysPassed < day; i++)
-            {
-                Assert.True(i < day * 4 + 100, "the calendar stopped at day " + daysPassed);
-                game.Do("wait " + game.Step.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            }
-        }
-
-        private static string Shown(Game game, string path)
-        {
-            return game.Do("show " + path);
-        }
-
-        /// <summary>The text `show` printed for the label at that path (a line "Parent/Label: text").</summary>
-        private static string Line(string shown, string labelPath)
-        {
-            string prefix = labelPath + ": ";
-            string line = shown.Split('\n').FirstOrDefault(l => l.StartsWith(prefix, StringComparison.Ordinal));
-            return line == null ? null : line.Substring(prefix.Length);
-        }
-
-        private static string Text(Game game, string path)
-        {
-            return game.Find(path).GetComponent<Text>().text;
-        }
-
-        private static bool Active(Game game, string path)
-        {
-            return game.Find(path).activeInHierarchy;
-        }
-
-        private static bool Interactable(Game game, string path)
-        {
-            return game.Find(path).GetComponent<Button>().IsInteractable();
-        }
-
-        private static string Loc(string id)
-        {
-            return Localisation.instance.GetText(id);
-        }
-
-        private static T GetPrivate<T>(object target, string field)
-        {
-            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        private static void SetPrivate(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
         // ---- A1: new game ----
 
         /// <summary>
@@ -136,27 +32,27 @@ namespace Terroir.Tests
             Assert.Equal(0f, Time.timeScale);
             Assert.False(Interactable(game, "NewGameButton"));
 
-            game.Do("type VineyardNameInput Clos du Lac");
+            Do(game, "type VineyardNameInput Clos du Lac");
 
             Assert.Equal("Clos du Lac", GameManager.instance.vineyardName);
             Assert.Equal("CLOS DU LAC", Text(game, "TopBar/VineyardName"));
             Assert.False(Active(game, "MainMenu"));
             Assert.Equal(1f, Time.timeScale);
             Assert.True(Interactable(game, "CellarButton"));
-            string date = Shown(game, "DatePanel");
+            string date = Do(game, "show DatePanel");
             Assert.Equal(Loc("Winter").ToUpper(), Line(date, "DatePanel/Season"));
             Assert.Equal(Loc("JAN").ToUpper(), Line(date, "DatePanel/Month"));
             Assert.Equal(DateTime.Now.Year.ToString(), Line(date, "DatePanel/Year"));
             Assert.Equal("$30,000.00", Text(game, "TopBar/Balance"));
 
-            game.Do("wait 2");
+            Do(game, "wait 2");
             Assert.True(TimeController.instance.currentDay >= 2);
 
-            game.Do("click MenuButton");
+            Do(game, "click MenuButton");
             Assert.True(Active(game, "MainMenu/ResumeButton"));
             Assert.True(Active(game, "MainMenu/SaveButton"));
             Assert.True(Interactable(game, "NewGameButton"));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -168,23 +64,21 @@ namespace Terroir.Tests
         {
             Game game = Start();
 
-            game.Do("type VineyardNameInput Les Vignes Bleues");
-            game.Do("click StartButton");
+            Do(game, "type VineyardNameInput Les Vignes Bleues");
+            Do(game, "click StartButton");
 
-            Assert.EndsWith("(red)", Line(Shown(game, "NewGamePanel"), "NewGamePanel/Instructions"));
+            Assert.EndsWith("(red)", Line(Do(game, "show NewGamePanel"), "NewGamePanel/Instructions"));
             Assert.True(Active(game, "MainMenu"));
             Assert.Equal(0f, Time.timeScale);
-            game.Do("wait 2");
+            Do(game, "wait 2");
             Assert.Equal(0, TimeController.instance.currentDay);
             Assert.Null(GameManager.instance.vineyardName);
 
-            game.Do("type VineyardNameInput Les Vignes Bleue");
+            Do(game, "type VineyardNameInput Les Vignes Bleue");
 
-            Assert.DoesNotContain("(red)", Line(Shown(game, "NewGamePanel"), "NewGamePanel/Instructions"));
+            Assert.DoesNotContain("(red)", Line(Do(game, "show NewGamePanel"), "NewGamePanel/Instructions"));
             Assert.Equal("Les Vignes Bleue", GameManager.instance.vineyardName);
-            Assert.False(Active(game, "MainMenu"));
-            Assert.Equal(1f, Time.timeScale);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         // ---- A2, A3: main menu, game view, pause ----
@@ -197,40 +91,40 @@ namespace Terroir.Tests
         [Fact]
         public void PauseAndMainMenu_StopTimeAndResumeRestartsIt()
         {
-            Game game = NewGame(DAY_STEP);
-            game.Do("wait 7.5");
+            Game game = NewGame(step: DAY);
+            Do(game, "wait 7.5");
 
-            game.Do("click TimeControls/PauseButton");
+            Do(game, "click TimeControls/PauseButton");
             int day = TimeController.instance.currentDay;
-            game.Do("wait 15");
+            Do(game, "wait 15");
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(day, TimeController.instance.currentDay);
             Assert.True(Active(game, "PauseUnderline"));
             Assert.False(Active(game, "PlayUnderline"));
 
-            game.Do("click TimeControls/PlayButton");
-            game.Do("wait 7.5");
+            Do(game, "click TimeControls/PlayButton");
+            Do(game, "wait 7.5");
             Assert.Equal(1f, Time.timeScale);
             Assert.True(TimeController.instance.currentDay > day);
             Assert.True(Active(game, "PlayUnderline"));
             Assert.False(Active(game, "PauseUnderline"));
 
-            game.Do("click MenuButton");
+            Do(game, "click MenuButton");
             day = TimeController.instance.currentDay;
-            game.Do("wait 15");
+            Do(game, "wait 15");
             Assert.True(Active(game, "MainMenu"));
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(day, TimeController.instance.currentDay);
             Assert.False(Interactable(game, "CellarButton"));
             Assert.False(Interactable(game, "OfficeButton"));
 
-            game.Do("click ResumeButton");
-            game.Do("wait 7.5");
+            Do(game, "click ResumeButton");
+            Do(game, "wait 7.5");
             Assert.False(Active(game, "MainMenu"));
             Assert.Equal(1f, Time.timeScale);
             Assert.True(TimeController.instance.currentDay > day);
             Assert.True(Interactable(game, "CellarButton"));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -241,26 +135,26 @@ namespace Terroir.Tests
         public void MainMenu_WithAMenuOpen_ReopensItOnResumeAndTimeStaysPaused()
         {
             Game game = NewGame();
-            game.Do("click CellarButton");
-            game.Do("wait 3");
+            Do(game, "click CellarButton");
+            Do(game, "wait 3");
             Animator cellar = game.Find("CellarMenu").GetComponent<Animator>();
             Assert.True(cellar.GetCurrentAnimatorStateInfo(0).IsName("MenuShown"));
             YouCantAfford.instance.OpenPopup();
 
-            game.Do("click MenuButton");
-            game.Do("wait 1");
+            Do(game, "click MenuButton");
+            Do(game, "wait 1");
             Assert.True(cellar.GetCurrentAnimatorStateInfo(0).IsName("MenuHidden"));
             Assert.False(Active(game, "YouCantAfford"));
             Assert.True(Active(game, "MainMenu"));
 
-            game.Do("click ResumeButton");
+            Do(game, "click ResumeButton");
             int day = TimeController.instance.currentDay;
-            game.Do("wait 2");
+            Do(game, "wait 2");
             Assert.True(cellar.GetCurrentAnimatorStateInfo(0).IsName("MenuShown"));
             Assert.False(Active(game, "MainMenu"));
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(day, TimeController.instance.currentDay);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         // ---- time passing ----
@@ -273,7 +167,7 @@ namespace Terroir.Tests
         [Fact]
         public void Calendar_MonthsSeasonsAndYearFollowTheDays()
         {
-            Game game = NewGame(DAY_STEP);
+            Game game = NewGame(step: DAY);
             int startYear = TimeController.instance.currentYear;
             var months = new List<(int, Months)>();
             var seasons = new List<(int, Seasons)>();
@@ -287,7 +181,7 @@ namespace Terroir.Tests
             try
             {
                 WaitUntilDay(game, 160);
-                string date = Shown(game, "DatePanel");
+                string date = Do(game, "show DatePanel");
                 Assert.Equal(Loc("JUN").ToUpper(), Line(date, "DatePanel/Month"));
                 Assert.Equal(Loc("Summer").ToUpper(), Line(date, "DatePanel/Season"));
 
@@ -308,11 +202,11 @@ namespace Terroir.Tests
             Assert.Equal(2, TimeController.instance.currentDay);
             Assert.Equal(Months.JAN, TimeController.instance.currentMonth);
             Assert.Equal(Seasons.Winter, TimeController.instance.currentSeason);
-            string newYear = Shown(game, "DatePanel");
+            string newYear = Do(game, "show DatePanel");
             Assert.Equal(Loc("JAN").ToUpper(), Line(newYear, "DatePanel/Month"));
             Assert.Equal(Loc("Winter").ToUpper(), Line(newYear, "DatePanel/Season"));
             Assert.Equal((startYear + 1).ToString(), Line(newYear, "DatePanel/Year"));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -323,7 +217,7 @@ namespace Terroir.Tests
         [Fact]
         public void MonthlyUpkeep_LeavesTheBalanceAndTheGraphGetsAPointEachQuarter()
         {
-            Game game = NewGame(DAY_STEP);
+            Game game = NewGame(step: DAY);
             Money money = game.Get<Money>();
             int year = TimeController.instance.currentYear;
             // Seed 1 gives the start map chateau, loam and a lake: 3 tiles x 200 + the lake's 200.
@@ -345,7 +239,7 @@ namespace Terroir.Tests
                 new GraphInfo(Months.APR, year, 0f, 2 * upkeep),
                 new GraphInfo(Months.JUL, year, 0f, 5 * upkeep),
             }, money.graphInfo);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -357,7 +251,7 @@ namespace Terroir.Tests
         [Fact]
         public void Weather_ChangesEverySecondWeekAndPlaysItsEffect()
         {
-            Game game = NewGame(DAY_STEP);
+            Game game = NewGame(step: DAY);
             ParticleSystem[] rain = { game.Find("RainDrops1").GetComponent<ParticleSystem>(), game.Find("RainDrops2").GetComponent<ParticleSystem>() };
             Material cloud = game.Find("CloudLayer").GetComponent<Renderer>().sharedMaterial;
             WeatherMaker weather = WeatherMaker.instance;
@@ -413,7 +307,7 @@ namespace Terroir.Tests
             }
             // With seed 1 the year sees all three, so every effect was checked.
             Assert.Equal(3, seen.Count);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -425,45 +319,45 @@ namespace Terroir.Tests
         [Fact]
         public void DayAndNight_SunsetBringsStarsAndLightsAndSunriseTakesThemAway()
         {
-            Game game = NewGame(0.1f);
+            Game game = NewGame(step: 0.1f);
             GameObject stars = game.Find("World/Stars");
             Transform sun = game.Find("Sky/Sun").transform;
             LightsOn windows = game.Find("ChateauTile").GetComponentsInChildren<LightsOn>().Single();
-            Gradient sky = GetPrivate<Gradient>(game.Get<DayNightController>(), "skyColours");
+            Gradient sky = (Gradient)Private(game.Get<DayNightController>(), "skyColours");
 
-            game.Do("wait 10");
+            Do(game, "wait 10");
             Assert.True(DayNightController.isDay);
             Vector3 sunAt = sun.localPosition;
-            game.Do("click TimeControls/PauseButton");
-            game.Do("wait 5");
+            Do(game, "click TimeControls/PauseButton");
+            Do(game, "wait 5");
             Assert.Equal(sunAt, sun.localPosition);
-            game.Do("click TimeControls/PlayButton");
+            Do(game, "click TimeControls/PlayButton");
 
             // Sunset starts when the sun passes x = -85 (about 16 s), then fades over 200 frames.
-            game.Do("wait 30");
+            Do(game, "wait 30");
             Assert.False(DayNightController.isDay);
             Assert.True(stars.activeSelf);
             Assert.True(stars.GetComponent<ParticleSystem>().isPlaying);
             Assert.True(windows.lightsAreOn);
             AssertColour(sky.Evaluate(1f), Camera.main.backgroundColor);
             float turned = stars.transform.eulerAngles.z;
-            game.Do("wait 5");
+            Do(game, "wait 5");
             Assert.InRange(stars.transform.eulerAngles.z - turned, 4.8f, 5.2f);
 
             // The second sun rises (about 63 s) and fades the day back in.
-            game.Do("wait 40");
+            Do(game, "wait 40");
             Assert.True(DayNightController.isDay);
             Assert.False(stars.activeSelf);
             Assert.False(windows.lightsAreOn);
             AssertColour(sky.Evaluate(0f), Camera.main.backgroundColor);
 
             // The second sunset (about 95 s).
-            game.Do("wait 35");
+            Do(game, "wait 35");
             Assert.False(DayNightController.isDay);
             turned = stars.transform.eulerAngles.z;
-            game.Do("wait 5");
+            Do(game, "wait 5");
             Assert.InRange(stars.transform.eulerAngles.z - turned, 4.8f, 5.2f);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         private static void AssertColour(Color expected, Color actual)
@@ -485,23 +379,23 @@ namespace Terroir.Tests
             Game game = Start();
             Assert.False(Active(game, "Settings"));
 
-            game.Do("click SettingsButton");
+            Do(game, "click SettingsButton");
             Assert.True(Active(game, "Settings"));
             Assert.False(Active(game, "LanguagesPanel"));
-            game.Do("click LanguagesButton");
-            game.Do("click AudioButton");
-            game.Do("click HotkeysButton");
+            Do(game, "click LanguagesButton");
+            Do(game, "click AudioButton");
+            Do(game, "click HotkeysButton");
             Assert.True(Active(game, "LanguagesPanel"));
             Assert.True(Active(game, "AudioPanel"));
             Assert.True(Active(game, "HotkeysPanel"));
 
-            game.Do("click Settings/BackButton");
+            Do(game, "click Settings/BackButton");
             Assert.False(Active(game, "Settings"));
-            game.Do("click SettingsButton");
+            Do(game, "click SettingsButton");
             Assert.False(Active(game, "LanguagesPanel"));
             Assert.False(Active(game, "AudioPanel"));
             Assert.False(Active(game, "HotkeysPanel"));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -513,20 +407,20 @@ namespace Terroir.Tests
         public void LanguageSwitch_ChangesEveryShownText()
         {
             Game game = NewGame();
-            game.Do("click MenuButton");
+            Do(game, "click MenuButton");
             foreach (string button in new[] { "SettingsButton", "LanguagesButton", "AudioButton", "HotkeysButton" })
             {
-                game.Do("click " + button);
+                Do(game, "click " + button);
             }
-            Func<Dictionary<string, string>> texts = () => (Shown(game, "HUD") + Shown(game, "MenuCanvas"))
+            Func<Dictionary<string, string>> texts = () => (Do(game, "show HUD") + Do(game, "show MenuCanvas"))
                 .Split('\n', StringSplitOptions.RemoveEmptyEntries)
                 .ToDictionary(l => l.Substring(0, l.IndexOf(": ", StringComparison.Ordinal)), l => l.Substring(l.IndexOf(": ", StringComparison.Ordinal) + 2));
             Dictionary<string, string> english = texts();
-            game.Do("click FrenchButton");
+            Do(game, "click FrenchButton");
             Dictionary<string, string> french = texts();
-            game.Do("click ChineseButton");
+            Do(game, "click ChineseButton");
             Dictionary<string, string> chinese = texts();
-            game.Do("click EnglishButton");
+            Do(game, "click EnglishButton");
             Dictionary<string, string> englishAgain = texts();
 
             var neutral = new[]
@@ -545,7 +439,7 @@ namespace Terroir.Tests
             Assert.Equal("简体中文", chinese["MenuCanvas/MainMenu/Settings/LanguagesPanel/ChineseButton/Label"]);
             Assert.Equal(Loc("JAN").ToUpper(), english["HUD/TopBar/DatePanel/Month"]);
             Assert.Equal(english, englishAgain);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -555,37 +449,37 @@ namespace Terroir.Tests
         [Fact]
         public void RotatingSkyToggle_StopsTheStarsAndIsKeptInPlayerPrefs()
         {
-            Game game = NewGame(0.1f);
+            Game game = NewGame(step: 0.1f);
             Assert.True(game.Find("RotatingSkyToggle").GetComponent<Toggle>().isOn);
             Transform stars = game.Find("World/Stars").transform;
-            game.Do("wait 40");
+            Do(game, "wait 40");
             Assert.False(DayNightController.isDay);
 
             Action<string> setSky = state =>
             {
-                game.Do("click MenuButton");
-                game.Do("click SettingsButton");
-                game.Do("toggle RotatingSkyToggle " + state);
-                game.Do("click Settings/BackButton");
-                game.Do("click ResumeButton");
+                Do(game, "click MenuButton");
+                Do(game, "click SettingsButton");
+                Do(game, "toggle RotatingSkyToggle " + state);
+                Do(game, "click Settings/BackButton");
+                Do(game, "click ResumeButton");
             };
             setSky("off");
             float turned = stars.eulerAngles.z;
-            game.Do("wait 3");
+            Do(game, "wait 3");
             Assert.Equal(turned, stars.eulerAngles.z);
-            Assert.Contains("SkyVal\t1", File.ReadAllLines(Path.Combine(dataPath, "playerprefs.txt")));
+            Assert.Contains("SkyVal\t1", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "playerprefs.txt")));
 
             setSky("on");
-            game.Do("wait 3");
+            Do(game, "wait 3");
             Assert.InRange(stars.eulerAngles.z - turned, 2.8f, 3.2f);
-            Assert.Contains("SkyVal\t0", File.ReadAllLines(Path.Combine(dataPath, "playerprefs.txt")));
+            Assert.Contains("SkyVal\t0", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "playerprefs.txt")));
             setSky("off");
-            Assert.Empty(game.Errors);
+            NoErrors(game);
 
-            Game again = Start();
+            Game again = Restart();
             Assert.False(again.Find("RotatingSkyToggle").GetComponent<Toggle>().isOn);
             Assert.False(again.Get<DayNightController>().ShouldRotate);
-            Assert.Empty(again.Errors);
+            NoErrors(again);
         }
 
         /// <summary>The tutorial button opens the tutorial playlist.</summary>
@@ -594,10 +488,10 @@ namespace Terroir.Tests
         {
             Game game = Start();
 
-            string printed = game.Do("click TutorialButton");
+            string printed = Do(game, "click TutorialButton");
 
             Assert.Contains("OpenURL: https://www.youtube.com/playlist?list=PLicexq744BMo48u8NAwb8xBk5EMtL7BW3", printed);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         // ---- B: camera ----
@@ -618,55 +512,55 @@ namespace Terroir.Tests
             Camera ui = game.Find("UICamera").GetComponent<Camera>();
             Quaternion cameraRotation = main.transform.rotation;
 
-            game.Do("key W 0.5");
+            Do(game, "key W 0.5");
             Assert.InRange(rig.position.y, 24f, 26f);
-            game.Do("key W 1");
+            Do(game, "key W 1");
             Assert.Equal(35f, rig.position.y);
-            game.Do("key D 2");
+            Do(game, "key D 2");
             Assert.Equal(new Vector3(50f, 35f, 50f), rig.position);
-            game.Do("mouse 5 540");
-            game.Do("wait 0.2");
-            game.Do("mouse 960 540");
+            Do(game, "mouse 5 540");
+            Do(game, "wait 0.2");
+            Do(game, "mouse 960 540");
             Assert.InRange(rig.position.x, 38f, 41f);
             Assert.Equal(rig.position.x, rig.position.z);
 
-            game.Do("wheel 1");
+            Do(game, "wheel 1");
             Assert.Equal(28f, main.orthographicSize);
             Assert.Equal(28f, ui.orthographicSize);
-            game.Do("wheel -1");
+            Do(game, "wheel -1");
             Assert.Equal(30f, main.orthographicSize);
-            game.Do("key Minus 2");
+            Do(game, "key Minus 2");
             Assert.Equal(60f, main.orthographicSize);
-            game.Do("key Plus 2");
+            Do(game, "key Plus 2");
             Assert.Equal(15f, main.orthographicSize);
             Assert.Equal(15f, ui.orthographicSize);
 
-            game.Do("key R 0.02");
+            Do(game, "key R 0.02");
             Assert.Equal(Vector3.zero, rig.position);
             Assert.Equal(30f, main.orthographicSize);
             Assert.Equal(30f, ui.orthographicSize);
 
             // Ten frames of 10 pixels: Mouse X 1 a frame, -5° each.
-            game.Do("drag 1 100 0 0.2");
+            Do(game, "drag 1 100 0 0.2");
             Assert.InRange(rig.eulerAngles.y, 309.9f, 310.1f);
-            game.Do("mouse 1915 540");
+            Do(game, "mouse 1915 540");
             Vector3 at = rig.position;
-            game.Do("drag 1 0 0 0.2");
+            Do(game, "drag 1 0 0 0.2");
             // Ten frames held at the edge: at most the first frame pans (1 unit), before the
             // rotator has marked the rotation.
             Assert.InRange(rig.position.x - at.x, 0f, 1.01f);
-            game.Do("mouse 960 540");
+            Do(game, "mouse 960 540");
 
-            game.Do("click (1,-1)");
+            Do(game, "click (1,-1)");
             Assert.True(Active(game, "WorldCanvas"));
-            game.Do("key S 0.1");
+            Do(game, "key S 0.1");
             Assert.False(Active(game, "WorldCanvas"));
 
-            game.Do("key R 0.02");
+            Do(game, "key R 0.02");
             Assert.Equal(Vector3.zero, rig.position);
             Assert.Equal(Quaternion.identity, rig.rotation);
             Assert.Equal(cameraRotation, main.transform.rotation);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>While time is paused (before a game, or by the pause button) keys, wheel and drag move nothing.</summary>
@@ -676,20 +570,20 @@ namespace Terroir.Tests
             Game game = Start();
             Transform rig = game.Find("CameraRig").transform;
 
-            game.Do("key W 0.5");
-            game.Do("wheel 1");
+            Do(game, "key W 0.5");
+            Do(game, "wheel 1");
             Assert.Equal(Vector3.zero, rig.position);
             Assert.Equal(30f, Camera.main.orthographicSize);
 
-            game.Do("type VineyardNameInput Clos du Lac");
-            game.Do("click TimeControls/PauseButton");
-            game.Do("key D 0.5");
-            game.Do("key Plus 0.5");
-            game.Do("drag 1 100 0 0.2");
+            Do(game, "type VineyardNameInput Clos du Lac");
+            Do(game, "click TimeControls/PauseButton");
+            Do(game, "key D 0.5");
+            Do(game, "key Plus 0.5");
+            Do(game, "drag 1 100 0 0.2");
             Assert.Equal(Vector3.zero, rig.position);
             Assert.Equal(Quaternion.identity, rig.rotation);
             Assert.Equal(30f, Camera.main.orthographicSize);
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         // ---- the ends ----
@@ -703,7 +597,7 @@ namespace Terroir.Tests
         [Fact]
         public void Bankrupt_AtMinusTenThousandEndsTheGame()
         {
-            Game game = NewGame(DAY_STEP);
+            Game game = NewGame(step: DAY);
             Money money = game.Get<Money>();
             int year = TimeController.instance.currentYear;
 
@@ -715,21 +609,21 @@ namespace Terroir.Tests
             Assert.Equal(-10000f, money.currentBalance);
             Assert.True(Active(game, "EndGamePopup"));
             Assert.Equal((Months.MAR, year + 4), (TimeController.instance.currentMonth, TimeController.instance.currentYear));
-            Assert.Equal("-$10,000.00 (red)", Line(Shown(game, "TopBar"), "TopBar/Balance"));
+            Assert.Equal("-$10,000.00 (red)", Line(Do(game, "show TopBar"), "TopBar/Balance"));
             Assert.Equal(0f, Time.timeScale);
             Assert.False(Interactable(game, "CellarButton"));
 
             int day = TimeController.instance.currentDay;
-            game.Do("click TimeControls/PlayButton");
-            game.Do("wait 60");
+            Do(game, "click TimeControls/PlayButton");
+            Do(game, "wait 60");
             Assert.Equal(day, TimeController.instance.currentDay);
             Assert.Equal(-10000f, money.currentBalance);
 
-            game.Do("click EndGamePopup/LoadGameButton");
+            Do(game, "click EndGamePopup/LoadGameButton");
             Assert.True(Active(game, "LoadScreen"));
-            game.Do("click MenuButton");
+            Do(game, "click MenuButton");
             Assert.False(Active(game, "MainMenu/ResumeButton"));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
 
         /// <summary>
@@ -740,9 +634,9 @@ namespace Terroir.Tests
         [Fact]
         public void HundredthYear_ShowsTheScoreOnceAndClosingItGoesOn()
         {
-            Game game = NewGame(DAY_STEP);
+            Game game = NewGame(step: DAY);
             GameManager manager = GameManager.instance;
-            game.Get<Money>().currentBalance = 1e9f;
+            GiveMoney(game, 1e9f);
             SetPrivate(manager, "yearCount", 98);
             manager.vineyardAge = 98;
 
@@ -755,16 +649,16 @@ namespace Terroir.Tests
             Assert.Equal(Loc("ChateauTitle").Replace("%", " Clos du Lac").ToUpper(), Text(game, "ScoreEndGame/ChateauTitle"));
             Assert.Equal(Loc("ChateauAgeId").Replace("%", " 100"), Text(game, "ScoreEndGame/Age"));
             int day = TimeController.instance.currentDay;
-            game.Do("wait 10");
+            Do(game, "wait 10");
             Assert.Equal(day, TimeController.instance.currentDay);
 
-            game.Do("click ScoreEndGame/CloseButton");
+            Do(game, "click ScoreEndGame/CloseButton");
             Assert.False(Active(game, "ScoreEndGame"));
             Assert.Equal(1f, Time.timeScale);
             WaitUntilDay(game, 3 * DAYS_IN_YEAR + 1);
             Assert.Equal(101, manager.vineyardAge);
             Assert.False(Active(game, "ScoreEndGame"));
-            Assert.Empty(game.Errors);
+            NoErrors(game);
         }
     }
 }

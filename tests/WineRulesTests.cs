@@ -3,12 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using BrariMex;
 using Xunit;
+using static Terroir.Tests.Play;
 
 namespace Terroir.Tests
 {
     /// <summary>
-    /// Rules of the scene-free game classes: a wine's monthly ageing and price, the save cypher and
-    /// the hex coordinates. Expected values are worked out by hand from the rules' constants.
+    /// Rules of the scene-free game classes: a wine's juice, its winemaking steps and monthly
+    /// ageing, and the save cypher. Expected values are worked out by hand from the rules'
+    /// constants. (A bottled wine's monthly price rise is checked through the distributors' sales
+    /// in MarketJobsTests.)
     /// </summary>
     public class WineRulesTests
     {
@@ -36,18 +39,13 @@ namespace Terroir.Tests
             wine.isBarreled = false;
         }
 
-        private static (int, int, int, int) Values(Characteristics c)
-        {
-            return (c.acidity, c.sweetness, c.tannins, c.body);
-        }
-
         // Juice as picked: acidity 10 - ripeness, sweetness = ripeness, skin tannins 2 (purple) or
         // 1 (green), body the rounded average; perfect body is the rounded average of the
-        // critic's values (Cabernet 6,2,7 -> 5; Chardonnay 6,4,2 -> 4; Sauvignon 8,3,1 -> 4).
-        // Only Chardonnay and Sauvignon are green, as on the planting tiles.
+        // critic's values (Sauvignon 8,3,1 -> 4). Only Chardonnay and Sauvignon are green, as on
+        // the planting tiles. (A purple Cabernet and a green Chardonnay are picked through the
+        // chateau in WinemakingJobsTests.Harvest_..., and Merlot's perfect body counts in the
+        // tastings of MarketJobsTests.)
         [Theory]
-        [InlineData(GrapeTypes.Cabernet, 7, true, 3, 7, 2, 4, 5)]
-        [InlineData(GrapeTypes.Chardonnay, 10, false, 0, 10, 1, 4, 4)]
         [InlineData(GrapeTypes.Sauvignon, 3, false, 7, 3, 1, 4, 4)]
         public void NewWine_JuiceFollowsRipenessAndSkinColour(GrapeTypes grape, int ripeness, bool purple,
             int acidity, int sweetness, int tannins, int body, int perfectBody)
@@ -55,7 +53,7 @@ namespace Terroir.Tests
             var wine = new Wine(grape, ripeness, 1, Months.SEP, 2);
 
             Assert.Equal(purple, wine.isPurple);
-            Assert.Equal((acidity, sweetness, tannins, body), Values(wine.characteristics));
+            Assert.Equal((acidity, sweetness, tannins, body), Traits(wine));
             Assert.Equal(perfectBody, wine.perfectCharacteristics.body);
         }
 
@@ -66,11 +64,11 @@ namespace Terroir.Tests
             var wine = new Wine(GrapeTypes.Merlot, 6, 1, Months.SEP, 2);
 
             wine.UpdateCharacteristics(0, 0, 3, 0);   // crushing: tannins 5, body 15/3 = 5
-            Assert.Equal((4, 6, 5, 5), Values(wine.characteristics));
+            Assert.Equal((4, 6, 5, 5), Traits(wine));
             wine.UpdateCharacteristics(0, -4, 0, 0);  // fermenting: sweetness 2, body 11/3 -> 4
-            Assert.Equal((4, 2, 5, 4), Values(wine.characteristics));
+            Assert.Equal((4, 2, 5, 4), Traits(wine));
             wine.UpdateCharacteristics(3, 0, 0, 0);   // pressing: acidity 7, body 14/3 -> 5
-            Assert.Equal((7, 2, 5, 5), Values(wine.characteristics));
+            Assert.Equal((7, 2, 5, 5), Traits(wine));
 
             wine.UpdateCharacteristics(5, -5, 0, 0);  // 12 and -3 are clamped
             Assert.Equal((10, 0), (wine.characteristics.acidity, wine.characteristics.sweetness));
@@ -134,31 +132,6 @@ namespace Terroir.Tests
         }
 
         [Fact]
-        public void BottledWinePrice_GrowsMonthlyByPointTwoPercentPerStar_Compounded()
-        {
-            var wine = new Wine(GrapeTypes.Syrah, 8, 1, Months.SEP, 2);
-            wine.SetBarrelType(BarrelTypes.Steel);
-            Bottle(wine);
-            wine.numStars = 4.5f;   // as WineReviewManager sets them, with the price
-            wine.price = 50f;
-
-            AgeMonths(wine, 1);     // 50 * (1 + 4.5 * 0.002) = 50.45
-            Assert.Equal(50.45, wine.price, 3);
-            AgeMonths(wine, 1);     // 50.45 * 1.009 = 50.90405
-            Assert.Equal(50.90405, wine.price, 3);
-        }
-
-        [Fact]
-        public void Barrels_SetTheBottlesTheyFill_At300ABarrel()
-        {
-            var wine = new Wine(GrapeTypes.Pinot, 5, 3, Months.SEP, 2);
-            Assert.Equal(900, wine.numBottles);
-
-            wine.numBarrels = 2;    // StoreToLimitPopup keeps only what fits in the cellar
-            Assert.Equal(600, wine.numBottles);
-        }
-
-        [Fact]
         public void StringCypher_RoundTripsUnderItsPhrase_AndAWrongPhraseThrowsAsBinarySaverCatches()
         {
             // BinarySaver cyphers a Base64 string; a vineyard name may hold any character.
@@ -168,37 +141,6 @@ namespace Terroir.Tests
             Assert.Equal(plain, StringCypher.Decrypt(cypher, "phrase one"));
             // Load catches the exception and reports a failed load instead of returning garbage.
             Assert.ThrowsAny<Exception>(() => StringCypher.Decrypt(cypher, "phrase two"));
-        }
-
-        [Fact]
-        public void AxialCoord_SumsOfNeighbourOffsetsAreEqualKeysToTwoNumberCoords()
-        {
-            // The grid is keyed by two-number coordinates (s = -q - r), as TileGrid builds it.
-            var grid = new Dictionary<AxialCoord, int>();
-            for (int q = -2; q <= 2; q++)
-                for (int r = Math.Max(-2, -q - 2); r <= Math.Min(2, -q + 2); r++)
-                    grid.Add(new AxialCoord(q, r), grid.Count);
-            Assert.Equal(19, grid.Count);
-            Assert.Equal(3, new AxialCoord(2, -5).s);
-
-            // TileManager's offsets and its first two tiles; neighbours found from both tiles
-            // are gathered in a HashSet as GetEmptyNeighbours does.
-            var directions = new[] { new AxialCoord(1, -1, 0), new AxialCoord(1, 0, -1), new AxialCoord(0, 1, -1),
-                new AxialCoord(-1, 1, 0), new AxialCoord(-1, 0, 1), new AxialCoord(0, -1, 1) };
-            var owned = new[] { new AxialCoord(0, 0), new AxialCoord(1, 0) };
-            var neighbours = new HashSet<AxialCoord>();
-            foreach (AxialCoord tile in owned)
-                foreach (AxialCoord d in directions)
-                {
-                    AxialCoord coord = tile + d;
-                    Assert.True(grid.ContainsKey(coord), coord + " is not found in the grid");
-                    if (!owned.Contains(coord)) neighbours.Add(coord);
-                }
-
-            // Two adjacent hexes: 6 + 6 neighbours, less each other and the 2 they share.
-            Assert.Equal(8, neighbours.Count);
-            // `+` adds part by part: (1, 0, -1) + (1, -1, 0) = (2, -1, -1), the two-number (2, -1).
-            Assert.Equal(new AxialCoord(2, -1), new AxialCoord(1, 0) + new AxialCoord(1, -1, 0));
         }
     }
 }

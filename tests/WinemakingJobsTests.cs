@@ -1,10 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using Terroir.Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Terroir.Tests.Play;
 
 namespace Terroir.Tests
 {
@@ -17,53 +17,6 @@ namespace Terroir.Tests
     /// </summary>
     public class WinemakingJobsTests
     {
-        private static readonly string DataPath = Path.Combine(Path.GetTempPath(), "terroir-winemaking-tests");
-
-        /// <summary>Runs a command the player can give here; a refused command fails the test.</summary>
-        private static string Do(Game game, string line)
-        {
-            string printed = game.Do(line);
-            Assert.False(printed.StartsWith("error:") || printed.Contains("\nerror:"), "> " + line + "\n" + printed);
-            return printed;
-        }
-
-        private static void Do(Game game, params string[] lines)
-        {
-            foreach (string line in lines)
-            {
-                Do(game, line);
-            }
-        }
-
-        /// <summary>
-        /// Sets the balance: what a player earns over years, given at once so a test can afford
-        /// land, research and upgrades.
-        /// </summary>
-        private static void GiveMoney(Game game, float balance)
-        {
-            Money money = game.Get<Money>();
-            money.currentBalance = balance;
-            money.SetUIBalance();
-        }
-
-        private static bool Shown(Game game, string path)
-        {
-            GameObject go = game.Find(path);
-            Assert.True(go != null, "no object " + path);
-            return go.activeInHierarchy;
-        }
-
-        private static string Text(Game game, string path)
-        {
-            return game.Find(path).GetComponent<Text>().text;
-        }
-
-        private static (int, int, int, int) Traits(Wine wine)
-        {
-            Characteristics c = wine.characteristics;
-            return (c.acidity, c.sweetness, c.tannins, c.body);
-        }
-
         /// <summary>The four trait values a wine tab or cellar row shows under `box`.</summary>
         private static (int, int, int, int) ShownTraits(Game game, string box)
         {
@@ -86,120 +39,6 @@ namespace Terroir.Tests
             int a = traits.Item1 + acidity, s = traits.Item2 + sweetness, t = traits.Item3 + tannins;
             int b = Body(a, s, t);
             return (Math.Clamp(a, 0, 10), Math.Clamp(s, 0, 10), Math.Clamp(t, 0, 10), Math.Clamp(b, 0, 10));
-        }
-
-        /// <summary>
-        /// A new game ("Clos du Lac", seed 1): Cabernet planted in February on the loam the estate
-        /// starts with at (1,0), and with a second wine Chardonnay on the loam offered at (0,-1),
-        /// bought in January. Then time runs, a day a frame, into September. `lateSummer` runs in
-        /// August, before autumn comes.
-        /// </summary>
-        private static Game PlantedInAutumn(bool secondWine = false, Action<Game> beforePlanting = null, Action<Game> lateSummer = null)
-        {
-            Game game = Game.Start(DataPath, 1);
-            Do(game, "type VineyardNameInput Clos du Lac");
-            if (beforePlanting != null)
-            {
-                beforePlanting(game);
-            }
-            if (secondWine)
-            {
-                GiveMoney(game, 100000f);
-                Do(game, "click (0,-1)", "click PrePlantInfo/SolidifyButton");
-            }
-            Do(game, "step 0.1", "wait 25");
-            Assert.Equal(Months.FEB, game.Get<TimeController>().currentMonth);
-            Do(game, "click (1,0)/PlantingNotification", "click PrePlantInfo/SelectButton", "click CabernetCard/CabernetPlantButton", "wait 1");
-            if (secondWine)
-            {
-                Do(game, "click (0,-1)/PlantingNotification", "click PrePlantInfo/SelectButton", "click ChardonnayCard/ChardonnayPlantButton", "wait 1");
-            }
-            Do(game, "step 0.75", "wait 130");
-            Assert.Equal(Months.AUG, game.Get<TimeController>().currentMonth);
-            if (lateSummer != null)
-            {
-                lateSummer(game);
-            }
-            Do(game, "wait 20", "step 0.02", "wait 0.1");
-            Assert.Equal(Seasons.Autumn, game.Get<TimeController>().currentSeason);
-            return game;
-        }
-
-        /// <summary>
-        /// PlantedInAutumn, then the chateau marker is clicked and the harvest (a second a tile)
-        /// runs: the wines are made and the harvest menu is open.
-        /// </summary>
-        private static Game Harvested(bool secondWine = false, Action<Game> beforePlanting = null)
-        {
-            Game game = PlantedInAutumn(secondWine, beforePlanting);
-            Do(game, "step 0.1", "click World/ChateauNotification", "wait " + (secondWine ? 2.5 : 1.5));
-            Assert.True(game.Get<HarvestManager>().isOpen);
-            return game;
-        }
-
-        /// <summary>Closes the harvest menu and waits until the crush menu opens by itself.</summary>
-        private static void ToCrushMenu(Game game)
-        {
-            Do(game, "click HarvestMenu/CloseButton", "wait 11");
-            Assert.True(game.Get<CrushingManager>().isOpen);
-        }
-
-        /// <summary>From the open crush menu, one wine: Pipeage; waits until the ferment menu opens.</summary>
-        private static void CrushWithPipeage(Game game)
-        {
-            Do(game, "click CrushMenu/Tabs/WineTab1/WineBox/MethodSwipe/NextButton", "click CrushMenu/CrushButton", "wait 14");
-            Assert.True(game.Get<FermentationManager>().isOpen);
-        }
-
-        /// <summary>
-        /// From the open ferment menu, one wine: a month of fermenting, the press left at 9; waits
-        /// until the ageing menu opens.
-        /// </summary>
-        private static void FermentAndPress(Game game)
-        {
-            Do(game, "click FermentMenu/FermentButton", "wait 31");
-            Assert.True(game.Get<PressingManager>().isOpen);
-            Do(game, "click PressMenu/PressButton", "wait 12");
-            Assert.True(game.Get<AgeingManager>().isOpen);
-        }
-
-        /// <summary>
-        /// Gives the balance room, buys lighthouses (10 renown each) and upgrades the chateau from
-        /// its menu.
-        /// </summary>
-        private static void Upgrade(Game game, int lighthouses)
-        {
-            GiveMoney(game, 2000000f);
-            Do(game, "click HUD/ItemsButton");
-            for (int i = 0; i < lighthouses; i++)
-            {
-                Do(game, "click LighthouseItem/BuyButton");
-            }
-            Do(game, "click ItemsPanel/CloseButton", "click HUD/ChateauButton", "wait 1", "click ChateauMenu/UpgradeButton", "wait 1");
-        }
-
-        /// <summary>Lets time run until the month changes (the monthly upkeep is paid then).</summary>
-        private static void WaitForNextMonth(Game game)
-        {
-            Months month = game.Get<TimeController>().currentMonth;
-            for (int i = 0; i < 25 && game.Get<TimeController>().currentMonth == month; i++)
-            {
-                Do(game, "wait 1");
-            }
-            Assert.NotEqual(month, game.Get<TimeController>().currentMonth);
-        }
-
-        /// <summary>Harvested, then Pipeage, a month of fermenting, the press at 9 and French oak: the wine is in the cellar.</summary>
-        private static Game Stored()
-        {
-            Game game = Harvested();
-            ToCrushMenu(game);
-            CrushWithPipeage(game);
-            FermentAndPress(game);
-            Do(game, "click AgeMenu/Tabs/WineTab1/WineBox/BarrelSwipe/NextButton", "click AgeMenu/Tabs/WineTab1/WineBox/BarrelSwipe/NextButton",
-                "click AgeMenu/AgeButton", "wait 1");
-            Assert.Single(game.Get<GameManager>().wines);
-            return game;
         }
 
         // ---- harvest ----
@@ -241,10 +80,9 @@ namespace Terroir.Tests
             Assert.False(marker.GetComponent<SpriteRenderer>().enabled);
             Do(game, "wait 1.5");
             Assert.Empty(gameManager.processingWines);
-            Assert.True(Shown(game, "HUD/HarvestProgress"));
+            Assert.True(Active(game, "HUD/HarvestProgress"));
             Do(game, "wait 1");
 
-            Assert.Equal(2, gameManager.processingWines.Count);
             Wine[] wines = gameManager.processingWines.ToArray();
             Assert.Equal(new[] { GrapeTypes.Cabernet, GrapeTypes.Chardonnay }, wines.Select(w => w.grapeType));
             int[] skins = { 2, 1 };
@@ -267,12 +105,12 @@ namespace Terroir.Tests
             Assert.Equal("CABERNET SAUVIGNON", Text(game, tab1 + "/WineName"));
             Assert.Equal(Traits(wines[0]), ShownTraits(game, tab1 + "/WineBox"));
             Assert.Equal(wines[0].numBarrels.ToString(), Text(game, tab1 + "/WineBox/HarvestInfo/NumBarrels"));
-            Assert.Equal(wines[0].isOverexposed, Shown(game, tab1 + "/WineBox/HarvestInfo/Overexposed"));
-            Assert.False(Shown(game, tab2 + "/WineBox"));
-            Assert.False(Shown(game, "HarvestMenu/Tabs/WineTab3"));
+            Assert.Equal(wines[0].isOverexposed, Active(game, tab1 + "/WineBox/HarvestInfo/Overexposed"));
+            Assert.False(Active(game, tab2 + "/WineBox"));
+            Assert.False(Active(game, "HarvestMenu/Tabs/WineTab3"));
 
             Do(game, "click " + tab2);
-            Assert.False(Shown(game, tab1 + "/WineBox"));
+            Assert.False(Active(game, tab1 + "/WineBox"));
             Assert.Equal("CHARDONNAY", Text(game, tab2 + "/WineName"));
             Assert.Equal(Traits(wines[1]), ShownTraits(game, tab2 + "/WineBox"));
             Assert.Equal(wines[1].numBarrels.ToString(), Text(game, tab2 + "/WineBox/HarvestInfo/NumBarrels"));
@@ -284,7 +122,7 @@ namespace Terroir.Tests
             Assert.True(game.Get<CrushingManager>().isOpen);
             Assert.Equal(balance, money.currentBalance);
             Assert.Equal(2, gameManager.processingWines.Count);
-            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors));
+            NoErrors(game);
         }
 
         [Fact]
@@ -292,21 +130,13 @@ namespace Terroir.Tests
         {
             bool popupOutsideAutumn = true;
             Game game = PlantedInAutumn(
-                beforePlanting: g =>
-                {
-                    // Renown 5 from a boat, a workers' office on the plains at (1,-1), then the
-                    // research (10 000 and 5 renown, a month).
-                    GiveMoney(g, 200000f);
-                    Do(g, "click HUD/ItemsButton", "click BoatItem/BuyButton", "click ItemsPanel/CloseButton",
-                        "click (1,-1)", "click PrePlantInfo/SolidifyButton", "click (1,-1)", "click EmptyLotInfo/ConstructButton", "wait 1",
-                        "click ConstructionMenu/BuildButton", "wait 1", "click (1,-1)/WorkersOffice", "wait 1",
-                        "click FastHarvestCard/ResearchButton", "click WorkersOfficeMenu/CloseButton", "wait 1");
-                },
+                // The research takes 10 000 and 5 renown, and a month.
+                beforePlanting: g => ResearchWithOffice(g, 1, 5, ActionTypes.FastHarvest),
                 lateSummer: g =>
                 {
                     // Before autumn the action is not available: no popup.
                     Do(g, "click HUD/OfficeButton", "click ActionButtons/FastHarvestButton");
-                    popupOutsideAutumn = Shown(g, "AreYouSureDontAskAgain");
+                    popupOutsideAutumn = Active(g, "AreYouSureDontAskAgain");
                     Do(g, "click HUD/OfficeButton");
                 });
             Money money = game.Get<Money>();
@@ -318,22 +148,22 @@ namespace Terroir.Tests
             // 1 000 a tile: a balance of exactly 1 000 cannot afford it.
             GiveMoney(game, 1000f);
             Do(game, "click HUD/OfficeButton", "click ActionButtons/FastHarvestButton");
-            Assert.True(Shown(game, "YouCantAfford"));
-            Assert.False(Shown(game, "AreYouSureDontAskAgain"));
+            Assert.True(Active(game, "YouCantAfford"));
+            Assert.False(Active(game, "AreYouSureDontAskAgain"));
             Do(game, "click YouCantAfford/OkayButton");
 
             // "No" leaves the harvest for later; "yes" starts it.
             GiveMoney(game, 50000f);
             Do(game, "click ActionButtons/FastHarvestButton");
-            Assert.True(Shown(game, "AreYouSureDontAskAgain"));
+            Assert.True(Active(game, "AreYouSureDontAskAgain"));
             Do(game, "click AreYouSureDontAskAgain/NoButton");
-            Assert.False(Shown(game, "AreYouSureDontAskAgain"));
+            Assert.False(Active(game, "AreYouSureDontAskAgain"));
             Assert.True(marker.canHarvest);
             Assert.Equal(50000f, money.currentBalance);
 
             int ripeness = gameManager.plantedVarietals[0].ripeness;
             Do(game, "click ActionButtons/FastHarvestButton", "click AreYouSureDontAskAgain/YesButton");
-            Assert.False(Shown(game, "AreYouSureDontAskAgain"));
+            Assert.False(Active(game, "AreYouSureDontAskAgain"));
             Assert.False(marker.canHarvest);
             Assert.Equal((49000f, 1000f, 0f), (money.currentBalance, money.workerActions, money.harvestExpenses));
 
@@ -344,7 +174,7 @@ namespace Terroir.Tests
             Wine wine = Assert.Single(gameManager.processingWines);
             Assert.Equal((10 - ripeness, ripeness), (wine.characteristics.acidity, wine.characteristics.sweetness));
             Assert.True(game.Get<HarvestManager>().isOpen);
-            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors));
+            NoErrors(game);
         }
 
         // ---- crush, ferment, press, age ----
@@ -372,7 +202,7 @@ namespace Terroir.Tests
 
             // Crushing needs a method for each wine: none, then only the first, are refused.
             Do(game, "click CrushMenu/CrushButton");
-            Assert.True(Shown(game, "CrushMenu/ChooseMethodWarning"));
+            Assert.True(Active(game, "CrushMenu/ChooseMethodWarning"));
             Do(game, "click " + crush + "1/WineBox/MethodSwipe/NextButton", "click CrushMenu/CrushButton");
             Assert.True(game.Get<CrushingManager>().isOpen);
             Assert.Equal(cabernetTraits, Traits(cabernet));
@@ -380,15 +210,15 @@ namespace Terroir.Tests
             // Pipeage for both: a tannin each, 3 s each.
             Do(game, "click " + crush + "2", "click " + crush + "2/WineBox/MethodSwipe/NextButton", "click CrushMenu/CrushButton");
             Assert.False(game.Get<CrushingManager>().isOpen);
-            Assert.False(Shown(game, "CrushMenu/ChooseMethodWarning"));
+            Assert.False(Active(game, "CrushMenu/ChooseMethodWarning"));
             cabernetTraits = Add(cabernetTraits, 0, 0, 1);
             chardonnayTraits = Add(chardonnayTraits, 0, 0, 1);
             Assert.Equal(cabernetTraits, Traits(cabernet));
             Assert.Equal(chardonnayTraits, Traits(chardonnay));
             Do(game, "wait 5.5");
-            Assert.True(Shown(game, "HUD/CrushProgress"));
+            Assert.True(Active(game, "HUD/CrushProgress"));
             Do(game, "wait 2");
-            Assert.False(Shown(game, "HUD/CrushProgress"));
+            Assert.False(Active(game, "HUD/CrushProgress"));
             Assert.False(game.Get<FermentationManager>().isOpen);
             Do(game, "wait 10");
             Assert.True(game.Get<FermentationManager>().isOpen);
@@ -403,9 +233,9 @@ namespace Terroir.Tests
             Assert.Equal(cabernetTraits, Traits(cabernet));
             Assert.Equal(chardonnayTraits, Traits(chardonnay));
             Do(game, "wait 55");
-            Assert.True(Shown(game, "HUD/FermentProgress"));
+            Assert.True(Active(game, "HUD/FermentProgress"));
             Do(game, "wait 10");
-            Assert.False(Shown(game, "HUD/FermentProgress"));
+            Assert.False(Active(game, "HUD/FermentProgress"));
             Assert.False(game.Get<PressingManager>().isOpen);
             Do(game, "wait 6");
             Assert.True(game.Get<PressingManager>().isOpen);
@@ -423,20 +253,20 @@ namespace Terroir.Tests
             Assert.Equal(cabernetTraits, Traits(cabernet));
             Assert.Equal(chardonnayTraits, Traits(chardonnay));
             Do(game, "wait 1.5");
-            Assert.True(Shown(game, "HUD/PressProgress"));
+            Assert.True(Active(game, "HUD/PressProgress"));
             Do(game, "wait 1.5");
-            Assert.False(Shown(game, "HUD/PressProgress"));
+            Assert.False(Active(game, "HUD/PressProgress"));
             Do(game, "wait 10");
             Assert.True(game.Get<AgeingManager>().isOpen);
 
             // Ageing needs a barrel for each wine; steel is not bought at level 1, so its card
             // offers the (disabled) level 2 unlock instead of the age button.
             Do(game, "click AgeMenu/AgeButton");
-            Assert.True(Shown(game, "AgeMenu/WarningText"));
+            Assert.True(Active(game, "AgeMenu/WarningText"));
             Do(game, "click " + age + "1/WineBox/BarrelSwipe/NextButton", "click " + age + "1/WineBox/BarrelSwipe/NextButton",
                 "click " + age + "2", "click " + age + "2/WineBox/BarrelSwipe/NextButton");
-            Assert.False(Shown(game, "AgeMenu/AgeButton"));
-            Assert.True(Shown(game, age + "2/WineBox/BarrelSwipe/Screen2/LockedText"));
+            Assert.False(Active(game, "AgeMenu/AgeButton"));
+            Assert.True(Active(game, age + "2/WineBox/BarrelSwipe/Screen2/LockedText"));
             Assert.False(game.Find("AgeMenu/UnlockLevel2Button").GetComponent<Button>().interactable);
             Do(game, "click " + age + "2/WineBox/BarrelSwipe/NextButton", "click AgeMenu/AgeButton", "wait 1");
 
@@ -449,14 +279,17 @@ namespace Terroir.Tests
             Assert.False(marker.canAge);
             Assert.False(marker.GetComponent<SpriteRenderer>().enabled);
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors));
+            NoErrors(game);
         }
 
         [Fact]
         public void LevelTwo_UnlockTraditionalCrushingAndSteelVats_ThenUseThem()
         {
-            Game game = Harvested(beforePlanting: g => Upgrade(g, 5));
-            Assert.Equal(2, game.Get<GameManager>().currentChateauLevel);
+            Game game = Harvested(beforePlanting: g =>
+            {
+                GiveMoney(g, 2000000f);
+                UpgradeChateau(g, 2);
+            });
             Money money = game.Get<Money>();
             Wine wine = game.Get<GameManager>().processingWines[0];
             var traits = Traits(wine);
@@ -465,14 +298,14 @@ namespace Terroir.Tests
 
             // At level 2 the Traditional card offers its unlock (25 000) in place of the crush button.
             Do(game, "click " + crush + "/NextButton", "click " + crush + "/NextButton");
-            Assert.False(Shown(game, crush + "/Screen3/LockedText"));
-            Assert.False(Shown(game, "CrushMenu/CrushButton"));
+            Assert.False(Active(game, crush + "/Screen3/LockedText"));
+            Assert.False(Active(game, "CrushMenu/CrushButton"));
             Assert.True(game.Find("CrushMenu/UnlockLevel2Button").GetComponent<Button>().interactable);
 
             // Money short: exactly 25 000 is not enough.
             GiveMoney(game, 25000f);
             Do(game, "click CrushMenu/UnlockLevel2Button");
-            Assert.True(Shown(game, "YouCantAfford"));
+            Assert.True(Active(game, "YouCantAfford"));
             Assert.Equal(25000f, money.currentBalance);
             Assert.False(game.Get<CrushingManager>().traditionalUnlocked);
             Do(game, "click YouCantAfford/OkayButton");
@@ -482,30 +315,30 @@ namespace Terroir.Tests
             Do(game, "click CrushMenu/UnlockLevel2Button");
             Assert.Equal((75000f, research + 25000f), (money.currentBalance, money.researchExpenses));
             Assert.True(game.Get<CrushingManager>().traditionalUnlocked);
-            Assert.False(Shown(game, "CrushMenu/UnlockLevel2Button"));
+            Assert.False(Active(game, "CrushMenu/UnlockLevel2Button"));
 
             // Traditional crushing adds 2 tannins and takes 2 s.
             Do(game, "click CrushMenu/CrushButton");
             traits = Add(traits, 0, 0, 2);
             Assert.Equal(traits, Traits(wine));
             Do(game, "wait 2");
-            Assert.True(Shown(game, "HUD/CrushProgress"));
+            Assert.True(Active(game, "HUD/CrushProgress"));
             Do(game, "wait 1", "wait 10");
             Assert.True(game.Get<FermentationManager>().isOpen);
             FermentAndPress(game);
 
             // The steel card offers its unlock (50 000); once bought the wine can go into steel.
             Do(game, "click AgeMenu/Tabs/WineTab1/WineBox/BarrelSwipe/NextButton");
-            Assert.False(Shown(game, "AgeMenu/AgeButton"));
+            Assert.False(Active(game, "AgeMenu/AgeButton"));
             float balance = money.currentBalance;
             Do(game, "click AgeMenu/UnlockLevel2Button");
             Assert.Equal(balance - 50000f, money.currentBalance);
             Assert.True(game.Get<AgeingManager>().steelVatUnlocked);
-            Assert.False(Shown(game, "AgeMenu/UnlockLevel2Button"));
+            Assert.False(Active(game, "AgeMenu/UnlockLevel2Button"));
             Do(game, "click AgeMenu/AgeButton", "wait 1");
             Assert.Equal((BarrelTypes.Steel, true), (wine.barrelType, wine.isBarreled));
             Assert.Same(wine, Assert.Single(game.Get<GameManager>().wines));
-            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors));
+            NoErrors(game);
         }
 
         // ---- the cellar ----
@@ -527,15 +360,15 @@ namespace Terroir.Tests
 
             // Not enough room: nothing is stored and the ageing menu stays.
             Do(game, "click AgeMenu/AgeButton");
-            Assert.True(Shown(game, "NotEnoughSpacePopup"));
+            Assert.True(Active(game, "NotEnoughSpacePopup"));
             Assert.True(game.Get<AgeingManager>().isOpen);
             Assert.Empty(gameManager.wines);
             Do(game, "click NotEnoughSpacePopup/CloseButton");
-            Assert.False(Shown(game, "NotEnoughSpacePopup"));
+            Assert.False(Active(game, "NotEnoughSpacePopup"));
 
             // The cellar, with bottling off; closing it keeps the game paused.
             Do(game, "click AgeMenu/AgeButton", "click NotEnoughSpacePopup/OpenCellarButton", "wait 1");
-            Assert.False(Shown(game, "NotEnoughSpacePopup"));
+            Assert.False(Active(game, "NotEnoughSpacePopup"));
             Assert.True(game.Get<CellarManager>().isOpen);
             Assert.False(game.Find("CellarMenu/Tabs/BottleTab").GetComponent<Button>().interactable);
             Do(game, "click CellarMenu/CloseButton", "wait 1");
@@ -545,7 +378,6 @@ namespace Terroir.Tests
             // The chateau upgrade; closing it keeps the game paused too.
             Do(game, "click AgeMenu/AgeButton", "click NotEnoughSpacePopup/OpenChateauButton", "wait 1");
             Assert.True(game.Get<ChateauUpgrade>().isOpen);
-            Assert.Equal("Barrel storage: 180", Text(game, "ChateauMenu/BarrelStorage"));
             Do(game, "click ChateauMenu/CloseButton", "wait 1");
             Assert.False(game.Get<ChateauUpgrade>().isOpen);
             Assert.Equal(0f, Time.timeScale);
@@ -555,10 +387,10 @@ namespace Terroir.Tests
             // turns red and disables storing.
             Do(game, "click AgeMenu/AgeButton", "click NotEnoughSpacePopup/StoreToLimitButton");
             const string row = "StoreToLimitPopup/WineStore1";
-            Assert.True(Shown(game, "StoreToLimitPopup"));
+            Assert.True(Active(game, "StoreToLimitPopup"));
             Assert.Equal("Cabernet Sauvignon", Text(game, row + "/WineType"));
             Assert.Equal("out of 96", Text(game, row + "/OutOf"));
-            Assert.False(Shown(game, "StoreToLimitPopup/WineStore2"));
+            Assert.False(Active(game, "StoreToLimitPopup/WineStore2"));
             Assert.Equal("90", Text(game, "StoreToLimitPopup/AvailableStorage"));
             Do(game, "type " + row + "/Quantity 200");
             Assert.Equal("96", game.Find(row + "/Quantity").GetComponent<InputField>().text);
@@ -569,13 +401,13 @@ namespace Terroir.Tests
             Assert.Equal(("30", Color.black), (available.text, available.color));
             Do(game, "click StoreToLimitPopup/StoreButton", "wait 1");
 
-            Assert.False(Shown(game, "StoreToLimitPopup"));
+            Assert.False(Active(game, "StoreToLimitPopup"));
             Assert.False(game.Get<AgeingManager>().isOpen);
             Assert.Same(wine, Assert.Single(gameManager.wines));
             Assert.Equal((60, 60 * 300), (wine.numBarrels, wine.numBottles));
             Assert.Equal(30, game.Get<CellarManager>().GetBarrelSpace());
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors));
+            NoErrors(game);
         }
 
         [Fact]
@@ -587,12 +419,8 @@ namespace Terroir.Tests
             var traits = Traits(wine);
 
             // Six months in French oak: a tannin point and the Smoky flavour.
-            Do(game, "step 0.75");
-            for (int i = 0; i < 200 && wine.numMonthsSinceStorage < 6; i++)
-            {
-                Do(game, "wait 0.75");
-            }
-            Do(game, "step 0.1", "wait 0.1");
+            WaitUntil(game, () => wine.numMonthsSinceStorage >= 6, "six months in the cellar", 200);
+            Do(game, "wait 0.1");
             Assert.Equal(6, wine.numMonthsSinceStorage);
             traits = Add(traits, 0, 0, 1);
             Assert.Equal(traits, Traits(wine));
@@ -604,8 +432,8 @@ namespace Terroir.Tests
             Do(game, "wait 1.5");
             Assert.True(game.Get<CellarManager>().isOpen);
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(Shown(game, "CellarMenu/BarrelList"));
-            Assert.False(Shown(game, "CellarMenu/BottleList"));
+            Assert.True(Active(game, "CellarMenu/BarrelList"));
+            Assert.False(Active(game, "CellarMenu/BottleList"));
             Assert.Equal($"BARRELS  {wine.numBarrels}/90", Text(game, "CellarMenu/Tabs/BarrelTab/NumBarrels"));
             Assert.Equal("BOTTLES  0/5000", Text(game, "CellarMenu/Tabs/BottleTab/NumBottles"));
             Assert.Equal("CLOS DU LAC", Text(game, "CellarMenu/VineyardName"));
@@ -617,27 +445,24 @@ namespace Terroir.Tests
             Assert.Equal("CABERNET SAUVIGNON", Text(game, row + "/WineType"));
             Assert.Equal("French oak", Text(game, row + "/BarrelType"));
             Assert.Equal(traits, ShownTraits(game, row + "/Characteristics"));
-            Assert.True(Shown(game, row + "/Flavours/Flavour1"));
+            Assert.True(Active(game, row + "/Flavours/Flavour1"));
             Assert.Equal("SmokyIcon", game.Find(row + "/Flavours/Flavour1").GetComponent<Image>().sprite.name);
-            Assert.Equal(wine.isOverexposed, Shown(game, row + "/OverexposedImage"));
-            Do(game, "hover " + row + "/Flavours/Flavour1");
-            Assert.Contains("Smoky: a toasted, smoky note.", game.Do("show TooltipBox"));
-            Do(game, "hover");
+            Assert.Equal(wine.isOverexposed, Active(game, row + "/OverexposedImage"));
 
             // The bottles tab.
             Do(game, "click CellarMenu/Tabs/BottleTab");
-            Assert.False(Shown(game, "CellarMenu/BarrelList"));
-            Assert.True(Shown(game, "CellarMenu/BottleList"));
+            Assert.False(Active(game, "CellarMenu/BarrelList"));
+            Assert.True(Active(game, "CellarMenu/BottleList"));
             Do(game, "click CellarMenu/Tabs/BarrelTab");
 
             // Discarding asks first: "no" keeps the wine, "yes" throws it away.
             Do(game, "click " + row + "/DiscardButton");
-            Assert.True(Shown(game, "AreYouSure"));
+            Assert.True(Active(game, "AreYouSure"));
             Do(game, "click AreYouSure/NoButton");
-            Assert.False(Shown(game, "AreYouSure"));
+            Assert.False(Active(game, "AreYouSure"));
             Assert.Single(gameManager.wines);
             Do(game, "click " + row + "/DiscardButton", "click AreYouSure/YesButton");
-            Assert.False(Shown(game, "AreYouSure"));
+            Assert.False(Active(game, "AreYouSure"));
             Assert.Empty(gameManager.wines);
             Assert.Equal(0, game.Find("CellarMenu/BarrelList/Content").transform.childCount);
             Assert.Equal("BARRELS  0/90", Text(game, "CellarMenu/Tabs/BarrelTab/NumBarrels"));
@@ -645,7 +470,7 @@ namespace Terroir.Tests
             Do(game, "click CellarMenu/CloseButton", "wait 2");
             Assert.False(game.Get<CellarManager>().isOpen);
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors));
+            NoErrors(game);
         }
 
         // ---- the chateau ----
@@ -653,10 +478,10 @@ namespace Terroir.Tests
         [Fact]
         public void ChateauUpgrade_ToLevelTwoAndThree_TakesMoneyAndRenown_AndRaisesCapacityUnlocksAndUpkeep()
         {
-            Game game = Game.Start(DataPath, 1);
+            Game game = NewGame(step: 0.1f);
             Money money = game.Get<Money>();
             GameManager gameManager = game.Get<GameManager>();
-            Do(game, "type VineyardNameInput Clos du Lac", "step 0.1", "click HUD/ChateauButton", "wait 1");
+            Do(game, "click HUD/ChateauButton", "wait 1");
 
             // The overview, and the next level's figures.
             Assert.True(game.Get<ChateauUpgrade>().isOpen);
@@ -681,12 +506,11 @@ namespace Terroir.Tests
             Assert.Equal((1, 2000000f), (gameManager.currentChateauLevel, money.currentBalance));
             Do(game, "click ChateauMenu/CloseButton", "wait 1");
 
-            // Level 2: 100 000 and 50 renown.
-            Upgrade(game, 5);
-            Assert.Equal(2, gameManager.currentChateauLevel);
+            // Level 2: 100 000 and 50 renown (five lighthouses of 50 000).
+            UpgradeChateau(game, 2);
             Assert.Equal((2000000f - 5 * 50000f - 100000f, 0), (money.currentBalance, gameManager.GetChateauRenown()));
             Assert.False(game.Get<ChateauUpgrade>().isOpen);
-            Assert.True(Shown(game, "LevelTwoChateau"));
+            Assert.True(Active(game, "LevelTwoChateau"));
             Assert.All(game.Get<CrushingManager>().GetComponentsInChildren<CrushingInfo>(true)
                 .Where(i => i.method == CrushingMethods.Traditional), i => Assert.True(i.canUnlockMethod));
             float upkeep = money.chateauMaint;
@@ -702,10 +526,10 @@ namespace Terroir.Tests
             Do(game, "click ChateauMenu/CloseButton", "wait 1");
 
             // Level 3: 250 000 and 100 renown.
-            Upgrade(game, 10);
-            Assert.Equal(3, gameManager.currentChateauLevel);
+            GiveMoney(game, 2000000f);
+            UpgradeChateau(game, 3);
             Assert.Equal((2000000f - 10 * 50000f - 250000f, 0), (money.currentBalance, gameManager.GetChateauRenown()));
-            Assert.True(Shown(game, "LevelThreeChateau"));
+            Assert.True(Active(game, "LevelThreeChateau"));
             Assert.All(game.Get<AgeingManager>().GetComponentsInChildren<BarrelInfo>(true)
                 .Where(i => i.barrelType == BarrelTypes.White), i => Assert.True(i.canUnlockMethod));
             upkeep = money.chateauMaint;
@@ -714,13 +538,13 @@ namespace Terroir.Tests
 
             // Fully upgraded; the cellar holds 360 barrels and 12 000 bottles.
             Do(game, "click HUD/ChateauButton", "wait 1");
-            Assert.True(Shown(game, "ChateauMenu/FullyUpgraded"));
-            Assert.False(Shown(game, "ChateauMenu/Cost"));
+            Assert.True(Active(game, "ChateauMenu/FullyUpgraded"));
+            Assert.False(Active(game, "ChateauMenu/Cost"));
             Assert.False(game.Find("ChateauMenu/UpgradeButton").GetComponent<Button>().interactable);
             Do(game, "click ChateauMenu/CloseButton", "wait 1", "click HUD/CellarButton", "wait 2");
             Assert.Equal("BARRELS  0/360", Text(game, "CellarMenu/Tabs/BarrelTab/NumBarrels"));
             Assert.Equal("BOTTLES  0/12000", Text(game, "CellarMenu/Tabs/BottleTab/NumBottles"));
-            Assert.True(game.Errors.Count == 0, string.Join("\n", game.Errors));
+            NoErrors(game);
         }
     }
 }

@@ -43,21 +43,15 @@ namespace UnityEngine
         /// <summary>Goes to the state now, unless it is already the current state.</summary>
         public void Play(string stateName)
         {
-            Play(stateName, -1, float.NegativeInfinity);
+            if (currentState != stateName)
+            {
+                Enter(stateName);
+            }
         }
 
-        /// <summary>Goes to the state now at normalizedTime (negative infinity: keep the current state's
-        /// time if it is already playing, else start at 0). The stand-in has one layer.</summary>
+        /// <summary>Goes to the state now at normalizedTime. The stand-in has one layer.</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            if (float.IsNegativeInfinity(normalizedTime))
-            {
-                if (currentState != stateName)
-                {
-                    Enter(stateName);
-                }
-                return;
-            }
             currentState = stateName;
             elapsed = normalizedTime * LengthOf(stateName);
         }

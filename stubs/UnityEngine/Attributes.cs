@@ -19,17 +19,12 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Limits a float or int field to min..max in the inspector.</summary>
+    /// <summary>Limits a float or int field to min..max in the inspector (there is none here).</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 

@@ -7,14 +7,14 @@ namespace UnityEngine
 
         public Color backgroundColor { get; set; }
 
-        /// <summary>The first enabled camera on an active object tagged "MainCamera"; null if none.</summary>
+        /// <summary>The first camera on an active object tagged "MainCamera"; null if none.</summary>
         public static Camera main
         {
             get
             {
                 foreach (Camera cam in FindObjectsOfType<Camera>())
                 {
-                    if (cam.enabled && cam.gameObject.tag == "MainCamera")
+                    if (cam.gameObject.tag == "MainCamera")
                     {
                         return cam;
                     }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component, a part attached to a GameObject.
-using System;
 
 namespace UnityEngine
 {
@@ -17,12 +16,6 @@ namespace UnityEngine
             get { return m_GameObject.transform; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         /// <summary>The name of the GameObject.</summary>
         public override string name
         {
@@ -33,16 +26,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -72,7 +55,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Called by Engine.Step each frame (after LateUpdate) for a live component whose GameObject is
-        /// active in the hierarchy (and which is enabled, for a Behaviour): built-ins that need time override it.
+        /// active in the hierarchy: built-ins that need time override it.
         /// </summary>
         internal virtual void EngineTick(float deltaTime)
         {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Coroutine and the instructions a coroutine yields
-// (null = next frame, WaitForSeconds in scaled time, WaitUntil, WaitForEndOfFrame, a Coroutine, a nested IEnumerator).
+// (null = next frame, WaitForSeconds in scaled time, WaitUntil, WaitForEndOfFrame, a nested IEnumerator).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,6 @@ namespace UnityEngine
         internal int m_ResumeFrame;            // null / WaitForSeconds: not before this frame
         internal double m_ResumeTime;          // WaitForSeconds: not before this scaled time
         internal bool m_AtEndOfFrame;          // WaitForEndOfFrame: in the end-of-frame pass of m_ResumeFrame
-        internal Coroutine m_WaitingFor;       // a Coroutine: until it is done
 
         internal Coroutine()
         {

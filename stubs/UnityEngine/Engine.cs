@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -16,14 +15,13 @@ namespace UnityEngine
         private static readonly List<GameObject> s_Objects = new List<GameObject>();
         private static readonly List<Component> s_Components = new List<Component>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
+        private static readonly List<KeyValuePair<GameObject, double>> s_Destroys = new List<KeyValuePair<GameObject, double>>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
 
         private static bool s_Loading;       // between BeginSceneLoad and EndSceneLoad
         private static int s_Suspended;      // while Instantiate builds a copy
         private static bool s_InStep;
         private static bool s_InEndOfFrame;
-        private static bool s_Resetting;
 
         // Scaled time kept in double, so that waits of whole seconds end on the step that reaches them;
         // a wait is over within TIME_TOLERANCE of its end.
@@ -62,7 +60,7 @@ namespace UnityEngine
                 Component[] components = s_Components.ToArray();
                 foreach (Component c in components)
                 {
-                    if (c is MonoBehaviour b && b.m_Live && !b.m_Started && !b.m_Destroyed)
+                    if (c is MonoBehaviour b && b.m_Live && !b.m_Started)
                     {
                         b.m_Started = true;
                         Send(b, "Start");
@@ -70,7 +68,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in components)
                 {
-                    if (c is MonoBehaviour b && b.m_Live && b.m_Started && !b.m_Destroyed)
+                    if (c is MonoBehaviour b && b.m_Live && b.m_Started)
                         Send(b, "Update");
                 }
 
@@ -79,21 +77,13 @@ namespace UnityEngine
                 components = s_Components.ToArray();
                 foreach (Component c in components)
                 {
-                    if (c is MonoBehaviour b && b.m_Live && b.m_Started && !b.m_Destroyed)
+                    if (c is MonoBehaviour b && b.m_Live && b.m_Started)
                         Send(b, "LateUpdate");
                 }
                 foreach (Component c in components)
                 {
-                    if (c.m_Destroyed || !c.m_GameObject.activeInHierarchy || (c is Behaviour b && !b.m_Enabled))
-                        continue;
-                    try
-                    {
+                    if (!c.m_Destroyed && c.m_GameObject.activeInHierarchy)
                         c.EngineTick(Time.deltaTime);
-                    }
-                    catch (Exception e)
-                    {
-                        Report(e);
-                    }
                 }
 
                 s_InEndOfFrame = true;
@@ -125,30 +115,20 @@ namespace UnityEngine
         /// <summary>Destroys every object at once (OnDisable / OnDestroy run), clears Time, Input and pending work.</summary>
         public static void Reset()
         {
-            s_Resetting = true;
-            try
+            s_Loading = false;
+            s_Suspended = 0;
+            foreach (GameObject go in s_Objects.ToArray())
             {
-                s_Loading = false;
-                s_Suspended = 0;
-                foreach (GameObject go in s_Objects.ToArray())
-                {
-                    if (!go.m_Destroyed && go.transform.m_Parent == null)
-                        DestroyNow(go);
-                }
-                foreach (GameObject go in s_Objects.ToArray())
+                if (!go.m_Destroyed && go.transform.m_Parent == null)
                     DestroyNow(go);
-                s_Objects.Clear();
-                s_Components.Clear();
-                s_Coroutines.Clear();
-                s_Destroys.Clear();
-                s_Time = 0;
-                Time.Clear();
-                Input.ResetState();
             }
-            finally
-            {
-                s_Resetting = false;
-            }
+            s_Objects.Clear();
+            s_Components.Clear();
+            s_Coroutines.Clear();
+            s_Destroys.Clear();
+            s_Time = 0;
+            Time.Clear();
+            Input.ResetState();
         }
 
         // ---- registry ----
@@ -165,11 +145,7 @@ namespace UnityEngine
 
         internal static void Replace(Component old, Component replacement)
         {
-            int i = s_Components.IndexOf(old);
-            if (i >= 0)
-                s_Components[i] = replacement;
-            else
-                s_Components.Add(replacement);
+            s_Components[s_Components.IndexOf(old)] = replacement;
             old.m_Destroyed = true;
         }
 
@@ -180,7 +156,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in s_Objects)
                 {
-                    if (!go.m_Destroyed && (includeInactive || go.activeInHierarchy))
+                    if (includeInactive || go.activeInHierarchy)
                         found.Add((T)(Object)go);
                 }
             }
@@ -188,7 +164,7 @@ namespace UnityEngine
             {
                 foreach (Component c in s_Components)
                 {
-                    if (c is T t && !c.m_Destroyed && (includeInactive || c.m_GameObject.activeInHierarchy))
+                    if (c is T t && (includeInactive || c.m_GameObject.activeInHierarchy))
                         found.Add(t);
                 }
             }
@@ -198,12 +174,12 @@ namespace UnityEngine
         // ---- lifecycle ----
 
         /// <summary>
-        /// Brings a MonoBehaviour's state in line with its object: Awake once its object is active in the
-        /// hierarchy, OnEnable when it is also enabled, OnDisable (and its coroutines stopped) when it leaves.
+        /// Brings a MonoBehaviour's state in line with its object: Awake then OnEnable once its object is active
+        /// in the hierarchy, OnDisable (and its coroutines stopped) when it leaves.
         /// </summary>
         internal static void Refresh(MonoBehaviour b)
         {
-            if (s_Loading || s_Suspended > 0 || b.m_Destroyed)
+            if (s_Loading || s_Suspended > 0)
                 return;
             GameObject go = b.m_GameObject;
             if (!go.activeInHierarchy)
@@ -220,19 +196,11 @@ namespace UnityEngine
             {
                 b.m_Awoken = true;
                 Send(b, "Awake");
-                if (b.m_Destroyed)
-                    return;
             }
-            bool live = b.m_Enabled && go.activeInHierarchy;
-            if (live && !b.m_Live)
+            if (!b.m_Live)
             {
                 b.m_Live = true;
                 Send(b, "OnEnable");
-            }
-            else if (!live && b.m_Live)
-            {
-                b.m_Live = false;
-                Send(b, "OnDisable");
             }
         }
 
@@ -242,7 +210,7 @@ namespace UnityEngine
                 return;
             foreach (Component c in go.m_Components.ToArray())
             {
-                if (c is MonoBehaviour b && ReferenceEquals(b.m_GameObject, go))
+                if (c is MonoBehaviour b)
                     Refresh(b);
             }
         }
@@ -292,14 +260,9 @@ namespace UnityEngine
             return method;
         }
 
-        /// <summary>
-        /// An exception from a script goes to standard error, as to Unity's console, and the frame goes on;
-        /// with TERROIR_THROW=1 it is thrown on to the host (outside Reset).
-        /// </summary>
+        /// <summary>An exception from a script goes to standard error, as to Unity's console, and the frame goes on.</summary>
         private static void Report(Exception e)
         {
-            if (!s_Resetting && Environment.GetEnvironmentVariable("TERROIR_THROW") == "1")
-                ExceptionDispatchInfo.Capture(e).Throw();
             Console.Error.WriteLine(e);
         }
 
@@ -365,7 +328,6 @@ namespace UnityEngine
                 co.m_ResumeFrame = Time.frameCount + 1;
                 co.m_ResumeTime = double.NegativeInfinity;
                 co.m_AtEndOfFrame = false;
-                co.m_WaitingFor = null;
                 if (yielded is WaitForSeconds wait)
                 {
                     co.m_ResumeTime = s_Time + wait.m_Seconds;
@@ -374,12 +336,6 @@ namespace UnityEngine
                 {
                     co.m_AtEndOfFrame = true;
                     co.m_ResumeFrame = s_InStep && !s_InEndOfFrame ? Time.frameCount : Time.frameCount + 1;
-                }
-                else if (yielded is Coroutine other)
-                {
-                    if (other.m_Done)
-                        continue;
-                    co.m_WaitingFor = other;
                 }
                 return;
             }
@@ -391,10 +347,7 @@ namespace UnityEngine
             {
                 if (co.m_Done || co.m_AtEndOfFrame != endOfFrame)
                     continue;
-                bool ready = co.m_WaitingFor != null
-                    ? co.m_WaitingFor.m_Done
-                    : Time.frameCount >= co.m_ResumeFrame && s_Time >= co.m_ResumeTime - TIME_TOLERANCE;
-                if (ready)
+                if (Time.frameCount >= co.m_ResumeFrame && s_Time >= co.m_ResumeTime - TIME_TOLERANCE)
                     Advance(co);
             }
             s_Coroutines.RemoveAll(co => co.m_Done);
@@ -402,14 +355,14 @@ namespace UnityEngine
 
         // ---- destroy ----
 
-        internal static void ScheduleDestroy(Object obj, float delay)
+        internal static void ScheduleDestroy(GameObject go, float delay)
         {
-            s_Destroys.Add(new KeyValuePair<Object, double>(obj, s_Time + delay));
+            s_Destroys.Add(new KeyValuePair<GameObject, double>(go, s_Time + delay));
         }
 
         private static void DestroyDue()
         {
-            List<Object> due = new List<Object>();
+            List<GameObject> due = new List<GameObject>();
             for (int i = 0; i < s_Destroys.Count; i++)
             {
                 if (s_Destroys[i].Value <= s_Time + TIME_TOLERANCE)
@@ -419,77 +372,51 @@ namespace UnityEngine
                     i--;
                 }
             }
-            foreach (Object obj in due)
-                DestroyNow(obj);
+            foreach (GameObject go in due)
+                DestroyNow(go);
         }
 
-        private static void DestroyNow(Object obj)
+        private static void DestroyNow(GameObject go)
         {
-            if (obj.m_Destroyed)
+            if (go.m_Destroyed)
                 return;
-            if (obj is GameObject go)
+            List<GameObject> subtree = new List<GameObject>();
+            CollectSubtree(go.transform, subtree);
+            List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+            foreach (GameObject g in subtree)
             {
-                List<GameObject> subtree = new List<GameObject>();
-                CollectSubtree(go.transform, subtree);
-                List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-                foreach (GameObject g in subtree)
+                foreach (Component c in g.m_Components)
                 {
-                    foreach (Component c in g.m_Components)
-                    {
-                        if (c is MonoBehaviour b)
-                            behaviours.Add(b);
-                    }
+                    if (c is MonoBehaviour b)
+                        behaviours.Add(b);
                 }
-                foreach (MonoBehaviour b in behaviours)
-                    DisableForDestroy(b);
-                foreach (MonoBehaviour b in behaviours)
+            }
+            foreach (MonoBehaviour b in behaviours)
+            {
+                StopCoroutines(b, co => true);
+                if (b.m_Live)
                 {
-                    if (b.m_Awoken && !b.m_Destroyed)
-                        Send(b, "OnDestroy");
+                    b.m_Live = false;
+                    Send(b, "OnDisable");
                 }
-                Transform t = go.transform;
-                if (t.m_Parent != null)
-                    t.m_Parent.m_Children.Remove(t);
-                t.m_Parent = null;
-                foreach (GameObject g in subtree)
-                {
-                    g.m_Destroyed = true;
-                    foreach (Component c in g.m_Components)
-                        c.m_Destroyed = true;
-                }
-                s_Components.RemoveAll(c => c.m_Destroyed);
-                s_Objects.RemoveAll(g => g.m_Destroyed);
             }
-            else if (obj is Transform)
+            foreach (MonoBehaviour b in behaviours)
             {
-                Console.Error.WriteLine("Can't destroy Transform component of '" + obj.name + "'. Destroy the GameObject instead.");
+                if (b.m_Awoken)
+                    Send(b, "OnDestroy");
             }
-            else if (obj is Component component)
+            Transform t = go.transform;
+            if (t.m_Parent != null)
+                t.m_Parent.m_Children.Remove(t);
+            t.m_Parent = null;
+            foreach (GameObject g in subtree)
             {
-                if (component is MonoBehaviour b)
-                {
-                    DisableForDestroy(b);
-                    if (b.m_Awoken)
-                        Send(b, "OnDestroy");
-                }
-                component.m_GameObject.m_Components.Remove(component);
-                component.m_Destroyed = true;
-                s_Components.Remove(component);
+                g.m_Destroyed = true;
+                foreach (Component c in g.m_Components)
+                    c.m_Destroyed = true;
             }
-            else
-            {
-                obj.m_Destroyed = true;
-            }
-        }
-
-        private static void DisableForDestroy(MonoBehaviour b)
-        {
-            StopCoroutines(b, co => true);
-            if (b.m_Live)
-            {
-                b.m_Live = false;
-                Send(b, "OnDisable");
-            }
+            s_Components.RemoveAll(c => c.m_Destroyed);
+            s_Objects.RemoveAll(g => g.m_Destroyed);
         }
 
         // ---- instantiate ----
@@ -503,15 +430,9 @@ namespace UnityEngine
         {
             if (original == null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject sourceRoot = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (sourceRoot == null)
-            {
-                Object copy = original.ShallowCopy();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject sourceRoot = original as GameObject ?? ((Component)original).m_GameObject;
 
-            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root;
             s_Suspended++;
@@ -599,8 +520,6 @@ namespace UnityEngine
         // Built-in components (classes of this assembly) copy all their fields; the game's scripts their serialized ones.
         private static void CopyComponent(Component source, Component copy, Func<Object, Object> remap)
         {
-            if (source is Behaviour sb)
-                ((Behaviour)copy).m_Enabled = sb.m_Enabled;
             for (Type t = source.GetType(); t != null && !IsCoreClass(t); t = t.BaseType)
             {
                 bool builtIn = t.Assembly == s_EngineAssembly;
@@ -687,21 +606,6 @@ namespace UnityEngine
                 return copy;
             }
             return value;
-        }
-
-        private sealed class ReferenceComparer : IEqualityComparer<Object>
-        {
-            public static readonly ReferenceComparer Instance = new ReferenceComparer();
-
-            public bool Equals(Object x, Object y)
-            {
-                return ReferenceEquals(x, y);
-            }
-
-            public int GetHashCode(Object obj)
-            {
-                return RuntimeHelpers.GetHashCode(obj);
-            }
         }
     }
 }

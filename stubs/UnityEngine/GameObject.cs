@@ -6,12 +6,7 @@ namespace UnityEngine
 {
     public enum PrimitiveType
     {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
+        Cube = 3
     }
 
     public sealed class GameObject : Object

@@ -51,31 +51,23 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down)
-            {
-                if (heldKeys.Add(key))
-                {
-                    keysDownThisFrame.Add(key);
-                }
-            }
-            else
-            {
-                heldKeys.Remove(key);
-            }
+            Press(heldKeys, keysDownThisFrame, key, down);
         }
 
         public static void SetMouseButton(int button, bool down)
         {
-            if (down)
+            Press(heldButtons, buttonsDownThisFrame, button, down);
+        }
+
+        private static void Press<T>(HashSet<T> held, HashSet<T> downThisFrame, T which, bool down)
+        {
+            if (!down)
             {
-                if (heldButtons.Add(button))
-                {
-                    buttonsDownThisFrame.Add(button);
-                }
+                held.Remove(which);
             }
-            else
+            else if (held.Add(which))
             {
-                heldButtons.Remove(button);
+                downThisFrame.Add(which);
             }
         }
 
@@ -96,7 +88,6 @@ namespace UnityEngine
             buttonsDownThisFrame.Clear();
         }
 
-        /// <summary>Called by Engine.Reset.</summary>
         internal static void ResetState()
         {
             heldKeys.Clear();

@@ -6,15 +6,12 @@ namespace UnityEngine
     public class Material : Object
     {
         private const string COLOR = "_Color";
-        // Unity's Geometry queue, which a material falls back to when its queue is -1 (the shader's).
-        private const int SHADER_QUEUE = 2000;
 
         // A material has the properties its shader declares; with no shaders here, those the scene or
         // the game gave a value. Ints are stored as floats, as in Unity.
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly HashSet<string> keywords = new HashSet<string>();
-        private int queue = -1;
 
         /// <summary>Host-side: a material as the scene's asset holds it (Unity builds it from a shader).</summary>
         public Material(string name)
@@ -29,7 +26,7 @@ namespace UnityEngine
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
             keywords = new HashSet<string>(source.keywords);
-            queue = source.queue;
+            renderQueue = source.renderQueue;
         }
 
         /// <summary>The "_Color" property.</summary>
@@ -39,11 +36,7 @@ namespace UnityEngine
             set { SetColor(COLOR, value); }
         }
 
-        public int renderQueue
-        {
-            get { return queue == -1 ? SHADER_QUEUE : queue; }
-            set { queue = value; }
-        }
+        public int renderQueue { get; set; }
 
         public bool HasProperty(string name)
         {

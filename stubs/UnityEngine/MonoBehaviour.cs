@@ -49,11 +49,6 @@ namespace UnityEngine
             Engine.StopCoroutines(this, co => co.m_MethodName == methodName);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, co => co == routine);
-        }
-
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this, co => true);

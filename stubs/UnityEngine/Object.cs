@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Object, the base of everything the engine owns (name, destroyed-equals-null,
 // Instantiate, Destroy, FindObjectOfType).
-using System;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -82,7 +81,7 @@ namespace UnityEngine
             return (T)Engine.Instantiate(original, null, true, position, rotation);
         }
 
-        /// <summary>Destroys the object (a GameObject with its children, or one component) at the end of the frame.</summary>
+        /// <summary>Destroys the GameObject with its children at the end of the frame (the game destroys no single component).</summary>
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);
@@ -93,7 +92,7 @@ namespace UnityEngine
         {
             if (obj == null)
                 return;
-            Engine.ScheduleDestroy(obj, t);
+            Engine.ScheduleDestroy((GameObject)obj, t);
         }
 
         /// <summary>There is only one scene, so every object already outlives scene loads.</summary>
@@ -112,11 +111,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Engine.FindObjects<T>(false);
-        }
-
-        internal Object ShallowCopy()
-        {
-            return (Object)MemberwiseClone();
         }
     }
 }

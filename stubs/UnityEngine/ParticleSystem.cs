@@ -20,7 +20,6 @@ namespace UnityEngine
         public float time
         {
             get { return playbackTime; }
-            set { playbackTime = value; }
         }
 
         public uint randomSeed { get; set; }

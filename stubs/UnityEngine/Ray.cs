@@ -3,21 +3,15 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        private Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            m_Direction = Normalize(direction);
+            this.direction = Normalize(direction);
         }
 
-        public Vector3 origin { get; set; }
+        public Vector3 origin { get; }
 
-        public Vector3 direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = Normalize(value); }
-        }
+        public Vector3 direction { get; }
 
         public Vector3 GetPoint(float distance)
         {

@@ -17,12 +17,6 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return slots.Length > 0 ? slots[0] : null; }
-            set
-            {
-                Material[] newSlots = slots.Length > 0 ? (Material[])slots.Clone() : new Material[1];
-                newSlots[0] = value;
-                slots = newSlots;
-            }
         }
 
         public Material[] sharedMaterials

@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
-        Self
+        Self = 1
     }
 
     public class Transform : Component, IEnumerable
@@ -23,11 +22,9 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>Setting it keeps the world position, rotation and scale, as SetParent(value) does.</summary>
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
         }
 
         public void SetParent(Transform parent)
@@ -194,14 +191,10 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(direction, worldUp);
         }
 
-        /// <summary>Rotates by Euler angles about this transform's own axes (Self) or the world's (World).</summary>
+        /// <summary>Rotates by Euler angles about this transform's own axes (the game only passes Space.Self).</summary>
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
         {
-            Quaternion euler = Quaternion.Euler(xAngle, yAngle, zAngle);
-            if (relativeTo == Space.Self)
-                m_LocalRotation = m_LocalRotation * euler;
-            else
-                rotation = euler * rotation;
+            m_LocalRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
 
         /// <summary>Rotates position and rotation by `angle` degrees about the world axis through `point`.</summary>

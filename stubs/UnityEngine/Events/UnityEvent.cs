@@ -19,11 +19,6 @@ namespace UnityEngine.Events
             AddRuntimeListener(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveRuntimeListener(call);
-        }
-
         /// <summary>Host: wires a persistent listener, as the scene would.</summary>
         public void AddPersistentListener(UnityAction call)
         {

@@ -37,16 +37,6 @@ namespace UnityEngine.Events
             m_RuntimeCalls.Clear();
         }
 
-        public int GetPersistentEventCount()
-        {
-            return m_PersistentCalls.Count;
-        }
-
-        public Object GetPersistentTarget(int index)
-        {
-            return m_PersistentCalls[index].target;
-        }
-
         /// <summary>
         /// Host: wires a persistent listener as a scene would, the public method `methodName` of
         /// `target`. With fixed arguments, the method whose parameters take them; without, the
@@ -108,12 +98,6 @@ namespace UnityEngine.Events
         protected void AddRuntimeListener(Delegate call)
         {
             m_RuntimeCalls.Add(call);
-        }
-
-        /// <summary>Removes every runtime listener with the same target and method, as Unity does.</summary>
-        protected void RemoveRuntimeListener(Delegate call)
-        {
-            m_RuntimeCalls.RemoveAll(d => d.Target == call.Target && d.Method == call.Method);
         }
 
         /// <summary>

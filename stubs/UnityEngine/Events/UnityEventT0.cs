@@ -12,16 +12,6 @@ namespace UnityEngine.Events
             get { return new[] { typeof(T0) }; }
         }
 
-        public void AddListener(UnityAction<T0> call)
-        {
-            AddRuntimeListener(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveRuntimeListener(call);
-        }
-
         /// <summary>Host: wires a persistent listener, as the scene would.</summary>
         public void AddPersistentListener(UnityAction<T0> call)
         {

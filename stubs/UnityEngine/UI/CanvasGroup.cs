@@ -7,22 +7,8 @@ namespace UnityEngine
     /// </summary>
     public sealed class CanvasGroup : Behaviour
     {
-        [SerializeField]
-        private float m_Alpha = 1f;
+        public float alpha { get; set; } = 1f;
 
-        [SerializeField]
-        private bool m_Interactable = true;
-
-        public float alpha
-        {
-            get { return m_Alpha; }
-            set { m_Alpha = value; }
-        }
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
+        public bool interactable { get; set; } = true;
     }
 }

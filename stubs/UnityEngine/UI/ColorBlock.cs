@@ -7,23 +7,9 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        [SerializeField]
-        private Color m_NormalColor;
+        public Color normalColor { get; set; }
 
-        [SerializeField]
-        private Color m_DisabledColor;
-
-        public Color normalColor
-        {
-            get { return m_NormalColor; }
-            set { m_NormalColor = value; }
-        }
-
-        public Color disabledColor
-        {
-            get { return m_DisabledColor; }
-            set { m_DisabledColor = value; }
-        }
+        public Color disabledColor { get; set; }
 
         /// <summary>Unity's defaults: white, and a half transparent light grey when disabled.</summary>
         public static ColorBlock defaultColorBlock
@@ -31,8 +17,8 @@ namespace UnityEngine.UI
             get
             {
                 ColorBlock block = new ColorBlock();
-                block.m_NormalColor = new Color(1f, 1f, 1f, 1f);
-                block.m_DisabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f);
+                block.normalColor = new Color(1f, 1f, 1f, 1f);
+                block.disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f);
                 return block;
             }
         }

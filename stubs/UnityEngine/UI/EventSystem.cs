@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine.EventSystems
 {
     /// <summary>
-    /// The UI event system. `current` is the first enabled one. The selection is plain state: the
+    /// The UI event system. `current` is the first active one. The selection is plain state: the
     /// host selects the pressed object before it invokes a click, and Selectable.Select sets it.
     /// </summary>
     public class EventSystem : UIBehaviour
@@ -16,15 +16,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { return s_EventSystems.Count > 0 ? s_EventSystems[0] : null; }
-            set
-            {
-                int index = s_EventSystems.IndexOf(value);
-                if (index >= 0)
-                {
-                    s_EventSystems.RemoveAt(index);
-                    s_EventSystems.Insert(0, value);
-                }
-            }
         }
 
         public GameObject currentSelectedGameObject
@@ -35,11 +26,6 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected)
         {
             m_CurrentSelected = selected;
-        }
-
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            SetSelectedGameObject(selected);
         }
 
         private void OnEnable()

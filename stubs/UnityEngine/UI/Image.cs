@@ -4,23 +4,9 @@ namespace UnityEngine.UI
     /// <summary>A UI image.</summary>
     public class Image : Graphic
     {
-        [SerializeField]
-        private Sprite m_Sprite;
+        public Sprite sprite { get; set; }
 
-        [SerializeField]
-        private float m_FillAmount = 1f;
-
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
-
-        /// <summary>How much of the image is shown, kept in 0..1.</summary>
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = value < 0f ? 0f : value > 1f ? 1f : value; }
-        }
+        /// <summary>How much of the image is shown.</summary>
+        public float fillAmount { get; set; } = 1f;
     }
 }

@@ -21,9 +21,6 @@ namespace UnityEngine.UI
         }
 
         [SerializeField]
-        private Text m_TextComponent;
-
-        [SerializeField]
         private string m_Text = string.Empty;
 
         [SerializeField]
@@ -35,11 +32,7 @@ namespace UnityEngine.UI
         private bool m_HasFocus;
 
         /// <summary>The Text child that shows the field's text.</summary>
-        public Text textComponent
-        {
-            get { return m_TextComponent; }
-            set { m_TextComponent = value; }
-        }
+        public Text textComponent { get; set; }
 
         public string text
         {
@@ -51,8 +44,8 @@ namespace UnityEngine.UI
                 if (m_Text == value)
                     return;
                 m_Text = value;
-                if (m_TextComponent != null)
-                    m_TextComponent.text = m_Text;
+                if (textComponent != null)
+                    textComponent.text = m_Text;
                 m_OnValueChanged.Invoke(m_Text);
             }
         }
@@ -60,19 +53,11 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit
         {
             get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
         }
 
         public OnChangeEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        /// <summary>True between ActivateInputField and DeactivateInputField.</summary>
-        public bool isFocused
-        {
-            get { return m_HasFocus; }
         }
 
         /// <summary>Starts editing, when the field is active and interactable.</summary>

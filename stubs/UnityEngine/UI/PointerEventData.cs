@@ -2,8 +2,8 @@
 namespace UnityEngine.EventSystems
 {
     /// <summary>
-    /// Data of a pointer event, filled by whoever sends it (the host). pointerId is -1 for the
-    /// left mouse button, -2 the right, -3 the middle, as in Unity.
+    /// Data of a pointer event. Nothing sends one here: the scripts that take it (PointerInteraction,
+    /// RotateCamera) are not in the scene.
     /// </summary>
     public class PointerEventData : BaseEventData
     {
@@ -11,12 +11,12 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public int pointerId { get; set; }
+        public int pointerId { get; }
 
-        public Vector2 pressPosition { get; set; }
+        public Vector2 pressPosition { get; }
 
-        public float clickTime { get; set; }
+        public float clickTime { get; }
 
-        public int clickCount { get; set; }
+        public int clickCount { get; }
     }
 }

@@ -9,11 +9,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private bool m_Interactable = true;
 
-        [SerializeField]
-        private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-
-        [SerializeField]
-        private Graphic m_TargetGraphic;
 
         /// <summary>
         /// The control's own interactable flag. Turning it off deselects the control if it is the
@@ -32,20 +27,12 @@ namespace UnityEngine.UI
             }
         }
 
-        public ColorBlock colors
-        {
-            get { return m_Colors; }
-            set { m_Colors = value; }
-        }
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
+        public Graphic targetGraphic { get; set; }
 
         /// <summary>
-        /// Whether the control takes input: its own flag and no enabled CanvasGroup on it or above
+        /// Whether the control takes input: its own flag and no CanvasGroup on it or above
         /// it with interactable off (as Unity decides it). The host checks this before a click.
         /// </summary>
         public virtual bool IsInteractable()
@@ -55,7 +42,7 @@ namespace UnityEngine.UI
             for (Transform t = transform; t != null; t = t.parent)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.interactable)
+                if (group != null && !group.interactable)
                     return false;
             }
             return true;

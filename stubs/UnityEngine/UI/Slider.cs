@@ -25,7 +25,7 @@ namespace UnityEngine.UI
         private bool m_WholeNumbers = false;
 
         [SerializeField]
-        protected float m_Value;
+        private float m_Value;
 
         [SerializeField]
         private SliderEvent m_OnValueChanged = new SliderEvent();
@@ -75,25 +75,17 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
-        private float ClampValue(float input)
+        private void Set(float input)
         {
             float newValue = input < minValue ? minValue : input > maxValue ? maxValue : input;
             if (wholeNumbers)
                 newValue = (float)Math.Round(newValue);
-            return newValue;
-        }
-
-        protected virtual void Set(float input, bool sendCallback = true)
-        {
-            float newValue = ClampValue(input);
             if (m_Value == newValue)
                 return;
             m_Value = newValue;
-            if (sendCallback)
-                m_OnValueChanged.Invoke(newValue);
+            m_OnValueChanged.Invoke(newValue);
         }
     }
 }

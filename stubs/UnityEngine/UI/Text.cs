@@ -7,8 +7,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private string m_Text = string.Empty;
 
-        [SerializeField]
-        private int m_FontSize = 14;
 
         /// <summary>The text shown; null is kept as an empty string, as in Unity.</summary>
         public virtual string text
@@ -17,10 +15,6 @@ namespace UnityEngine.UI
             set { m_Text = value ?? string.Empty; }
         }
 
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
+        public int fontSize { get; set; } = 14;
     }
 }

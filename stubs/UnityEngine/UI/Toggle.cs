@@ -20,16 +20,13 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get { return m_IsOn; }
-            set { Set(value); }
-        }
-
-        private void Set(bool value, bool sendCallback = true)
-        {
-            if (m_IsOn == value)
-                return;
-            m_IsOn = value;
-            if (sendCallback)
+            set
+            {
+                if (m_IsOn == value)
+                    return;
+                m_IsOn = value;
                 onValueChanged.Invoke(m_IsOn);
+            }
         }
     }
 }

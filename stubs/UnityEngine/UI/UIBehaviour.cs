@@ -4,10 +4,9 @@ namespace UnityEngine.EventSystems
     /// <summary>Base of the UI components, so they live in the object model like any behaviour.</summary>
     public abstract class UIBehaviour : MonoBehaviour
     {
-        /// <summary>True when the component is enabled and its object is active in the hierarchy.</summary>
         public virtual bool IsActive()
         {
-            return enabled && gameObject.activeInHierarchy;
+            return gameObject.activeInHierarchy;
         }
     }
 }
