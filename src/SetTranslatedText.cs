@@ -17,12 +17,14 @@ public class SetTranslatedText : MonoBehaviour
     private bool toUpper;
     private bool hasText;
     private SupportedLanguages textLanguage;
+    /// <summary>The translated text last set.</summary>
+    private string shown;
 
     private void Awake()
     {
         // Subscribed for the object's whole life, so texts in hidden panels follow a language
         // change too. It is unsubscribed in OnDestroy.
-        Localisation.instance.OnUpdateLocalisation += SetText;
+        Localisation.instance.OnUpdateLocalisation += ChangeLanguage;
         // A text already set by DynamicSetText before Awake is kept, unless the language has
         // changed since.
         if (!hasText || textLanguage != Localisation.instance.currentLanguage)
@@ -40,6 +42,20 @@ public class SetTranslatedText : MonoBehaviour
         SetText();
     }
 
+    /// <summary>
+    /// Swaps only the translated part, so what a caller added to it (a count, a year) stays.
+    /// </summary>
+    private void ChangeLanguage()
+    {
+        string added = hasText ? text.text : null;
+        string before = shown;
+        SetText();
+        if (added != null && before.Length > 0 && added.Contains(before))
+        {
+            text.text = added.Replace(before, shown);
+        }
+    }
+
     private void SetText()
     {
         // A label given no id has nothing to show yet.
@@ -53,13 +69,14 @@ public class SetTranslatedText : MonoBehaviour
         }
 
         string translated = Localisation.instance.GetText(id);
-        text.text = toUpper ? translated.ToUpper() : translated;
+        shown = toUpper ? translated.ToUpper() : translated;
+        text.text = shown;
         hasText = true;
         textLanguage = Localisation.instance.currentLanguage;
     }
 
     private void OnDestroy()
     {
-        Localisation.instance.OnUpdateLocalisation -= SetText;
+        Localisation.instance.OnUpdateLocalisation -= ChangeLanguage;
     }
 }

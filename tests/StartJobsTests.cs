@@ -443,6 +443,28 @@ namespace Terroir.Tests
         }
 
         /// <summary>
+        /// A language change while the cellar is open swaps only the translated words of its
+        /// labels: the barrel count, the harvest year and the age stay.
+        /// </summary>
+        [Fact]
+        public void LanguageSwitch_WithTheCellarOpen_KeepsCountsAndDates()
+        {
+            Game game = NewGame();
+            int year = game.Get<TimeController>().currentYear - 1;
+            StoreBarrels(game, GrapeTypes.Merlot, 7, 2);
+            OpenCellar(game);
+            Do(game, "click MenuButton", "click SettingsButton", "click LanguagesButton", "click FrenchButton",
+                "click Settings/BackButton", "click ResumeButton", "wait 1");
+
+            string shown = Do(game, "show CellarMenu");
+            string row = "CellarMenu/BarrelList/Content/BarrelEntry(Clone)/";
+            Assert.Equal(Loc("BarrelsTitle").ToUpper() + "  2/" + CellarManager.BARREL_STORAGE_LEVEL_1, Line(shown, "CellarMenu/Tabs/BarrelTab/NumBarrels"));
+            Assert.Equal(Loc("SEPFull") + " " + year, Line(shown, row + "DateMade"));
+            Assert.Equal("(0 " + Loc("MonthsAge") + ")", Line(shown, row + "AgeInMonths"));
+            NoErrors(game);
+        }
+
+        /// <summary>
         /// The rotating-sky toggle stops the stars turning at night and starts them again, keeps
         /// the choice in the player prefs (SkyVal 1 = still), and a new start reads it back.
         /// </summary>
