@@ -43,7 +43,7 @@ namespace Terroir.Example
         /// <summary>
         /// Builds a fresh scene (after Engine.Reset) with its data folder (persistentDataPath) and,
         /// if given, a seed for Random; runs the load and two frames, so every Start has run and the
-        /// main menu is ready for a new game.
+        /// main menu is ready for a new game. SceneManager.LoadScene builds the scene again the same way.
         /// </summary>
         public static Game Start(string dataPath = null, int? seed = null, float step = DEFAULT_STEP)
         {
@@ -60,7 +60,8 @@ namespace Terroir.Example
             game.Step = step;
             game.StartOutput = game.Capture(() =>
             {
-                game.Scene = Scene.Build();
+                Engine.SceneBuilder = () => game.Scene = Scene.Build();
+                Engine.SceneBuilder();
                 Engine.Step(game.Step);
                 Engine.Step(game.Step);
             });
@@ -350,10 +351,19 @@ namespace Terroir.Example
 
         // ---- helpers ----
 
-        /// <summary>One frame, in which the input just given is handled.</summary>
+        /// <summary>
+        /// One frame, in which the input just given is handled. A scene loaded again in it gets the
+        /// two frames of the start, so every Start has run.
+        /// </summary>
         private void Frame()
         {
+            Scene before = Scene;
             Engine.Step(Step);
+            if (Scene != before)
+            {
+                Engine.Step(Step);
+                Engine.Step(Step);
+            }
         }
 
         /// <summary>The object's control of type T, if it takes input; it becomes the selected object, as a pressed control does.</summary>

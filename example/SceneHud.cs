@@ -262,9 +262,9 @@ namespace Terroir.Example
             Label(mainMenu, "Title", null, "TERROIR");
             GameObject newGamePanel = UiObj("NewGamePanel", mainMenu);
 
-            Button newGame = Btn(mainMenu, "NewGameButton", "MenuNewGame", newGamePanel, "SetActive", true);
+            Button newGame = Btn(mainMenu, "NewGameButton", "MenuNewGame");
             InteractableButton newGameInteractable = newGame.gameObject.AddComponent<InteractableButton>();
-            // The naming panel is open at the start, so the button that reopens it starts off.
+            // The naming panel is open at the start, so the button that starts a game afresh is off.
             newGame.interactable = false;
             Button resume = Btn(mainMenu, "ResumeButton", "MenuResume", swapView, "SwapToGameView", true);
             Button save = Btn(mainMenu, "SaveButton", "MenuSave");
@@ -278,6 +278,8 @@ namespace Terroir.Example
             Set(mainMenuManager, "resumeButton", resume.gameObject);
             Set(mainMenuManager, "saveButton", save.gameObject);
             Set(mainMenuManager, "newGamePanel", newGamePanel);
+            Set(mainMenuManager, "newGameButton", newGameInteractable);
+            Wire(newGame, mainMenuManager, "NewGame");
 
             // Naming the vineyard starts a new game: each change is validated, Enter (the end of
             // the edit) or the start button confirms.

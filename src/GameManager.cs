@@ -482,6 +482,7 @@ public class GameManager : AbstractSerialiser {
             Wine wineToSave = varietal.CreateWine();
             processingWines.Add(wineToSave);
         }
+        NotifyUpdatedYield();
     }
 
     public int GetTotalBarrels()

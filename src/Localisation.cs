@@ -20,6 +20,7 @@ public class Localisation : MonoBehaviour
     public event UpdateLocalisation OnUpdateLocalisation;
 
     private const string FILE_NAME = "Localisation.tsv";
+    private const string LANGUAGE_KEY = "Language";
 
     /// <summary>
     /// Every id with its text per language, indexed by SupportedLanguages. Read once, on first use.
@@ -49,13 +50,14 @@ public class Localisation : MonoBehaviour
     }
 
     /// <summary>
-    /// The chosen language; English until one is chosen.
+    /// The chosen language, kept in the player prefs; English until one is chosen.
     /// </summary>
     public SupportedLanguages currentLanguage { get; private set; }
 
     private void Awake()
     {
         current = this;
+        currentLanguage = (SupportedLanguages)PlayerPrefs.GetInt(LANGUAGE_KEY, 0);
     }
 
     public string GetText(string id)
@@ -76,6 +78,7 @@ public class Localisation : MonoBehaviour
     {
         SFXManager.instance.PlayMenuButton();
         currentLanguage = (SupportedLanguages)newLanguage;
+        PlayerPrefs.SetInt(LANGUAGE_KEY, newLanguage);
 
         if (OnUpdateLocalisation != null)
         {

@@ -1,5 +1,7 @@
 using System.Collections;
+using BrariMex;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The main menu in its two states: before play, with no game to resume or save, and in play,
@@ -9,10 +11,18 @@ using UnityEngine;
 public class MainMenuManager : MonoBehaviour
 {
     /// <summary>
-    /// True once a game is running; loading a save then asks for confirmation first.
+    /// True once a game is running; loading a save then asks for confirmation first. A load sets
+    /// it before the file is read, so the value it had is kept for a load that fails.
     /// </summary>
-    [HideInInspector]
-    public bool isPlaying;
+    public bool isPlaying
+    {
+        get { return playing; }
+        set
+        {
+            wasPlaying = playing;
+            playing = value;
+        }
+    }
 
     /// <summary>
     /// Set once the scene has finished starting up; a new game can only begin while it is set,
@@ -32,8 +42,13 @@ public class MainMenuManager : MonoBehaviour
     /// </summary>
     [SerializeField]
     private GameObject newGamePanel;
+    [SerializeField]
+    private InteractableButton newGameButton;
 
     private bool started;
+    private bool playing;
+    private bool wasPlaying;
+    private bool couldStartBeforeLoad;
 
     /// <summary>
     /// The buttons are hidden in Start rather than Awake because VineyardNameVaildation reads the
@@ -44,6 +59,12 @@ public class MainMenuManager : MonoBehaviour
         started = true;
         SetMenuState();
         StartCoroutine(WaitForLoad());
+        BinarySaver.OnFinishedDeserialise += LoadFinished;
+    }
+
+    private void OnDestroy()
+    {
+        BinarySaver.OnFinishedDeserialise -= LoadFinished;
     }
 
     private void OnEnable()
@@ -65,14 +86,41 @@ public class MainMenuManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The new game button, shown once a game has been started or loaded: the scene is loaded
+    /// again, so the world starts fresh with the naming panel open.
+    /// </summary>
+    public void NewGame()
+    {
+        SFXManager.instance.PlayMenuButton();
+        SceneManager.LoadScene(0);
+    }
+
+    /// <summary>
     /// Called when a save is loaded, after isPlaying is set: the menu switches to its in-play
-    /// state, and a new game can no longer be started over the loaded one.
+    /// state, and a new game then starts from the new game button.
     /// </summary>
     public void InGame()
     {
+        couldStartBeforeLoad = FinishedLoading;
         FinishedLoading = false;
         newGamePanel.SetActive(false);
+        newGameButton.SetButtonInteractable(true);
         SetMenuState();
+    }
+
+    /// <summary>
+    /// A load that fails has read nothing, so the menu goes back to the state it had before.
+    /// </summary>
+    private void LoadFinished(bool success)
+    {
+        if (!success)
+        {
+            isPlaying = wasPlaying;
+            FinishedLoading = couldStartBeforeLoad;
+            newGamePanel.SetActive(couldStartBeforeLoad);
+            newGameButton.SetButtonInteractable(!couldStartBeforeLoad);
+            SetMenuState();
+        }
     }
 
     private void SetMenuState()

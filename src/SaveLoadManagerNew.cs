@@ -112,6 +112,9 @@ public class SaveLoadManagerNew : MonoBehaviour {
             try
             {
                 fi.Delete();
+                LoadSlot slotToDelete = loadSlots.Find(x => x.GetFileName() == Path.GetFileNameWithoutExtension(fi.Name));
+                loadSlots.Remove(slotToDelete);
+                Destroy(slotToDelete.gameObject);
             }
             catch (Exception e)
             {
@@ -128,8 +131,7 @@ public class SaveLoadManagerNew : MonoBehaviour {
 
         binarySaver.AutoSave(slotName);
 
-        // The new autosave gets a load slot, but the load slot of a deleted autosave is left in
-        // the list.
+        // The new autosave gets a load slot; the deleted one's went with its file.
         AddLoadSlot(slotName);
 
     }

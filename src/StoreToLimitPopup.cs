@@ -60,6 +60,9 @@ public class StoreToLimitPopup : MonoBehaviour {
         if ( wine.numBarrels <= 0 ) {
           removeWines.Add( wine );
         }
+      } else {
+        // A closed row leaves its wine out, as zero barrels do.
+        removeWines.Add( wines[ i ] );
       }
     }
     

@@ -475,13 +475,13 @@ namespace Terroir.Tests
             // The year change moves the calendar on to January, so each autosave is named by it;
             // the fourth one deletes the oldest.
             Assert.Equal(new[] { 2, 3, 4 }.Select(y => "AUTOSAVE - " + VINEYARD + " - JAN " + (startYear + y)), SaveFiles());
-            Assert.Subset(new HashSet<string>(LoadSlotNames(game)), new HashSet<string>(SaveFiles()));
+            Assert.Equal(SaveFiles(), LoadSlotNames(game).OrderBy(n => n));
             Assert.All(game.Find("SaveScreen/SaveContent").GetComponentsInChildren<SaveSlot>(true), slot => Assert.True(slot.isEmpty));
             NoErrors(game);
         }
 
         [Fact]
-        public void LoadingAFileThatDoesNotDecrypt_LoadsNothing_AndTheGoodSaveStillLoads()
+        public void LoadingAFileThatDoesNotDecrypt_LoadsNothing_LeavesTheMenuAsItWas_AndTheGoodSaveStillLoads()
         {
             Game game = NewGame();
             Do(game, "wait 2");
@@ -506,21 +506,25 @@ namespace Terroir.Tests
             Assert.Contains("Failed loading from disk: ", printed);
             Assert.Contains("didn't manage to load!", printed);
             NoErrors(fresh);
-            // Nothing was loaded and time does not run; the load screen stays open. The menu has
-            // already switched to its in-play state (resume and save buttons).
+            // Nothing was loaded and time does not run; the load screen stays open, and the menu
+            // is as it was: the naming panel open, nothing to resume.
             Assert.True(fresh.Find("LoadScreen").activeSelf);
-            Assert.True(fresh.Find("MainMenu").activeSelf);
+            Assert.True(Active(fresh, "NewGamePanel"));
+            Assert.False(fresh.Find("MainMenu/ResumeButton").activeSelf);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(string.Empty, fresh.Get<GameManager>().vineyardName ?? string.Empty);
-            Assert.True(fresh.Find("MainMenu/ResumeButton").activeSelf);
 
-            // The menu now counts as in play, so the good save asks first, then loads.
-            Do(fresh, "click LoadContent/LoadSlot[" + goodSlot + "]");
-            Assert.True(fresh.Find("AreYouSure").activeInHierarchy);
-            Do(fresh, "click AreYouSure/YesButton", "wait 0.5");
+            // The good save loads at once; the broken one, tried in play, leaves that game to resume.
+            Do(fresh, "click LoadContent/LoadSlot[" + goodSlot + "]", "wait 0.5");
             Assert.Equal(VINEYARD, fresh.Get<GameManager>().vineyardName);
             Assert.False(fresh.Find("MainMenu").activeSelf);
             Assert.Equal(1f, Time.timeScale);
+            Do(fresh, "click MenuButton", "click LoadButton", "click LoadContent/LoadSlot[" + brokenSlot + "]", "click AreYouSure/YesButton", "wait 0.5");
+            Assert.False(Active(fresh, "NewGamePanel"));
+            Assert.True(Interactable(fresh, "NewGameButton"));
+            int day = TimeController.instance.currentDay;
+            Do(fresh, "click LoadScreen/BackButton", "click ResumeButton", "wait 2");
+            Assert.True(TimeController.instance.currentDay > day);
             NoErrors(fresh);
         }
 

@@ -81,6 +81,40 @@ namespace Terroir.Tests
             NoErrors(game);
         }
 
+        /// <summary>
+        /// New game in a game in play loads the scene again: after a tile bought, the language
+        /// set to French and a month gone by, naming a second vineyard gives a fresh game (the
+        /// starting balance and land, no wines, January) under the new name, still in French.
+        /// </summary>
+        [Fact]
+        public void NewGame_InAGameInPlay_StartsAfreshAndKeepsTheLanguage()
+        {
+            Game game = NewGame();
+            int startLand = game.Get<TileManager>().ownedTiles.Count;
+            Buy(game, "(0,-1)");
+            Do(game, "click MenuButton", "click SettingsButton", "click LanguagesButton", "click FrenchButton",
+                "click Settings/BackButton", "click ResumeButton");
+            WaitForNextMonth(game);
+            Assert.Equal(startLand + 1, game.Get<TileManager>().ownedTiles.Count);
+            Assert.NotEqual(30000f, Balance(game));
+
+            Do(game, "click MenuButton", "click NewGameButton");
+            Assert.True(Active(game, "NewGamePanel"));
+            Assert.False(Active(game, "MainMenu/ResumeButton"));
+            Do(game, "type VineyardNameInput Second");
+
+            Assert.Equal("SECOND", Text(game, "TopBar/VineyardName"));
+            Assert.Equal("$30,000.00", Text(game, "TopBar/Balance"));
+            Assert.Equal(startLand, game.Get<TileManager>().ownedTiles.Count);
+            Assert.Empty(game.Get<GameManager>().wines);
+            Assert.Equal((Months.JAN, 1), (TimeController.instance.currentMonth, TimeController.instance.currentDay));
+            Assert.Equal(SupportedLanguages.FR, Localisation.instance.currentLanguage);
+            Assert.Equal(Loc("JAN").ToUpper(), Text(game, "DatePanel/Month"));
+            Do(game, "wait 2");
+            Assert.True(TimeController.instance.currentDay >= 2);
+            NoErrors(game);
+        }
+
         // ---- A2, A3: main menu, game view, pause ----
 
         /// <summary>
@@ -154,6 +188,25 @@ namespace Terroir.Tests
             Assert.False(Active(game, "MainMenu"));
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(day, TimeController.instance.currentDay);
+            NoErrors(game);
+        }
+
+        /// <summary>
+        /// With frames longer than a menu's half-second slide, closing the menu still lets time
+        /// run again once the slide has played.
+        /// </summary>
+        [Fact]
+        public void ClosingAMenu_WithFramesLongerThanItsSlide_RestartsTime()
+        {
+            Game game = NewGame(step: 0.6f);
+            Do(game, "click ChateauButton", "wait 1.2");
+            Assert.Equal(0f, Time.timeScale);
+
+            Do(game, "click ChateauMenu/CloseButton", "wait 1.2");
+            int day = TimeController.instance.currentDay;
+            Do(game, "wait 3");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(TimeController.instance.currentDay > day);
             NoErrors(game);
         }
 

@@ -94,8 +94,9 @@ namespace Terroir.Tests
                 Assert.Equal((picked[i].isOverexposed, picked[i].hasFungalRot), (wines[i].isOverexposed, wines[i].hasFungalRot));
                 Assert.Equal(Months.SEP, wines[i].harvestMonth);
             }
-            // The varietals start the next year unripe, with no yield.
+            // The varietals start the next year unripe, with no yield, as the top bar shows.
             Assert.Equal((1, 0f), (cabernet.ripeness, cabernet.varietalYield));
+            Assert.Equal("0.00", Text(game, "HUD/TopBar/Yield"));
 
             // The harvest menu opens on the first wine; the second tab shows the second wine.
             Assert.True(game.Get<HarvestManager>().isOpen);
@@ -407,6 +408,43 @@ namespace Terroir.Tests
             Assert.Equal((60, 60 * 300), (wine.numBarrels, wine.numBottles));
             Assert.Equal(30, game.Get<CellarManager>().GetBarrelSpace());
             Assert.Equal(1f, Time.timeScale);
+            NoErrors(game);
+        }
+
+        /// <summary>
+        /// Storing to the limit with two wines: a row closed leaves its wine out, as 0 barrels
+        /// do, and the other wine is stored with what was typed.
+        /// </summary>
+        [Fact]
+        public void StoreToLimit_AClosedRowLeavesItsWineOut()
+        {
+            Game game = PlantedInAutumn(secondWine: true);
+            GameManager gameManager = game.Get<GameManager>();
+            gameManager.plantedVarietals[0].varietalYield = 95.5f;
+            gameManager.plantedVarietals[1].varietalYield = 50.5f;
+            Do(game, "step 0.1", "click World/ChateauNotification", "wait 2.5");
+            Wine cabernet = gameManager.processingWines[0];
+            const string tab = "/Tabs/WineTab";
+            Do(game, "click HarvestMenu/CloseButton", "wait 11",
+                "click CrushMenu" + tab + "1/WineBox/MethodSwipe/NextButton", "click CrushMenu" + tab + "2",
+                "click CrushMenu" + tab + "2/WineBox/MethodSwipe/NextButton", "click CrushMenu/CrushButton", "wait 18",
+                "click FermentMenu/FermentButton", "wait 31", "click PressMenu/PressButton", "wait 14");
+            foreach (string wine in new[] { "1", "2" })
+            {
+                Do(game, "click AgeMenu" + tab + wine, "click AgeMenu" + tab + wine + "/WineBox/BarrelSwipe/NextButton",
+                    "click AgeMenu" + tab + wine + "/WineBox/BarrelSwipe/NextButton");
+            }
+            Do(game, "click AgeMenu/AgeButton", "click NotEnoughSpacePopup/StoreToLimitButton");
+
+            Do(game, "click StoreToLimitPopup/WineStore2/CloseButton", "type StoreToLimitPopup/WineStore1/Quantity 90");
+            Assert.Equal("0", Text(game, "StoreToLimitPopup/AvailableStorage"));
+            Do(game, "click StoreToLimitPopup/StoreButton", "wait 1");
+
+            Assert.False(Active(game, "NotEnoughSpacePopup"));
+            Assert.False(game.Get<AgeingManager>().isOpen);
+            Assert.Same(cabernet, Assert.Single(gameManager.wines));
+            Assert.Equal(90, cabernet.numBarrels);
+            Assert.Equal(0, game.Get<CellarManager>().GetBarrelSpace());
             NoErrors(game);
         }
 

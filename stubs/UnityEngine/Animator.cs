@@ -10,6 +10,7 @@ namespace UnityEngine
         private Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private string currentState;
         private float elapsed;
+        private int enteredFrame;
 
         /// <summary>Multiplies the time the states advance by.</summary>
         public float speed { get; set; } = 1f;
@@ -69,7 +70,8 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: the first transition whose bool matches moves to its state, then the state's
-        /// time advances; a state that has played its length moves on to its next state, if it has one.</summary>
+        /// time advances; a state that has played its length moves on to its next state, if it has one, but
+        /// not in the frame it was entered, so that a state is seen however long the frame.</summary>
         internal override void EngineTick(float deltaTime)
         {
             if (controller != null)
@@ -92,7 +94,7 @@ namespace UnityEngine
             RuntimeAnimatorController.State state;
             if (controller != null && currentState != null
                 && controller.states.TryGetValue(currentState, out state)
-                && state.next != null && elapsed >= state.length)
+                && state.next != null && elapsed >= state.length && enteredFrame != Time.frameCount)
             {
                 Enter(state.next);
             }
@@ -115,6 +117,7 @@ namespace UnityEngine
         {
             currentState = stateName;
             elapsed = 0f;
+            enteredFrame = Time.frameCount;
         }
 
         private float LengthOf(string stateName)

@@ -22,6 +22,10 @@ namespace UnityEngine
         private static int s_Suspended;      // while Instantiate builds a copy
         private static bool s_InStep;
         private static bool s_InEndOfFrame;
+        private static bool s_SceneLoadRequested;
+
+        /// <summary>The host's builder of the scene, run again by SceneManager.LoadScene.</summary>
+        public static Action SceneBuilder { get; set; }
 
         // Scaled time kept in double, so that waits of whole seconds end on the step that reaches them;
         // a wait is over within TIME_TOLERANCE of its end.
@@ -91,6 +95,13 @@ namespace UnityEngine
                 s_InEndOfFrame = false;
 
                 DestroyDue();
+
+                if (s_SceneLoadRequested)
+                {
+                    s_SceneLoadRequested = false;
+                    DestroyAll();
+                    SceneBuilder();
+                }
             }
             finally
             {
@@ -117,18 +128,29 @@ namespace UnityEngine
         {
             s_Loading = false;
             s_Suspended = 0;
+            s_SceneLoadRequested = false;
+            DestroyAll();
+            s_Objects.Clear();
+            s_Components.Clear();
+            s_Coroutines.Clear();
+            s_Time = 0;
+            Time.Clear();
+            Input.ResetState();
+        }
+
+        internal static void RequestSceneLoad()
+        {
+            s_SceneLoadRequested = true;
+        }
+
+        private static void DestroyAll()
+        {
             foreach (GameObject go in s_Objects.ToArray())
             {
                 if (!go.m_Destroyed && go.transform.m_Parent == null)
                     DestroyNow(go);
             }
-            s_Objects.Clear();
-            s_Components.Clear();
-            s_Coroutines.Clear();
             s_Destroys.Clear();
-            s_Time = 0;
-            Time.Clear();
-            Input.ResetState();
         }
 
         // ---- registry ----

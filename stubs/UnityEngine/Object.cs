@@ -95,7 +95,7 @@ namespace UnityEngine
             Engine.ScheduleDestroy((GameObject)obj, t);
         }
 
-        /// <summary>There is only one scene, so every object already outlives scene loads.</summary>
+        /// <summary>Unity keeps only root objects through a scene load; the one object the scene marks is not a root, so nothing is kept.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
         }

@@ -1,8 +1,12 @@
-// Stand-in for the Unity engine: the UnityEngine.SceneManagement namespace. The game imports it but uses
-// nothing from it; a namespace exists in an assembly only through a type, hence this empty internal one.
+// Stand-in for the Unity engine: SceneManager. The game has one scene; loading it again is carried out at the
+// end of the frame by the host (Engine.SceneBuilder), after every object of the old scene is destroyed.
 namespace UnityEngine.SceneManagement
 {
-    internal static class SceneManagementNamespace
+    public static class SceneManager
     {
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            Engine.RequestSceneLoad();
+        }
     }
 }
