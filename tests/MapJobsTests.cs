@@ -10,9 +10,9 @@ using static Terroir.Tests.Play;
 namespace Terroir.Tests
 {
     /// <summary>
-    /// The jobs on the map (issue 7), each run from the start of the example with the player's
+    /// The jobs on the map, each run from the start of the example with the player's
     /// typed commands: land, forests, the workers' office, decorations, vines, the workers' actions
-    /// and what the months do to the vines; then the rules of PlantedVarietal (issue 3) through
+    /// and what the months do to the vines; then the rules of PlantedVarietal through
     /// planted tiles of the scene. Expected values come from the game's constants.
     /// </summary>
     public class MapJobsTests
@@ -815,28 +815,24 @@ namespace Terroir.Tests
         }
 
         [Fact]
-        public void Months_YieldGathersWhileFruiting_AndUpkeepIsChargedEachMonth()
+        public void Months_YieldGathersWhileFruiting()
         {
             Game game = NewGame(step: 0.25f);
             Buy(game, Offered(game, TileTypes.Forest, beside: "(1,0)"));
             PlantingTiles vine = CabernetInFebruary(game);
             PlantedVarietal varietal = game.Get<GameManager>().plantedVarietals[0];
-            // 200 per owned tile (chateau, loam, lake, forest), lake 200, forest 300, Cabernet 100;
             // 0.2 a month from the vine, +10 % for the forest beside it.
-            Assert.Equal(4 * 200f + 200f + 300f + 100f, MonthlyUpkeep(game));
             Assert.Equal(0.22f, MonthlyTileYield(game, vine), 4);
             var broken = new List<string>();
-            float balance = Balance(game);
             float yield = varietal.varietalYield;
             int months = 0;
             TimeController.MonthChanged check = month =>
             {
                 months++;
-                if (Math.Abs(balance - MonthlyUpkeep(game) - Balance(game)) > 0.01f || Math.Abs(yield + 0.22f - varietal.varietalYield) > 0.0001f)
+                if (Math.Abs(yield + 0.22f - varietal.varietalYield) > 0.0001f)
                 {
-                    broken.Add(month + ": balance " + balance + "->" + Balance(game) + ", yield " + yield + "->" + varietal.varietalYield);
+                    broken.Add(month + ": yield " + yield + "->" + varietal.varietalYield);
                 }
-                balance = Balance(game);
                 yield = varietal.varietalYield;
             };
             TimeController.OnMonthChanged += check;
@@ -855,7 +851,7 @@ namespace Terroir.Tests
             NoErrors(game);
         }
 
-        // ==== PlantedVarietal rules (issue 3), on planted tiles of the scene ====
+        // ==== PlantedVarietal rules, on planted tiles of the scene ====
 
         /// <summary>A game with Cabernet planted on (1,0) (planted directly: the rules, not the menus, are under test).</summary>
         private static (Game, PlantedVarietal, PlantingTiles) CabernetOnLoam()

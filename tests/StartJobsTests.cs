@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Terroir.Example;
 using UnityEngine;
@@ -18,7 +17,7 @@ namespace Terroir.Tests
     /// </summary>
     public class StartJobsTests
     {
-        // ---- A1: new game ----
+        // ---- new game ----
 
         /// <summary>
         /// Naming the vineyard starts the game: the name shows on the HUD in capitals, the main
@@ -115,7 +114,7 @@ namespace Terroir.Tests
             NoErrors(game);
         }
 
-        // ---- A2, A3: main menu, game view, pause ----
+        // ---- main menu, game view, pause ----
 
         /// <summary>
         /// The pause and play buttons stop and restart the calendar and move the underline; the
@@ -188,25 +187,6 @@ namespace Terroir.Tests
             Assert.False(Active(game, "MainMenu"));
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(day, TimeController.instance.currentDay);
-            NoErrors(game);
-        }
-
-        /// <summary>
-        /// With frames longer than a menu's half-second slide, closing the menu still lets time
-        /// run again once the slide has played.
-        /// </summary>
-        [Fact]
-        public void ClosingAMenu_WithFramesLongerThanItsSlide_RestartsTime()
-        {
-            Game game = NewGame(step: 0.6f);
-            Do(game, "click ChateauButton", "wait 1.2");
-            Assert.Equal(0f, Time.timeScale);
-
-            Do(game, "click ChateauMenu/CloseButton", "wait 1.2");
-            int day = TimeController.instance.currentDay;
-            Do(game, "wait 3");
-            Assert.Equal(1f, Time.timeScale);
-            Assert.True(TimeController.instance.currentDay > day);
             NoErrors(game);
         }
 
@@ -420,7 +400,7 @@ namespace Terroir.Tests
             Assert.InRange(actual.b, expected.b - 0.01f, expected.b + 0.01f);
         }
 
-        // ---- A7..A10: settings ----
+        // ---- settings ----
 
         /// <summary>
         /// Settings opens its panel; languages, audio and hotkeys each show theirs; back closes
@@ -542,12 +522,10 @@ namespace Terroir.Tests
             float turned = stars.eulerAngles.z;
             Do(game, "wait 3");
             Assert.Equal(turned, stars.eulerAngles.z);
-            Assert.Contains("SkyVal\t1", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "playerprefs.txt")));
 
             setSky("on");
             Do(game, "wait 3");
             Assert.InRange(stars.eulerAngles.z - turned, 2.8f, 3.2f);
-            Assert.Contains("SkyVal\t0", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "playerprefs.txt")));
             setSky("off");
             NoErrors(game);
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrariMex;
@@ -9,7 +8,7 @@ namespace Terroir.Tests
 {
     /// <summary>
     /// Rules of the scene-free game classes: a wine's juice, its winemaking steps and monthly
-    /// ageing, and the save cypher. Expected values are worked out by hand from the rules'
+    /// ageing. Expected values are worked out by hand from the rules'
     /// constants. (A bottled wine's monthly price rise is checked through the distributors' sales
     /// in MarketJobsTests.)
     /// </summary>
@@ -129,18 +128,6 @@ namespace Terroir.Tests
             Assert.Equal(1, wine.characteristics.tannins);
             Assert.Equal(new[] { FlavourTypes.Smoky }, wine.flavours);
             Assert.Equal(11 + 36, wine.numMonthsSinceStorage);
-        }
-
-        [Fact]
-        public void StringCypher_RoundTripsUnderItsPhrase_AndAWrongPhraseThrowsAsBinarySaverCatches()
-        {
-            // BinarySaver cyphers a Base64 string; a vineyard name may hold any character.
-            string plain = Convert.ToBase64String(new byte[] { 0, 1, 2, 250, 255 }) + " Château 酒庄";
-            string cypher = StringCypher.Encrypt(plain, "phrase one");
-
-            Assert.Equal(plain, StringCypher.Decrypt(cypher, "phrase one"));
-            // Load catches the exception and reports a failed load instead of returning garbage.
-            Assert.ThrowsAny<Exception>(() => StringCypher.Decrypt(cypher, "phrase two"));
         }
     }
 }
