@@ -22,9 +22,15 @@ public class AmbientItemInfo : MonoBehaviour
 
     public void BuyItem()
     {
-        // Charges without checking the balance before spawning the item.
-        Money.instance.PayForConstruction(itemPrice);
-        GameManager.instance.UpdateRenown(renownBonus);
-        Instantiate(itemPrefab);
+        if (Money.instance.CanAfford(itemPrice))
+        {
+            Money.instance.PayForConstruction(itemPrice);
+            GameManager.instance.UpdateRenown(renownBonus);
+            Instantiate(itemPrefab);
+        }
+        else
+        {
+            YouCantAfford.instance.OpenPopup();
+        }
     }
 }

@@ -35,7 +35,7 @@ public class BushLeafSpawner : MonoBehaviour {
         timeBetween = 4f;
 
         //While loop - if the number of leaves falling is still higher than 0...
-        while (randomSprouts >= 0)
+        while (randomSprouts > 0)
         {
             //Create random float between -4.9 and 5.2 for how far apart leaves can spawn from each other (plust the spawner's original position so that the leaf spawns in the right area)
             x = UnityEngine.Random.Range(-4.9f, 5.2f) + spawner.position.x;

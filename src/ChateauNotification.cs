@@ -136,24 +136,28 @@ public class ChateauNotification : MonoBehaviour {
         ActivateNotification(false);
         canCrush = false;
         StopCoroutine(autoShowCrushMenuCo);
+        crushWaitIsRunning = false;
     }
 
     public void ClosedFermentMenu() {
         ActivateNotification(false);
         canFerment = false;
         StopCoroutine(autoShowFermentMenuCo);
+        fermentWaitIsRunning = false;
     }
 
     public void ClosedPressMenu() {
         ActivateNotification(false);
         canPress = false;
         StopCoroutine(autoShowPressMenuCo);
+        pressWaitIsRunning = false;
     }
 
     public void ClosedAgeMenu() {
         StopCoroutine(autoShowAgeMenuCo);
         ActivateNotification(false);
         canAge = false;
+        ageWaitIsRunning = false;
     }
 
     /// <summary>
@@ -187,8 +191,8 @@ public class ChateauNotification : MonoBehaviour {
     }
 
     /// <summary>
-    /// The running flag is cleared only after the menu is shown, which is what ends the matching
-    /// countdown loop.
+    /// The running flag is cleared after the menu is shown, or by the Closed call when the player
+    /// got to the step first, which is what ends the matching countdown loop.
     /// </summary>
     IEnumerator AutoShowCrushMenu(float waitTime) {
         crushWaitIsRunning = true;

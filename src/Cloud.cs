@@ -34,12 +34,14 @@ public class Cloud : WeatherEvent
 
     public override IEnumerator StartWeatherEvent()
     {
+        StopCoroutine("FadeCloudOut");
         StartCoroutine("FadeCloudIn");
         yield return wfNext;
     }
 
     public void StopCloud()
     {
+        StopCoroutine("FadeCloudIn");
         StartCoroutine("FadeCloudOut");
     }
 

@@ -116,8 +116,8 @@ public class DistributorEntry : MonoBehaviour
     public void EndedQuantityInput(string numEntered)
     {
         int numFromInput = 0;
-        int.TryParse(numEntered, out numFromInput);
-        if (numFromInput < 0)
+        bool parsed = int.TryParse(numEntered, out numFromInput);
+        if (!parsed || numFromInput < 0)
         {
             numFromInput = 0;
             quantityInput.text = string.Empty + numFromInput;

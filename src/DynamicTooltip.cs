@@ -50,8 +50,8 @@ void Awake()
         {
             box.ShowTooltip(tooltipText);
         }
-        // A non-interactable button always hides the box, even when it was not showing.
-        if (!IsButtonAndInteractable())
+        // A non-interactable button hides the box if it was showing its tooltip.
+        if (isShowing && !IsButtonAndInteractable())
         {
             HideTooltip();
         }

@@ -34,7 +34,7 @@ public class GrapeSpawner : MonoBehaviour {
         sprouts = 15;
 
         //While loop - while the value of sprouts is above zero...
-        while (sprouts >= 0)
+        while (sprouts > 0)
         {
             //Create random float between -4.9 and 5.2 for how far apart grapes can spawn from each other (plust the spawner's original position so that the grape spawns in the right area)
             x = UnityEngine.Random.Range(-4.9f, 5.2f) + spawner.position.x;

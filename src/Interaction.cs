@@ -27,7 +27,7 @@ public class Interaction : MonoBehaviour
             {
                 yield return LeftClickEvent();
             }
-            if (Input.GetMouseButton(1))
+            if (Input.GetMouseButtonDown(1))
             {
                 yield return RightClickEvent();
             }

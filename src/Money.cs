@@ -318,7 +318,7 @@ public class Money : MonoBehaviour {
         balanceText.text = isNegative + unsignedBalance.ToString("C", culture);
         
         // Make balance red if it is negative
-        balanceText.color = this.currentBalance > 0 ? Color.black : Color.red; 
+        balanceText.color = this.currentBalance >= 0 ? Color.black : Color.red; 
 
         if (OnBalanceChanged != null)
             OnBalanceChanged(this.currentBalance);

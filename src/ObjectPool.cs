@@ -97,12 +97,15 @@ public class ObjectPool {
 
 	private void ShrinkPool(int numToShrinkBy){
 		
-		// Walks from index numToShrinkBy - 1 down to 0, removing and destroying objects from the
-		// front of the list.
+		// Removes and destroys inactive spares first; only when none is left does it walk from
+		// index numToShrinkBy - 1 down to 0, taking objects from the front of the list.
 		for (int s = numToShrinkBy - 1; s > -1; s--) {
 
 			//get the pooledObject
-			GameObject pooledObj = pooledObjects[s];
+			GameObject pooledObj = pooledObjects.Find(x => !x.activeSelf);
+			if (pooledObj == null) {
+				pooledObj = pooledObjects[s];
+			}
 
 			//remove it form the list
 			pooledObjects.Remove(pooledObj);
@@ -151,8 +154,10 @@ public class ObjectPool {
 		//set the game object to true
 		objectToActivate.SetActive (true);
 
-		//add it to the list of active objects
-		activePooledList.Add (objectToActivate);
+		//add it to the list of active objects, once
+		if (!activePooledList.Contains (objectToActivate)) {
+			activePooledList.Add (objectToActivate);
+		}
 
 	} //end ActivatePooledObject()
 	

@@ -43,11 +43,12 @@ public class PhylloxeraEffects
         phylloxeraVineDeathMid = isTreated ? 0.15f : 0.25f;
         phylloxeraVineDeathHigh = isTreated ? 0.3f : 0.75f;
 
-        // Sandy soil together with good irrigation gives immunity and clears the infection count,
-        // and no death roll is made.
+        // Sandy soil together with good irrigation gives immunity and clears the infection and
+        // its count, and no death roll is made.
         if (isWellIrrigated && isSandySoil)
         {
             isImmune = true;
+            hasPhylloxera = false;
             yearsInfectedPhylloxera = 0;
         }
         else

@@ -47,6 +47,7 @@ public class RipenessIndicator : MonoBehaviour
     {
         Indicator newIndicator = Instantiate(indicatorPrefab);
         newIndicator.data.grapeType = type;
+        newIndicator.data.ripeness = ripeness;
         newIndicator.SetInitials();
         newIndicator.transform.SetParent(sections[ripeness-1].transform);
         indicators.Add(newIndicator);

@@ -186,9 +186,8 @@ public class SaveLoadManagerNew : MonoBehaviour {
 
     private string[] GetFileNames()
     {
-        // Stays null if the directory cannot be read, and both callers then throw when looping
-        // over it.
-        string[] fileNames = null;
+        // Stays empty if the directory cannot be read, so both callers build no full slots.
+        string[] fileNames = new string[0];
 
         print("Save files location: "+binarySaver.pathStart);
 
@@ -288,9 +287,8 @@ public class SaveLoadManagerNew : MonoBehaviour {
         {
             DirectoryInfo dir = new DirectoryInfo(binarySaver.pathStart);
 
-            // A wildcard match: a name contained in another file's name can match that file, and
-            // only the first match is deleted.
-            FileSystemInfo[] info = dir.GetFileSystemInfos("*" + fileNameToDelete + "*");
+            // Only the save file of this very name: another whose name contains it is kept.
+            FileSystemInfo[] info = dir.GetFileSystemInfos("*" + binarySaver.fileExt).Where(x => Path.GetFileNameWithoutExtension(x.Name) == fileNameToDelete).ToArray();
 
             if (info.Length > 0)
             {
@@ -330,11 +328,17 @@ public class SaveLoadManagerNew : MonoBehaviour {
     }
 
     /// <summary>
-    /// Relies on currentSaveSlotIndex still pointing at the slot that started the save.
+    /// Relies on currentSaveSlotIndex still pointing at the slot that started the save. A save
+    /// that failed leaves the slot empty and adds no load slot.
     /// </summary>
     private void UpdateSaveSlotName(bool success, string fileName)
     {
         SaveSlot selectedSlot = saveSlots[currentSaveSlotIndex];
+        if (!success)
+        {
+            selectedSlot.InitEmpty(currentSaveSlotIndex);
+            return;
+        }
         selectedSlot.UpdateName(fileName);
 
         AddLoadSlot(fileName);

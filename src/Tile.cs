@@ -161,15 +161,15 @@ public abstract class Tile : MonoBehaviour
                 // Relies on MakeWhite having run for this renderer; without a stored entry, stored
                 // is null and indexing it throws.
                 Color[] stored = LoadColours(rend);
+                // MakeWhite stored colours only for the materials that have _Color, in order.
+                int c = 0;
 
                 for (int i = 0; i < mats.Length; i++)
                 {
                     Material mat = mats[i];
                     if (mat.HasProperty("_Color"))
                     {
-                        // Index i matches only while every material has _Color, since MakeWhite
-                        // stores colours only for those that do.
-                        Color col = stored[i];
+                        Color col = stored[c++];
                         mat.SetColor("_Color", col);
                         if (mat.name == "YELLOW-GOLD-FIRE (Instance)")
                         {
@@ -321,9 +321,7 @@ public abstract class Tile : MonoBehaviour
         	// below act on the shared popup, not on this tile.
         	TileManager.instance.Reroll(Coordinate, this);
 
-            // Cost is read again after the reroll, so the amount paid depends on the rerolls left
-            // as TileManager now reports them.
-            Money.instance.PayForLand(GetRerollCost(true));
+            Money.instance.PayForLand(cost);
             
         	SetTileNameText();
             prePlantInfo.SetRerollButtonInteractable(Coordinate);

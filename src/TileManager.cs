@@ -153,10 +153,14 @@ public class TileManager : AbstractSerialiser
             whiteTiles.Add(whiteTile);
         }
 
+        // The grid's empty coordinates start again from the loaded owned tiles.
+        tileGrid = new TileGrid(loamPrefab.GetComponent<MeshRenderer>());
+
         for (int i = 0; i < ownedTileData.Count; i++)
         {
             Tile ownedTile = InstantiateFromTileType(ownedTileData[i]);
             ownedTiles.Add(ownedTile);
+            tileGrid.emptyCoords.Remove(ownedTile.Coordinate);
         }
     }
 

@@ -16,7 +16,7 @@ public class TimePropertySwitcher : MonoBehaviour
 
     private void Start()
     {
-        Init();
+        SetTimeProperties();
         // Subscribed in Start, not OnEnable, so it stays active while the panel is disabled and is
         // removed only on destroy.
         BrariMex.BinarySaver.OnFinishedDeserialise += SetSwitcher;

@@ -46,8 +46,8 @@ public class VineyardNameVaildation : MonoBehaviour {
         inputText = inputText.Trim();
         trimmedText = inputText;
 
-        // A trimmed name of up to 16 characters passes, including an empty one.
-        if (trimmedText.Length <= 16)
+        // A trimmed name of 1 to 16 characters passes.
+        if (trimmedText.Length > 0 && trimmedText.Length <= 16)
         {
             isValid = true;
             instructions.color = Color.black;

@@ -237,9 +237,9 @@ public class WineReviewManager : AbstractMenu {
 		int renownScore = GameManager.instance.GetChateauRenown();
 		// Example: Merlot 15 + 4.5 stars x 9 credibility + 50 renown x 0.2 = 65.5.
 		float price = GetMinPrice() + (aveStars * totalCriticStars) + (renownScore * 0.2f);
-		List<FlavourTypes> flavours = wine.flavours;
-		// Must run before the count below: Floral and Vanilla are removed from wine.flavours
-		// itself, so each adds 15% instead of 10%.
+		List<FlavourTypes> flavours = new List<FlavourTypes>(wine.flavours);
+		// Must run before the count below: Floral and Vanilla are removed from this copy of
+		// wine.flavours, so each adds 15% instead of 10%.
 		float floralVanilla = 0.15f * (float)GetNum15PercentInc(flavours);
 		float other = 0.1f * (float)flavours.Count;
 		// Example: Floral plus two other flavours gives 1 + 0.15 + 0.2 = 1.35.

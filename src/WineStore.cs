@@ -47,8 +47,8 @@ public class WineStore : MonoBehaviour {
 	public void EndedQuantityInput (string numEntered)
 	{
 		int numFromInput = 0;
-		int.TryParse(numEntered, out numFromInput);
-		if (numFromInput < 0)
+		bool parsed = int.TryParse(numEntered, out numFromInput);
+		if (!parsed || numFromInput < 0)
 		{
 			numFromInput = 0;
 			inputField.text = string.Empty + numFromInput;

@@ -32,8 +32,8 @@ public class fishMovement : MonoBehaviour {
         posX = transform.localPosition.x;
         posZ = transform.localPosition.z;
 
-        //Get the distance of the fish from the lake & if the fish is further back than estipulated then change 'quick' (speed) & get fish to make a u-turn
-        if (posX * posX + posZ * posZ > swimBackRadius * swimBackRadius)
+        //Get the distance of the fish from the lake & if the fish is further back than estipulated then change 'quick' (speed) & get fish to make a u-turn, once, until it has slowed down again
+        if (posX * posX + posZ * posZ > swimBackRadius * swimBackRadius && quick <= 1)
         {
             transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y + 100, 90);
             quick = 5f;

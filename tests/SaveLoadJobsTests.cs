@@ -325,6 +325,7 @@ namespace Terroir.Tests
             float researchLeft = game.Get<OfficeButtons>().fruitFlyTreatmentManager.researchEntryTime;
             float saleLeft = All<DistributorEntry>(game).Single(d => d.isRunning).initialWaitTime;
             float trimLeft = game.Find("(1,0)").GetComponent<PlantingTiles>().trimEntryTime;
+            FoliageStages foliage = game.Find("(1,0)").GetComponent<PlantingTiles>().foliageStage;
             Do(game, "click SaveButton", "click SaveContent/SaveSlot[0]", "wait 0.5");
             Assert.Equal(new[] { name }, SaveFiles());
             NoErrors(game);
@@ -352,7 +353,7 @@ namespace Terroir.Tests
             Assert.Equal("-$1,800.00", Label(fresh, "FinancialReport/NetIncome/Value"));
 
             // The office menu came back open (and keeps time paused); closing it lets time go on:
-            // the trim ends (heavy foliage down to optimal), the next month charges the loaded
+            // the trim ends (the foliage one stage down), the next month charges the loaded
             // estate's upkeep (chateau 200 x 4 tiles, Cabernet 100 + Merlot 400) and the
             // distributor sells the first of 5 months' bottles (100 bottles at 3.5 stars).
             Money money = fresh.Get<Money>();
@@ -360,7 +361,7 @@ namespace Terroir.Tests
             float vineMaint = money.vineMaint;
             Do(fresh, "click WorkersOfficeMenu/CloseButton", "wait 4");
             Assert.False(loam.trimIsRunning);
-            Assert.Equal(FoliageStages.Optimal, loam.foliageStage);
+            Assert.Equal(foliage - 1, loam.foliageStage);
             WaitForNextMonth(fresh);
             Assert.Equal(chateauMaint + 800f, money.chateauMaint);
             Assert.Equal(vineMaint + 500f, money.vineMaint);

@@ -95,6 +95,7 @@ namespace BrariMex {
 			using (var memStream = new MemoryStream())
 			{
 				var binForm = new BinaryFormatter();
+				binForm.Binder = new SaveDataBinder();
 				try
 				{
 					memStream.Write(arrBytes, 0, arrBytes.Length);
@@ -123,7 +124,8 @@ namespace BrariMex {
 
                 GameObject rootGo = RootGO.instance.gameObject;
                 AbstractSerialiser[] serialisers = rootGo.GetComponentsInChildren<AbstractSerialiser>(true);
-                int serCount = serialisers.Length;
+                // Data that did not deserialise into a container is handed to no serialiser.
+                int serCount = allData == null ? 0 : serialisers.Length;
 
                 for (int i = 0; i < serCount; i++)
                 {
@@ -131,7 +133,7 @@ namespace BrariMex {
                     yield return null;
                 }
 
-                success = true;
+                success = allData != null;
             }
 
 			if (OnFinishedDeserialise != null) {
@@ -184,6 +186,7 @@ namespace BrariMex {
             if (File.Exists(fullPathName))
             {
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new SaveDataBinder();
                 FileStream file = File.Open(fullPathName, FileMode.Open);
 
                 string cypheredData = string.Empty;
