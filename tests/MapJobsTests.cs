@@ -298,6 +298,13 @@ namespace Terroir.Tests
             Assert.Contains("TopBar/Renown: 7", Do(game, "show TopBar"));
             Assert.NotNull(game.Find("Parasol(Clone)"));
             Assert.NotNull(game.Find("Boat(Clone)"));
+
+            // The lighthouse costs more than is left: refused, nothing paid, placed or gained.
+            Do(game, "click LighthouseItem/BuyButton");
+            Assert.True(Active(game, "YouCantAfford"));
+            Assert.Equal(5000f, Balance(game));
+            Assert.Equal(7, game.Get<GameManager>().GetChateauRenown());
+            Assert.Null(game.Find("Lighthouse(Clone)"));
             NoErrors(game);
         }
 
@@ -651,6 +658,30 @@ namespace Terroir.Tests
             Do(game, "click " + loam);
             // Treated: a 5 % chance of death in its first years of infection instead of 10 %.
             Assert.Equal("Phylloxera: 5% chance that the vine dies in March.", Tooltip(game, "PostPlantInfo/PhylloxeraTooltip"));
+            NoErrors(game);
+        }
+
+        /// <summary>
+        /// Seed 2 offers stony soil at (-1,1) beside the lake at (0,1): a Syrah there is immune, and
+        /// the March check clears an infection it had (set directly).
+        /// </summary>
+        [Fact]
+        public void Phylloxera_IsClearedOnStonySoilBesideALake()
+        {
+            Game game = NewGame(2, step: 0.25f);
+            GiveMoney(game, 100000f);
+            Buy(game, "(-1,1)");
+            WaitUntilMonth(game, Months.FEB);
+            Plant(game, "(-1,1)", GrapeTypes.Syrah);
+            PlantingTiles vine = TileAt<PlantingTiles>(game, "(-1,1)");
+            vine.phyllEffects.hasPhylloxera = true;
+            vine.phyllEffects.yearsInfectedPhylloxera = 2;
+
+            WaitUntilMonth(game, Months.MAR);
+
+            Assert.True(vine.phyllEffects.isImmune);
+            Assert.False(vine.phyllEffects.hasPhylloxera);
+            Assert.Equal(0, vine.phyllEffects.yearsInfectedPhylloxera);
             NoErrors(game);
         }
 

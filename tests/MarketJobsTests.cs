@@ -186,8 +186,9 @@ namespace Terroir.Tests
             Game game = MidJanuary();
             // Crushed +1 tannin, fermented -4 sweetness, pressed +1 acidity: 4, 3, 3. Six months in
             // French oak add a tannin and the Smoky flavour: 4, 3, 4, body 4 against Merlot's
-            // 5, 3, 6, 5, a total deviation of 4.
+            // 5, 3, 6, 5, a total deviation of 4. It has the Vanilla of white oak too.
             Wine wine = StoreMerlot(game, 2, 1, -4, 1);
+            wine.flavours.Add(FlavourTypes.Vanilla);
             Do(game, DAY_STEP, "wait 125", "step 0.02");
             OpenCellar(game);
             Bottle(game, cork: false);
@@ -220,8 +221,10 @@ namespace Terroir.Tests
 
             Assert.Equal(4f, wine.numStars);
             Assert.True(wine.haveSold);
-            // (Merlot's 15 + 4 stars x 8 credibility + renown 0 x 0.2) x 1.1 for one flavour.
-            Assert.Equal(51.7f, wine.price, 3);
+            // (Merlot's 15 + 4 stars x 8 credibility + renown 0 x 0.2) x 1.25: 10% for Smoky,
+            // 15% for Vanilla. The wine keeps both flavours.
+            Assert.Equal(58.75f, wine.price, 3);
+            Assert.Equal(new[] { FlavourTypes.Vanilla, FlavourTypes.Smoky }, wine.flavours);
             // Credibility 8 is the 7..9 band; 4 to 4.5 stars there give 3 renown.
             Assert.Equal("3", Text(game, "TopBar/Renown"));
             Assert.False(Interactable(game, "HoldTastingButton"));

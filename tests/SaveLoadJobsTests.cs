@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text;
+using BrariMex;
 using Terroir.Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -407,21 +410,24 @@ namespace Terroir.Tests
             Do(game, "wait 2");
             SaveInSlot(game, 0);
             string first = SaveFiles().Single();
+            // Another vineyard's save, whose name contains this one's, stays when this one is replaced.
+            string other = "Le " + first;
+            File.Copy(DataFile(first + ".dat"), DataFile(other + ".dat"));
             Do(game, "click ResumeButton", "wait 5", "click HUD/MenuButton", "click SaveButton");
             string second = SaveName(game);
             Assert.NotEqual(first, second);
 
             Do(game, "click SaveContent/SaveSlot[0]", "wait 0.5");
             Assert.True(game.Find("AreYouSure").activeInHierarchy);
-            Assert.Equal(new[] { first }, SaveFiles());
+            Assert.Equal(new[] { first, other }, SaveFiles());
             Do(game, "click AreYouSure/NoButton", "wait 0.5");
             Assert.False(game.Find("AreYouSure").activeSelf);
-            Assert.Equal(new[] { first }, SaveFiles());
+            Assert.Equal(new[] { first, other }, SaveFiles());
             Assert.Equal(first, Label(game, "SaveContent/SaveSlot[0]"));
 
             Do(game, "click SaveContent/SaveSlot[0]", "click AreYouSure/YesButton", "wait 0.5");
             Assert.False(game.Find("AreYouSure").activeSelf);
-            Assert.Equal(new[] { second }, SaveFiles());
+            Assert.Equal(new[] { other, second }.OrderBy(n => n), SaveFiles());
             Assert.Equal(second, Label(game, "SaveContent/SaveSlot[0]"));
             Assert.Equal(new[] { second }, LoadSlotNames(game));
             NoErrors(game);
@@ -482,7 +488,7 @@ namespace Terroir.Tests
         }
 
         [Fact]
-        public void LoadingAFileThatDoesNotDecrypt_LoadsNothing_LeavesTheMenuAsItWas_AndTheGoodSaveStillLoads()
+        public void LoadingAFileThatDoesNotDecryptOrDeserialise_LoadsNothing_LeavesTheMenuAsItWas_AndTheGoodSaveStillLoads()
         {
             Game game = NewGame();
             Do(game, "wait 2");
@@ -498,6 +504,12 @@ namespace Terroir.Tests
             }
             bytes[middle] = bytes[middle] == (byte)'A' ? (byte)'B' : (byte)'A';
             File.WriteAllBytes(DataFile("Broken.dat"), bytes);
+            // A file that decrypts under the game's phrase to data that is no saved game.
+            using (FileStream file = File.Create(DataFile("NotASave.dat")))
+            {
+                string data = Convert.ToBase64String(Encoding.UTF8.GetBytes("not a save"));
+                new BinaryFormatter().Serialize(file, StringCypher.Encrypt(data, (string)Private(game.Get<BinarySaver>(), "phrase")));
+            }
 
             Game fresh = Restart(2);
             int brokenSlot = Array.IndexOf(LoadSlotNames(fresh), "Broken");
@@ -514,6 +526,12 @@ namespace Terroir.Tests
             Assert.False(fresh.Find("MainMenu/ResumeButton").activeSelf);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(string.Empty, fresh.Get<GameManager>().vineyardName ?? string.Empty);
+            printed = Do(fresh, "click LoadContent/LoadSlot[" + Array.IndexOf(LoadSlotNames(fresh), "NotASave") + "]", "wait 0.5");
+            Assert.Contains("Failed converting byte array to object: ", printed);
+            Assert.Contains("didn't manage to load!", printed);
+            NoErrors(fresh);
+            Assert.True(Active(fresh, "NewGamePanel"));
+            Assert.Equal(0f, Time.timeScale);
 
             // The good save loads at once; the broken one, tried in play, leaves that game to resume.
             Do(fresh, "click LoadContent/LoadSlot[" + goodSlot + "]", "wait 0.5");

@@ -55,11 +55,11 @@ namespace Terroir.Tests
         }
 
         /// <summary>
-        /// A name of more than 16 characters is refused: the instructions turn red and neither
-        /// Enter nor the start button starts the game. Exactly 16 is taken.
+        /// A name of more than 16 characters, or none, is refused: the instructions turn red and
+        /// neither Enter nor the start button starts the game. Exactly 16 is taken.
         /// </summary>
         [Fact]
-        public void NewGame_NameLongerThanSixteenIsRefused()
+        public void NewGame_NameLongerThanSixteenOrEmptyIsRefused()
         {
             Game game = Start();
 
@@ -71,6 +71,12 @@ namespace Terroir.Tests
             Assert.Equal(0f, Time.timeScale);
             Do(game, "wait 2");
             Assert.Equal(0, TimeController.instance.currentDay);
+            Assert.Null(GameManager.instance.vineyardName);
+
+            // A cleared name is refused too.
+            Do(game, "type VineyardNameInput");
+            Assert.EndsWith("(red)", Line(Do(game, "show NewGamePanel"), "NewGamePanel/Instructions"));
+            Assert.True(Active(game, "MainMenu"));
             Assert.Null(GameManager.instance.vineyardName);
 
             Do(game, "type VineyardNameInput Les Vignes Bleue");
@@ -593,8 +599,14 @@ namespace Terroir.Tests
             Assert.Equal(30f, main.orthographicSize);
             Assert.Equal(30f, ui.orthographicSize);
 
-            // Ten frames of 10 pixels: Mouse X 1 a frame, -5° each.
+            // Ten frames of 10 pixels: Mouse X 1 a frame, -5° each. The button held down is one
+            // right click.
+            int rightClicks = 0;
+            Interaction.SingleRightClick count = () => rightClicks++;
+            Interaction.OnSingleRightClick += count;
             Do(game, "drag 1 100 0 0.2");
+            Interaction.OnSingleRightClick -= count;
+            Assert.Equal(1, rightClicks);
             Assert.InRange(rig.eulerAngles.y, 309.9f, 310.1f);
             Do(game, "mouse 1915 540");
             Vector3 at = rig.position;
