@@ -57,7 +57,7 @@ public struct CriticData
         if (numZeros == 0) //we want to minus from 5, so subtract the deviation from the number of deviations allowed to assign total stars
         {
             float delta = deviationsAllowed - totalDeviation;
-            numReviewStars = 5;
+            numReviewStars = MAX_STARS;
 
             if (delta < 0)
             {
@@ -66,7 +66,7 @@ public struct CriticData
         }
         else if (numZeros == 1)
         {
-            numReviewStars = 2;
+            numReviewStars = NUM_ZERO_CHAR_STARS;
         }
         else
         {
