@@ -76,8 +76,7 @@ public class FinancialSaver : AbstractSerialiser
         report.storedNetIncome = allData.financeData.storedNetIncome;
 
         // SetValues runs last, after all fields are filled in, and uses the saved year.
-        var year = allData.timeData.currentYear;
-        report.SetValues(year);
+        report.SetValues(allData.timeData.currentYear);
     }
     
 }

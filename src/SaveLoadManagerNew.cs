@@ -358,8 +358,6 @@ public class SaveLoadManagerNew : MonoBehaviour {
 
     public void PressLoad(string slotName)
     {
-        LoadSlot selectedSlot = loadSlots.Find(x => x.GetFileName() == slotName);
-
         if (mainMenuManager.isPlaying)
         {
             areYouSure.gameObject.SetActive(true);
