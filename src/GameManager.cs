@@ -219,13 +219,13 @@ public class GameManager : AbstractSerialiser {
     {
         if (success)
         {
-            List<PlantingTiles> plantedTile = new List<PlantingTiles>();
+            List<PlantingTiles> ownedPlantingTiles = new List<PlantingTiles>();
 
             foreach (Tile tile in TileManager.instance.ownedTiles)
             {
                 if (tile is PlantingTiles)
                 {
-                    plantedTile.Add((PlantingTiles)tile);
+                    ownedPlantingTiles.Add((PlantingTiles)tile);
                 }
             }
 
@@ -235,7 +235,7 @@ public class GameManager : AbstractSerialiser {
 
                 // Status is copied from the first matching tile only, so all tiles of one type are
                 // assumed to share overexposure and rot.
-                List<PlantingTiles> tiles = plantedTile.FindAll(x => x.isPlanted && x.plantedType == type);
+                List<PlantingTiles> tiles = ownedPlantingTiles.FindAll(x => x.isPlanted && x.plantedType == type);
                 if (tiles.Count > 0)
                 {
                     // AddRange does not check for duplicates, so the varietal's tile list is
