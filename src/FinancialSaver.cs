@@ -10,10 +10,6 @@ public class FinancialSaver : AbstractSerialiser
 {
     private FinancialReport report;
 
-    public FinancialSaver()
-    {
-    }
-
     private void Awake()
     {
         // The report must sit on the same GameObject; without it every save and load here throws.

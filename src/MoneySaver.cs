@@ -8,10 +8,6 @@ using BrariMex;
 /// </summary>
 public class MoneySaver : AbstractSerialiser
 {
-    public MoneySaver()
-    {
-    }
-
     public override void OnSerialise(ref AllDataContainer allData)
     {
         var data = Money.instance;

@@ -7,10 +7,6 @@ using BrariMex;
 /// </summary>
 public class OfficeButtonSaver : AbstractSerialiser 
 {
-    public OfficeButtonSaver()
-    {
-    }
-
     public override void OnSerialise(ref AllDataContainer allData)
     {
         WorkersOfficeButton workersOffice = WorkersOfficeButton.instance;

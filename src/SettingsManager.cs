@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class SettingsManager : MonoBehaviour
 {
-	public SettingsManager()
-	{
-	}
-
 	private void Start()
 	{
 		// Runs once, on first activation, so the panel hides itself only then.
