@@ -29,7 +29,7 @@ public class WorkersOfficeButton : MonoBehaviour
     private DynamicTooltip trimFoliageTooltip;
     private DynamicTooltip optimiseFoliageTooltip;
     private DynamicTooltip clearForestTooltip;
-    private DynamicTooltip plantForestBooltip;
+    private DynamicTooltip plantForestTooltip;
     private DynamicTooltip fertiliseVinesTooltip;
 
     private bool openOfficeButtons;
@@ -57,7 +57,7 @@ public class WorkersOfficeButton : MonoBehaviour
         trimFoliageTooltip = trimFoliageButton.GetComponent<DynamicTooltip>();
         optimiseFoliageTooltip = optimiseFoliageButton.GetComponent<DynamicTooltip>();
         clearForestTooltip = clearForestButton.GetComponent<DynamicTooltip>();
-        plantForestBooltip = plantForestButton.GetComponent<DynamicTooltip>();
+        plantForestTooltip = plantForestButton.GetComponent<DynamicTooltip>();
         fertiliseVinesTooltip = fertiliseVinesButton.GetComponent<DynamicTooltip>();
     }
 
@@ -72,7 +72,7 @@ public class WorkersOfficeButton : MonoBehaviour
         trimFoliageTooltip.HideTooltip();
         optimiseFoliageTooltip.HideTooltip();
         clearForestTooltip.HideTooltip();
-        plantForestBooltip.HideTooltip();
+        plantForestTooltip.HideTooltip();
         fertiliseVinesTooltip.HideTooltip();
     }
 
@@ -88,9 +88,9 @@ public class WorkersOfficeButton : MonoBehaviour
     {
         DeactivateAllActions();
 
-        foreach (ActionTypes actionTypes in activatedTypes)
+        foreach (ActionTypes actionType in activatedTypes)
         {
-            ActivateIcon(actionTypes);
+            ActivateIcon(actionType);
         }
     }
 
