@@ -155,30 +155,30 @@ public abstract class PlantingTiles : Tile {
     /// </summary>
     public float GetFoliageTime()
     {
-        float oscillateTime = 0f;
+        float foliageTime = 0f;
         if (isPlanted)
         {
             foreach (FoliageGenerator foliageGen in foliageGenerators)
             {
-                oscillateTime = foliageGen.GetFoliageTime();
+                foliageTime = foliageGen.GetFoliageTime();
                 break;
             }
         }
-        return oscillateTime;
+        return foliageTime;
     }
 
     public float GetGrapeTime()
     {
-        float oscillateTime = 0f;
+        float grapeTime = 0f;
         if (isPlanted)
         {
             foreach (FoliageGenerator foliageGen in foliageGenerators)
             {
-                oscillateTime = foliageGen.GetGrapeTime();
+                grapeTime = foliageGen.GetGrapeTime();
                 break;
             }
         }
-        return oscillateTime;
+        return grapeTime;
     }
 
     /// <summary>
@@ -775,7 +775,7 @@ public abstract class PlantingTiles : Tile {
         {
             // Age, an infected neighbour, the treatment flag and an adjacent lake all feed the
             // risk.
-            phyllEffects.CheckForPestEffects(vineAge, IsNeighbouringPhylloceraInfection(), isTreatedForPhylloxera, CheckIsWellIrrigated());
+            phyllEffects.CheckForPestEffects(vineAge, IsNeighbouringPhylloxeraInfection(), isTreatedForPhylloxera, CheckIsWellIrrigated());
             if (phyllEffects.isDead)
             {
                 print("Plant on tile " + plantedType + " has died. Close tile's popup if any");
@@ -839,7 +839,7 @@ public abstract class PlantingTiles : Tile {
         return bonusYield;
     }
 
-    private bool IsNeighbouringPhylloceraInfection()
+    private bool IsNeighbouringPhylloxeraInfection()
     {
         PlantingTiles neighbour = GetFullPlantingNeighbours().Find(x => x.phyllEffects.hasPhylloxera);
         return neighbour != null;
