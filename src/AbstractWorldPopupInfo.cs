@@ -38,10 +38,10 @@ public class AbstractWorldPopupInfo : MonoBehaviour
             // Every digit is stripped from the localised text, and the rounded yield goes in at
             // the first "%". Example: a yield of 12.6 inserts "13" before the "%". The text must
             // contain a "%", because with an index of -1 Insert throws.
-            string toRemove = Regex.Replace(tooltipText, @"[0-9]", string.Empty);
-            int index = GetPercentPosition(toRemove);
+            string textNoNumbers = Regex.Replace(tooltipText, @"[0-9]", string.Empty);
+            int index = GetPercentPosition(textNoNumbers);
 
-            string tTText = toRemove.Insert(index, tileYieldString);
+            string tTText = textNoNumbers.Insert(index, tileYieldString);
             fertileTooltip.gameObject.SetActive(true);
             fertileTooltip.SetTooltipText(tTText);
         }

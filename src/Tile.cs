@@ -362,9 +362,9 @@ public abstract class Tile : MonoBehaviour
         float cost = 0f;
         // With 4 rerolls left the fee is 1000; the preview uses one fewer left, so it shows 5000.
         // Counts outside 0 to 4 cost nothing.
-        int length = payingForItem ? TileManager.instance.GetRerollsLeft(Coordinate) : TileManager.instance.GetRerollsLeft(Coordinate) - 1;
+        int rerollsLeft = payingForItem ? TileManager.instance.GetRerollsLeft(Coordinate) : TileManager.instance.GetRerollsLeft(Coordinate) - 1;
 
-        switch (length)
+        switch (rerollsLeft)
         {
             case 4:
                 cost = REROLL_FIRST;
