@@ -20,9 +20,9 @@ public class ClayTile : PlantingTiles {
 
         if (isPlanted && isFruiting) {
             if (plantedType == GrapeTypes.Merlot)
-                cost = 400;
+                cost = Money.MERLOT_MAINTENANCE;
             else if (plantedType == GrapeTypes.Pinot)
-                cost = 1500;
+                cost = Money.PINOT_MAINTENANCE;
         }
         return cost;
     }
@@ -31,9 +31,9 @@ public class ClayTile : PlantingTiles {
         float cost = 0;
 
         if (plantedType == GrapeTypes.Merlot)
-            cost = 15000;
+            cost = Money.MERLOT_INITIAL;
         else if (plantedType == GrapeTypes.Pinot)
-            cost = 50000;
+            cost = Money.PINOT_INITIAL;
 
         return cost;
     }

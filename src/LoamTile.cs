@@ -25,10 +25,10 @@ public class LoamTile : PlantingTiles {
         // else 0.
         if (isPlanted && isFruiting) {
             if (plantedType == GrapeTypes.Cabernet) {
-                maintenance = 100f;
+                maintenance = Money.CABERNET_MAINTENANCE;
             }
             else if (plantedType == GrapeTypes.Chardonnay) {
-                maintenance = 150f;
+                maintenance = Money.CHARDONNAY_MAINTENANCE;
             }
         }
 
@@ -42,10 +42,10 @@ public class LoamTile : PlantingTiles {
 
         // Planting Cabernet costs 5000 and Chardonnay 10000; any other grape costs 0.
         if (plantedType == GrapeTypes.Cabernet) {
-            grapeCost = 5000f;
+            grapeCost = Money.CABERNET_INITIAL;
         }
         else if (plantedType == GrapeTypes.Chardonnay) {
-            grapeCost = 10000f;
+            grapeCost = Money.CHARDONNAY_INITIAL;
         }
 
         return grapeCost;

@@ -25,27 +25,27 @@ public class SetVarietalTooltip : MonoBehaviour
         switch (grapeType)
         {
             case GrapeTypes.Cabernet:
-                cost = 5000f;
+                cost = Money.CABERNET_INITIAL;
                 seed = 100f;
                 break;
             case GrapeTypes.Chardonnay:
-                cost = 10000f;
+                cost = Money.CHARDONNAY_INITIAL;
                 seed = 100f;
                 break;
             case GrapeTypes.Merlot:
-                cost = 15000f;
+                cost = Money.MERLOT_INITIAL;
                 seed = 100f;
                 break;
             case GrapeTypes.Pinot:
-                cost = 50000f;
+                cost = Money.PINOT_INITIAL;
                 seed = 100f;
                 break;
             case GrapeTypes.Sauvignon:
-                cost = 15000f;
+                cost = Money.SAUVIGNON_INITIAL;
                 seed = 100f;
                 break;
             case GrapeTypes.Syrah:
-                cost = 25000f;
+                cost = Money.SYRAH_INITIAL;
                 seed = 100f;
                 break;
             default:

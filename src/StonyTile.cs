@@ -22,11 +22,11 @@ public class StonyTile : PlantingTiles
         {
             if (plantedType == GrapeTypes.Sauvignon)
             {
-                cost = 400f;
+                cost = Money.SAUVIGNON_MAINTENANCE;
             }
             else if (plantedType == GrapeTypes.Syrah)
             {
-                cost = 500f;
+                cost = Money.SYRAH_MAINTENANCE;
             }
         }
         
@@ -39,11 +39,11 @@ public class StonyTile : PlantingTiles
         
         if (plantedType == GrapeTypes.Sauvignon)
         {
-            cost = 15000f;
+            cost = Money.SAUVIGNON_INITIAL;
         }
         else if (plantedType == GrapeTypes.Syrah)
         {
-            cost = 25000f;
+            cost = Money.SYRAH_INITIAL;
         }
         
         return cost;
