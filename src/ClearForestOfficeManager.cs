@@ -16,7 +16,7 @@ public class ClearForestOfficeManager : SpriteOfficeManager
         base.Awake();
         anim = GetComponentInChildren<Animator>();
         StopAnimation();
-        cost = 50000f;
+        cost = OfficeButtons.CLEAR_FOREST_COST;
         gameObject.SetActive(false);
     }
 

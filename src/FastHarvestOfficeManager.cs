@@ -8,7 +8,7 @@ public class FastHarvestOfficeManager : SpriteOfficeManager {
 		// inactive.
 		ChateauNotification.OnHarvestTime+=SetHarvestAvailable;
 
-		cost = 1000f;
+		cost = OfficeButtons.FAST_HARVEST_COST;
 
 		gameObject.SetActive(false);
 	}

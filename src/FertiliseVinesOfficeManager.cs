@@ -6,7 +6,7 @@ public class FertiliseVinesOfficeManager : SpriteOfficeManager
     {
         // Costs 5000 and starts hidden until clicked.
         base.Awake();
-        cost = 5000f;
+        cost = OfficeButtons.FERTILISE_VINES_COST;
         gameObject.SetActive(false);
     }
 

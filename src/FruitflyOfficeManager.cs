@@ -4,7 +4,7 @@ public class FruitflyOfficeManager : SpriteOfficeManager
     {
         // Costs 5000 and starts hidden until clicked.
         base.Awake();
-        cost = 5000f;
+        cost = OfficeButtons.FRUITFLY_TREATMENT_COST;
         gameObject.SetActive(false);
     }
 
