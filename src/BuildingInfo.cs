@@ -15,8 +15,8 @@ public class BuildingInfo : MonoBehaviour
         switch (buildingType)
         {
             case PlainsBuildingTypes.WorkersOffice:
-                buildingPrice.text = 15000f.ToString("C0", culture);
-                maintenanceCost.text = 500f.ToString("C0", culture);
+                buildingPrice.text = Money.WORKERS_OFFICE_INITIAL.ToString("C0", culture);
+                maintenanceCost.text = Money.WORKERS_OFFICE_MAINTENANCE.ToString("C0", culture);
                 break;
             default:
                 print("Unknown building type: " + buildingType);

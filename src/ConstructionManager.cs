@@ -51,7 +51,7 @@ public class ConstructionManager: AbstractMenu
 
     public void Build() 
     {
-        if (Money.instance.CanAfford(15000))
+        if (Money.instance.CanAfford(Money.WORKERS_OFFICE_INITIAL))
         {
             SFXManager.instance.PlayGameButton();
             BuildingInfo buildingInfo = sSwipe.GetCurrentBuildingInfo();

@@ -161,7 +161,7 @@ public class PlainsTile : Tile {
         ActivateWorkersOffice();
 
         // Construction always costs 15000, whichever building is selected.
-        Money.instance.PayForConstruction(15000f);
+        Money.instance.PayForConstruction(Money.WORKERS_OFFICE_INITIAL);
     }
 
     /// <summary>
