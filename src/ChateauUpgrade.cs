@@ -86,11 +86,11 @@ public class ChateauUpgrade : AbstractMenu
                 .Replace(PERCENT, " " + RENOWN_UPGRADE_TO_LEVEL_2.ToString());
             // Storage and maintenance figures here are display text only.
             barrelStorage.text = Localisation.instance.GetText("BarrelStorageId")
-                .Replace(PERCENT, " " + 180);
+                .Replace(PERCENT, " " + CellarManager.BARREL_STORAGE_LEVEL_2);
             bottleStorage.text = Localisation.instance.GetText("BottleStorageId")
-                .Replace(PERCENT, " " + 8000);
+                .Replace(PERCENT, " " + CellarManager.BOTTLE_STORAGE_LEVEL_2);
             monthlyCost.text = Localisation.instance.GetText("CUpgradeMaintenanceId")
-                .Replace(PERCENT, " " + 500f.ToString("C0", Money.instance.culture));
+                .Replace(PERCENT, " " + Money.LEVEL_2_CHATEAU_MAINTENANCE.ToString("C0", Money.instance.culture));
         }
         else if (chateauLevel == 2)
         {
@@ -101,11 +101,11 @@ public class ChateauUpgrade : AbstractMenu
             renownCost.text = Localisation.instance.GetText("CUpgradeRenownId")
                 .Replace(PERCENT, " " + RENOWN_UPGRADE_TO_LEVEL_3.ToString());
             barrelStorage.text = Localisation.instance.GetText("BarrelStorageId")
-                .Replace(PERCENT, " " + 360);
+                .Replace(PERCENT, " " + CellarManager.BARREL_STORAGE_LEVEL_3);
             bottleStorage.text = Localisation.instance.GetText("BottleStorageId")
-                .Replace(PERCENT, " " + 12000);
+                .Replace(PERCENT, " " + CellarManager.BOTTLE_STORAGE_LEVEL_3);
             monthlyCost.text = Localisation.instance.GetText("CUpgradeMaintenanceId")
-                .Replace(PERCENT, " " + 1000f.ToString("C0", Money.instance.culture));
+                .Replace(PERCENT, " " + Money.LEVEL_3_CHATEAU_MAINTENANCE.ToString("C0", Money.instance.culture));
         }
         else
         {
