@@ -63,7 +63,7 @@ public abstract class AbstractOfficeManager : MonoBehaviour
     public void ResearchAction(float duration)
     {
         // Research takes twenty times the given duration; for example, 3 becomes 60.
-        var time = duration * 20;
+        var time = duration * TimeController.MONTH;
 
         // start the research and its countdown
         officeItems.StartCoroutine(officeItems.StartResearch(this, time));

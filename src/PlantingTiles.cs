@@ -284,7 +284,7 @@ public abstract class PlantingTiles : Tile {
     /// </summary>
     public void InitFruitFlies()
     {
-        if (Time.time - treatedFruitFlyTime > 10)
+        if (Time.time - treatedFruitFlyTime > OfficeButtons.FRUIT_FLY_EFFECTIVE)
         {
             isFruitFlyInfested = true;
             NewRipenessIndicator.instance.UpdateYieldEffects();
