@@ -94,7 +94,6 @@ public class Characteristics
     {
         double bodyAvg = ((double)acidity + (double)sweetness + (double)tannins) / 3d;
         // Halves round away from zero, so an average of 4.5 gives 5.
-        int bodyInt = (int)System.Math.Round(bodyAvg, 0, System.MidpointRounding.AwayFromZero);
-        return bodyInt;
+        return (int)System.Math.Round(bodyAvg, 0, System.MidpointRounding.AwayFromZero);
     }
 }

@@ -23,8 +23,7 @@ public class RipenessIndicator : MonoBehaviour
 
         foreach(Transform child in transform)
         {
-            var temp = child.GetComponentInChildren<HorizontalLayoutGroup>().gameObject;
-            sections.Add(temp);
+            sections.Add(child.GetComponentInChildren<HorizontalLayoutGroup>().gameObject);
         }
         sections.Reverse();
     }

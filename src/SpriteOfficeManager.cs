@@ -44,7 +44,6 @@ public class SpriteOfficeManager : AbstractOfficeManager {
     public override float GetCost()
     {
         // Any action using this version costs nothing once the market rating is at maximum.
-        float cost = WineMarketManager.instance.IsFerreRatingMax() ? 0 : this.cost;
-        return cost;
+        return WineMarketManager.instance.IsFerreRatingMax() ? 0 : cost;
     }
 }

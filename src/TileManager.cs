@@ -411,9 +411,7 @@ public class TileManager : AbstractSerialiser
 
     public List<CentreCameraOnTile> GetAllCamTiles()
     {
-        List<CentreCameraOnTile> d = new List<CentreCameraOnTile>();
-
-        return d;
+        return new List<CentreCameraOnTile>();
     }
 
     private void Start()
@@ -651,9 +649,7 @@ public class TileManager : AbstractSerialiser
     {
         EmptyHexagon eh = empties.Find(x => x.Coordinate.Equals(coord));
 
-        int rerolls = eh.GetNumPossibleTypes();
-
-        return rerolls;
+        return eh.GetNumPossibleTypes();
     }
 
     /// <summary>
@@ -690,9 +686,7 @@ public class TileManager : AbstractSerialiser
     {
         EmptyHexagon eh = empties.Find(x => x.Coordinate.Equals(coord));
 
-        bool canReroll = eh.CanReroll;
-
-        return canReroll;
+        return eh.CanReroll;
     }
 
     /// <summary>
