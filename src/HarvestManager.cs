@@ -50,7 +50,7 @@ public class HarvestManager : AbstractMenu {
 			WineTab wineTab = wineTabs[index];
 			Wine wine = currentProcessingWines[index];
 			// Only the first tab starts selected.
-			bool shouldActivate = index == 0 ? true : false;
+			bool shouldActivate = index == 0;
 			wineTab.InitWineTab(wine, shouldActivate);
 			HarvestInfo hInfo = harvestInfos[index];
 			hInfo.Init(wine);

@@ -107,7 +107,7 @@ public abstract class PlantingTiles : Tile {
 
         availableGrapes = new GrapeTypes[2];
 
-        bool isStony = tileType == TileTypes.Stony ? true : false;
+        bool isStony = tileType == TileTypes.Stony;
         phyllEffects = new PhylloxeraEffects(isStony);
         flies = GetComponentInChildren<FruitFlies>();
         notification = GetComponentInChildren<PlantingNotification>();

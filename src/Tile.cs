@@ -229,7 +229,7 @@ public abstract class Tile : MonoBehaviour
         if (spriteRenderer)
         {
             EmptyVine vine = rend.GetComponent<EmptyVine>();
-            shouldSave = vine == null ? false : true;
+            shouldSave = vine != null;
         }
 
         bool particleRenderer = rend is ParticleSystemRenderer;

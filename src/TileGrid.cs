@@ -44,7 +44,7 @@ public class TileGrid
 			{
 				// Pointy-top axial layout: x shifts half a column per row, rows are 1.5
 				// circumradii apart, all scaled by spacing to leave gaps.
-				position.x = (2 * inRadius) * (q + (r)/ (float)2) * spacing;
+				position.x = (2 * inRadius) * (q + r / 2f) * spacing;
 				position.z = (circumRadius * 1.5f) * r * spacing;
 
                 AxialCoord coord = new AxialCoord(q, r);
