@@ -114,14 +114,14 @@ public abstract class AbstractProgressMenuManager : AbstractMenu
         }
     }
 
-    private IEnumerator ShowProgressBar(float crushDuration)
+    private IEnumerator ShowProgressBar(float duration)
     {
         isRunning = true;
         // This is the fraction of the bar filled per second. A duration of 4 adds 0.25 each
         // second. With a duration of zero the loop never runs and the bar resets at once.
-        float newInc = 1.0f / crushDuration;
+        float newInc = 1.0f / duration;
 
-        for (float t = 0f; t < crushDuration;)
+        for (float t = 0f; t < duration;)
         {
             progressSlider.value += newInc * Time.deltaTime;
             // The value is stored every frame so a save made mid-run can resume the bar from the
@@ -156,9 +156,9 @@ public abstract class AbstractProgressMenuManager : AbstractMenu
         vertSlider.SlideDown();
         if (progressUI != null)
         {
-            float pubDuration = GetUIDuration();
-            ProgressUI(pubDuration);
-            StartCoroutine(StartCountdown(pubDuration));
+            float duration = GetUIDuration();
+            ProgressUI(duration);
+            StartCoroutine(StartCountdown(duration));
         }
         UpdateCharacteristics();
         StartCoroutine(WaitForEnd(true));
