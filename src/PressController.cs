@@ -67,14 +67,14 @@ public class PressController : MonoBehaviour {
 		// "%", since a missing one gives -1 and Insert throws.
 		string noNumbers = Regex.Replace(currentFreeText, "[0-9]", string.Empty);
 		int posOfPercent = GetPercentPosition(noNumbers);
-		int multPressVal = (int)pressRatio.value * 10;
-		freeRunText.text = noNumbers.Insert(posOfPercent, multPressVal.ToString());
+		int freeRunPercent = (int)pressRatio.value * 10;
+		freeRunText.text = noNumbers.Insert(posOfPercent, freeRunPercent.ToString());
 		string currentPressText = pressedText.text;
 		string noNumPressed = Regex.Replace(currentPressText, "[0-9]", string.Empty);
 		int posOfPercentPress = GetPercentPosition(noNumPressed);
 		// Pressed share is the remainder, e.g. slider 7 gives 30.
-		int multPressValPurple = 10 * (10 - (int)pressRatio.value);
-		pressedText.text = noNumPressed.Insert(posOfPercentPress, multPressValPurple.ToString());
+		int pressedPercent = 10 * (10 - (int)pressRatio.value);
+		pressedText.text = noNumPressed.Insert(posOfPercentPress, pressedPercent.ToString());
 	}
 
 	private int GetPercentPosition (string text) {

@@ -57,8 +57,8 @@ public class PressingManager : AbstractProgressMenuManager {
 			WineTab wineTab = wineTabs[index];
 			PressController pController = pressControllers[index];
 			if (wineTab.gameObject.activeInHierarchy) {
-				int pressedPercent = pController.GetPressedJuiceValue();
-				wineTab.UpdateWine(pressedPercent, 0, 0, 0);
+				int pressedJuiceValue = pController.GetPressedJuiceValue();
+				wineTab.UpdateWine(pressedJuiceValue, 0, 0, 0);
 			}		
 		}	
 	}
