@@ -165,14 +165,14 @@ public class AgeingManager : AbstractProgressMenuManager
     {
         bool canClose = false;
         List<Wine> processingWines = GameManager.instance.processingWines;
-        int numBottlesToStore = 0;
+        int numBarrelsToStore = 0;
         foreach(Wine wine in processingWines)
         {
             // This counts barrels, not bottles, and compares them with barrel space. Example:
             // wines with 3 and 2 barrels need a space of 5.
-            numBottlesToStore += wine.numBarrels;
+            numBarrelsToStore += wine.numBarrels;
         }
-        if (numBottlesToStore <= cellar.GetBarrelSpace())
+        if (numBarrelsToStore <= cellar.GetBarrelSpace())
         {
             canClose = true;
         }

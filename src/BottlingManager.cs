@@ -86,10 +86,8 @@ public class BottlingManager : AbstractMenu
 
 	void Reset()
 	{
-		BottleInfo currentBottleInfo = sSwipeBottle.GetCurrentBottleInfo();
 		sSwipeBottle.Reset();
 
-		LidInfo currentLidInfo = sSwipeLid.GetCurrentLidInfo();
 		sSwipeLid.Reset();
 	}
 
@@ -152,9 +150,9 @@ public class BottlingManager : AbstractMenu
 		string vineyardName = GameManager.instance.vineyardName;
 		string grapeVarietyName = Localisation.instance.GetText(wine.grapeType + "Name");
 		// Default name, e.g. vineyard name, grape name and harvest year joined by spaces.
-		string vineyard = vineyardName + " " + grapeVarietyName + " " + wine.harvestYear; 
+		string defaultWineName = vineyardName + " " + grapeVarietyName + " " + wine.harvestYear; 
 		
-		nameInput.text = vineyard;
+		nameInput.text = defaultWineName;
 		numBottles = wine.numBottles;
 		UpdatePrices();
 
