@@ -8,17 +8,16 @@ public class StorageSlider : MonoBehaviour {
     private Animator objectToSlide;
 	private const string IDLE_STATE = "IdleFermentation";
 	private const string SLIDE_CENTRE_STATE = "SlideRightToCentre";
-	private const string SLIDE_LEFT_STATE = "MenuSlideDown";
+	private const string SLIDE_DOWN_STATE = "MenuSlideDown";
 
 	/// <summary>
-	/// SLIDE_LEFT_STATE holds the slide-down state name; only it and the centre slide count as
-	/// playing.
+	/// Only the slide-down and the centre slide count as playing.
 	/// </summary>
 	public bool AnimIsPlaying {
 		get {
 			AnimatorStateInfo stateInfo = objectToSlide.GetCurrentAnimatorStateInfo(0);
 			return stateInfo.IsName(SLIDE_CENTRE_STATE) ||
-				stateInfo.IsName(SLIDE_LEFT_STATE);
+				stateInfo.IsName(SLIDE_DOWN_STATE);
 		}
 	}
 
