@@ -34,7 +34,7 @@ public class FermentationManager : AbstractProgressMenuManager {
 		}
 		print("Ferment for " + maxDuration + " months.");
 		// Converts months to UI time at 20 per month, e.g. 3 months give 60.
-		return maxDuration * 20f;
+		return maxDuration * TimeController.MONTH;
 	}
 
 	protected override void SetNextStage () {

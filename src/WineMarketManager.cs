@@ -178,7 +178,7 @@ public class WineMarketManager : AbstractMenu {
 		bottleEntry = entry;
 		quantityAvailable.text = string.Empty + wine.numBottles;
 		// Truncates: 25 bottles gives a threshold of 2.
-		tenPercentTotalBottles = (int)(0.1f * (float)wine.numBottles);
+		tenPercentTotalBottles = (int)(0.1f * wine.numBottles);
 		foreach (DistributorEntry distEntry in distEntries)
 		{
 			distEntry.InitEntry(wine);

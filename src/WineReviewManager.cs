@@ -195,7 +195,7 @@ public class WineReviewManager : AbstractMenu {
 	private void RoundToNearestPointFive ()
 	{
 		// Example: 4 + 4 + 5 = 13, /3 = 4.33, x2 = 8.67, rounds to 9, giving 4.5 stars.
-		float aveOutOf5 = totalReviewStars / 3f;
+		float aveOutOf5 = totalReviewStars / WineTastingManager.NUM_CRITICS;
 		float aveOutOf10 = 2f * aveOutOf5;
 		float roundedAve = (float)System.Math.Round(aveOutOf10, System.MidpointRounding.AwayFromZero);
 		aveStars = roundedAve / 2f;
@@ -240,8 +240,8 @@ public class WineReviewManager : AbstractMenu {
 		List<FlavourTypes> flavours = new List<FlavourTypes>(wine.flavours);
 		// Must run before the count below: Floral and Vanilla are removed from this copy of
 		// wine.flavours, so each adds 15% instead of 10%.
-		float floralVanilla = 0.15f * (float)GetNum15PercentInc(flavours);
-		float other = 0.1f * (float)flavours.Count;
+		float floralVanilla = 0.15f * GetNum15PercentInc(flavours);
+		float other = 0.1f * flavours.Count;
 		// Example: Floral plus two other flavours gives 1 + 0.15 + 0.2 = 1.35.
 		float priceUplift = 1f + (other + floralVanilla);
 		wine.price = priceUplift * price;
