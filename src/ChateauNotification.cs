@@ -474,8 +474,8 @@ public class ChateauNotification : MonoBehaviour {
         if (currentSeason == Seasons.Winter) {
             yearsHarvested = false;
         }
-        bool lateAutumn = (currentSeason == Seasons.Autumn) ? true : false;
-        canHarvest = lateAutumn && GameManager.instance.plantedVarietals.Count > 0 && !yearsHarvested ? true : false;
+        bool isAutumn = (currentSeason == Seasons.Autumn) ? true : false;
+        canHarvest = isAutumn && GameManager.instance.plantedVarietals.Count > 0 && !yearsHarvested ? true : false;
         NotifyUpdatedCanHarvest();
 
         // The harvest icon is shown only when no later step is pending, so it never hides a
