@@ -77,7 +77,7 @@ public class ObjectPool {
 	private GameObject AddGameObjectToPool() {
 
 		//create the new game object
-		GameObject newGameObj = GameObject.Instantiate(pooledObject) as GameObject;
+		GameObject newGameObj = GameObject.Instantiate(pooledObject);
 		// New objects start inactive so they are free to be handed out until activated.
 		newGameObj.SetActive (false);
 

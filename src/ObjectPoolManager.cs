@@ -26,7 +26,7 @@ public class ObjectPoolManager : MonoBehaviour {
 		// pool. On that path maxPoolSize and parent are not used.
 		if (ObjectPoolsList.ContainsKey (poolObject.tag)) {
 			//get that pool that was already saved
-			ObjectPool currentPool = (ObjectPool)ObjectPoolsList[poolObject.tag];
+			ObjectPool currentPool = ObjectPoolsList[poolObject.tag];
 
 			//it was saved, so update the values
 			currentPool.InitPool(initialPoolSize);
@@ -52,7 +52,7 @@ public class ObjectPoolManager : MonoBehaviour {
 	public List<GameObject> GetPooledObjectsList(string pooledObjectTag){
 		// Indexing by an unknown tag throws KeyNotFoundException. Only the Deactivate methods
 		// check for the key first.
-		ObjectPool thePool = (ObjectPool)ObjectPoolsList [pooledObjectTag];
+		ObjectPool thePool = ObjectPoolsList [pooledObjectTag];
 		return thePool.GetPooledObjectsList ();
 	}
 
@@ -60,14 +60,14 @@ public class ObjectPoolManager : MonoBehaviour {
 	//returns an inactive object in specified pool
 	public GameObject GetInactiveObject(string pooledObjectTag){
 
-		ObjectPool thePool = (ObjectPool)ObjectPoolsList[pooledObjectTag];
+		ObjectPool thePool = ObjectPoolsList[pooledObjectTag];
 		return thePool.GetInactiveObject();
 
 	} //end GetInactiveObject
 
 
 	public GameObject GetActiveObject(string pooledObjectTag){
-		ObjectPool thePool = (ObjectPool)ObjectPoolsList[pooledObjectTag];
+		ObjectPool thePool = ObjectPoolsList[pooledObjectTag];
 		GameObject obj = thePool.GetInactiveObject ();
 		// Activating through the pool also adds the object to the active list. Null here means the
 		// pool is at its maximum and everything is in use.
@@ -78,7 +78,7 @@ public class ObjectPoolManager : MonoBehaviour {
 	}
 	//find the Object Pool and return the list of Active Pooled Objects
 	public List<GameObject> GetListActivePooledObjects(string pooledObjectTag){
-		ObjectPool thePool = (ObjectPool)ObjectPoolsList[pooledObjectTag];
+		ObjectPool thePool = ObjectPoolsList[pooledObjectTag];
 		return thePool.GetActivePooledList ();
 	} //end GetListActivePooledObjects()
 	
@@ -86,7 +86,7 @@ public class ObjectPoolManager : MonoBehaviour {
 	public void SetActive(string pooledObjectTag, GameObject objectToActivate){
 		
 		//get the object pool
-		ObjectPool thePool = (ObjectPool)ObjectPoolsList[pooledObjectTag];
+		ObjectPool thePool = ObjectPoolsList[pooledObjectTag];
 		
 		//activate it
 		thePool.ActivatePooledObject(objectToActivate);
@@ -102,7 +102,7 @@ public class ObjectPoolManager : MonoBehaviour {
 		if (ObjectPoolsList.ContainsKey (pooledObjectTag)) {
 			
 			//get the object pool
-			ObjectPool thePool = (ObjectPool)ObjectPoolsList [pooledObjectTag];
+			ObjectPool thePool = ObjectPoolsList [pooledObjectTag];
 			
 			//deactivate it
 			thePool.DeactivatePooledObject (pooledObjectToDeactivate);
@@ -116,7 +116,7 @@ public class ObjectPoolManager : MonoBehaviour {
 		if (ObjectPoolsList.ContainsKey (pooledObjectTag)) {
 		
 			//get the object pool
-			ObjectPool thePool = (ObjectPool)ObjectPoolsList[pooledObjectTag];
+			ObjectPool thePool = ObjectPoolsList[pooledObjectTag];
 			
 			//deactivate it
 			thePool.DeactivateAllPooledObjects ();
@@ -151,7 +151,7 @@ public class ObjectPoolManager : MonoBehaviour {
 	public bool AllPooledObjectsActive(string pooledObjectTag){
 		
 		//find the pool
-		ObjectPool thePool = (ObjectPool)ObjectPoolsList[pooledObjectTag];
+		ObjectPool thePool = ObjectPoolsList[pooledObjectTag];
 
 		//get the count of the active vs. total list
 		int activeListCount = thePool.GetActivePooledList ().Count;
