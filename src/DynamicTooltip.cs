@@ -46,12 +46,12 @@ void Awake()
         tooltipText = newText;
 
         // If the tooltip was already showing, update the box right away
-        if (isShowing && IsButtonAndInteractable())
+        if (isShowing && IsInteractable())
         {
             box.ShowTooltip(tooltipText);
         }
         // A non-interactable button hides the box if it was showing its tooltip.
-        if (isShowing && !IsButtonAndInteractable())
+        if (isShowing && !IsInteractable())
         {
             HideTooltip();
         }
@@ -61,7 +61,7 @@ void Awake()
     /// <summary>
     /// Anything without a Button counts as interactable, so plain UI elements always get tooltips.
     /// </summary>
-    bool IsButtonAndInteractable()
+    bool IsInteractable()
     {
         bool interactable = true;
         if (button != null)
@@ -75,7 +75,7 @@ void Awake()
     }
     public void ShowTooltip(BaseEventData eventData)
     {
-        if (IsButtonAndInteractable())
+        if (IsInteractable())
         {
             box.ShowTooltip(tooltipText);
 
