@@ -90,7 +90,6 @@ void Awake()
     IEnumerator MoveTooltip()
     {
         Vector3 screenspaceOffset = new Vector3(0f, 40f, 0f);
-        Vector3 worldspaceOffset = new Vector3(0f, 10f, 0f);
 
         Canvas boxCanvas = this.box.canvas;
         RenderMode boxCanvasMode = boxCanvas.renderMode;
