@@ -558,7 +558,7 @@ public class GameManager : AbstractSerialiser {
         foreach (PlantedVarietal varietal in plantedVarietals) { totalYield += varietal.varietalYield; }
 
         // Total yield is returned as text with two decimals, for example 3.456 + 1 gives "4.46".
-        return totalYield.ToString("F2"); ;
+        return totalYield.ToString("F2");
     }
 
     public float GetFruitflyYieldAmount(GrapeTypes grapeType)
